@@ -1,0 +1,6 @@
+/// <summary>
+/// Until picked, BuildPickUp spawns this weapon in place of ammo.
+/// </summary>
+public class HandgunPickup : WeaponPickup
+{
+}

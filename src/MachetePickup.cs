@@ -1,0 +1,6 @@
+/// <summary>
+/// Picked state is saved in PlayerPrefs by GameObject name.
+/// </summary>
+public class MachetePickup : WeaponPickup
+{
+}
