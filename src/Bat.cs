@@ -15,7 +15,7 @@ public class Bat : Flying
 
     private BatModelController Model
     {
-        get { return (BatModelController)base.Model; }
+        get { return (BatModelController)model; }
     }
 
     public override void Idle()

@@ -427,7 +427,7 @@ public class Game : MonoBehaviour
             var location = new Ray(_player.transform.position + _player.transform.up * 0.5f, _player.transform.up);
             VisualizeDamage(location);
 
-            ++DamageSource[Constants.Flurry.DeathStatisticsCause.ThresholdBarrier];
+            ++DamageSource[Constants.Flurry.DeathStatisticsCause.Threshold];
         }
         else if (obstacle is Overhang)
         {
@@ -439,7 +439,7 @@ public class Game : MonoBehaviour
             var location = new Ray(_player.transform.position + _player.transform.up * 2f, -_player.transform.forward);
             VisualizeDamage(location);
 
-            ++DamageSource[Constants.Flurry.DeathStatisticsCause.HeadwareBarrier];
+            ++DamageSource[Constants.Flurry.DeathStatisticsCause.Overhang];
         }
         PlayerController.Instance.IsAccelrometerEnabled = true;
     }
@@ -452,7 +452,7 @@ public class Game : MonoBehaviour
         // other two deal 3. They skip the 10-health hit and the rebound below.
         if (obstacle.name == "Trunk" || obstacle.name == "OverhangCliff1" || obstacle.name == "OverhangCliff2")
         {
-            _player.LastAttacker = obstacle.name == "Trunk" ? Constants.ReasonOfDeath.HitTrunk : Constants.ReasonOfDeath.HitOverhangCliff;
+            _player.LastAttacker = obstacle.name == "Trunk" ? Constants.ReasonOfDeath.HitWoodShed : Constants.ReasonOfDeath.HitRockShed;
             _player.HitOverhang(obstacle.name == "OverhangCliff2" ? 6 : 3);
             Audio.PlaySoundAudioClip(AudioContainer.Instance.Hit);
             Audio.PlayPainSound();
@@ -566,7 +566,7 @@ public class Game : MonoBehaviour
         {
             if (_player.Health > 0)
                 _player.Rebound(enemy.transform.localPosition.x, _player.transform.localPosition.x, 0.3f);
-            ++DamageSource[Constants.Flurry.DeathStatisticsCause.RockFallen];
+            ++DamageSource[Constants.Flurry.DeathStatisticsCause.Boulder];
         }
         if (enemy is Orc)
             ++DamageSource[Constants.Flurry.DeathStatisticsCause.Orc];
@@ -661,7 +661,7 @@ public class Game : MonoBehaviour
                                                                       });
                     // The info table opens half a second later and pauses the game. It only opens
                     // outside the tutorial.
-                    DelayedStart(ShowWeaponInfo, 0.5f);
+                    this.DelayedStart(ShowWeaponInfo, 0.5f);
                 }
             }
             else
@@ -699,7 +699,7 @@ public class Game : MonoBehaviour
         sender.Closed -= HideWeaponInfo;
         // The shot handler is re-added at the end of the frame, so the tap that closed the table
         // is not also taken as a shot.
-        DelayedStart(() => PlayerController.Shot += PlayerControllerOnShot, new WaitForEndOfFrame());
+        this.DelayedStart(() => PlayerController.Shot += PlayerControllerOnShot, new WaitForEndOfFrame());
     }
 
     /// <summary>
@@ -779,7 +779,7 @@ public class Game : MonoBehaviour
         if (OptionsStorage.IsShowIntroMovie)
         {
             OptionsStorage.IsShowIntroMovie = false;
-            DelayedStart(IntroMovie, 0.5f);
+            this.DelayedStart(IntroMovie, 0.5f);
         }
         else
             Init2();
@@ -913,7 +913,7 @@ public class Game : MonoBehaviour
         CameraEffects.Earthquake();
 
         GameUI.HideBackground(1);
-        DelayedStart(() =>
+        this.DelayedStart(() =>
                      {
                          _player.ThrowItem(torch);
                          Destroy(torch.gameObject, 3f);
@@ -944,14 +944,14 @@ public class Game : MonoBehaviour
         if (Mathf.Approximately(delay, 0))
             ResumeGame();
         else
-            DelayedStart(ResumeGame, delay);
+            this.DelayedStart(ResumeGame, delay);
     }
 
     private void ResumeGame()
     {
         Audio.PlaySounds();
         Time.timeScale = TimeScale;
-        DelayedStart(() =>PlayerController.Instance.Enabled = true, 0.3f);    
+        this.DelayedStart(() =>PlayerController.Instance.Enabled = true, 0.3f);    
     }
 
     /// <summary>

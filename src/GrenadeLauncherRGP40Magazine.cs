@@ -5,7 +5,7 @@ public class GrenadeLauncherRGP40Magazine : FX
     /// <summary>
     /// Builds the magazine and snaps it to the parent's origin and rotation.
     /// </summary>
-    public static GrenadeLauncherRGP40Magazine BuildMagazine(Transform parent)
+    public static GrenadeLauncherRGP40Magazine BuildMagazine(Transform parent = null)
     {
         var magazine = Build<GrenadeLauncherRGP40Magazine>(CommonResources.Instance.GrenadeLauncherRGP40Magazine);
         magazine.transform.parent = parent;

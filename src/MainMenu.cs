@@ -72,6 +72,7 @@ public class MainMenu : PanelWindow
         UIEventListener.Get(PlayButton.gameObject).onClick += PlayButtonOnClick;
         UIEventListener.Get(StoreButton.gameObject).onClick += StoreButtonOnClick;
         UIEventListener.Get(StatsButton.gameObject).onClick += StatsButtonOnClick;
+        UIEventListener.Get(GameCenterButton.gameObject).onClick += GameCenterButtonOnClick;
         LoadingLabel.GetComponent<UILabel>().enabled = false;
         LoaderSprite.GetComponent<UISprite>().enabled = false;
         FillingSprite.GetComponent<UISprite>().enabled = false;

@@ -5,7 +5,7 @@ using System.Linq;
 /// <summary>
 /// Построитель шахт
 /// </summary>
-public class MinesBuilder : BlockBase.Transition.RoadBuilder<MinesResources>
+public class MinesBuilder : RoadBuilder<MinesResources>
 {
     private Place _pitPlace;
     bool _isFallToPit;

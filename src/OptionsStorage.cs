@@ -213,7 +213,7 @@ public static class OptionsStorage
         PlayerPrefs.SetInt(string.Format("RoundCount_{0}", weapon), count);
     }
 
-    public static int GetRounds(string weapon, int def)
+    public static int GetRounds(string weapon, int def = 0)
     {
         return PlayerPrefs.GetInt(string.Format("RoundCount_{0}", weapon), def);
     }

@@ -36,7 +36,7 @@ public abstract class People : Enemy
         base.Start();
     }
 
-    public override void Die(Weapon weapon)
+    public override void Die(Weapon weapon = null)
     {
         // A second Die call must not splash blood again or raise the death event again.
         if (State == States.Die)

@@ -397,7 +397,7 @@ public class Player : Mobility
         {
             Slide();
         }
-        else if (place.Kind == Place.Type.Normal)
+        else if (place.Kind == Place.Type.Runnable)
         {
             if (State == PlayerState.Fall || State == PlayerState.Swim || State == PlayerState.Slide)
             {
@@ -649,6 +649,7 @@ public class Player : Mobility
             {
                 GameUI.SaveMeDialog.Hide();
             }
+            GameUI.SaveMeDialog.ButtonClicked -= SaveMeOnClosed;
             PlayerController.Instance.Enabled = true;
             OptionsStorage.Deathmode = false;
             Health = MaxHealth;
@@ -758,7 +759,7 @@ public class Player : Mobility
 		}
     }
 
-    public void Crouch(int direction)
+    public void Crouch(int direction = 2)
     {
         // A crouch can start only from Run with health above zero.
         if (State != PlayerState.Run || Health == 0)
@@ -1016,7 +1017,7 @@ public class Player : Mobility
         }
     }
 
-    public void HitOverhang(int direaction)
+    public void HitOverhang(int direaction = Constants.HitOverhangStandart)
     {
         if (State == PlayerState.Jump)
         {
@@ -1045,7 +1046,7 @@ public class Player : Mobility
     /// The parameter is the stumble height, despite its name. The class constant is used for the
     /// property name.
     /// </summary>
-    public void Stumble(float jumpHeightName)
+    public void Stumble(float jumpHeightName = 0.5f)
     {
         HealthDecrease();
 

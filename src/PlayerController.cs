@@ -253,8 +253,8 @@ public class PlayerController : MonoBehaviour
 		}
 		// Moving and shooting are allowed only on Default or Swimmable places; jumping only on
 		// Runnable ones.
-		_internalMoveEnabled = place.Kind == Place.Type.Default || place.Kind == Place.Type.Swimmable;
-		_internalShootEnabled = place.Kind == Place.Type.Default || place.Kind == Place.Type.Swimmable;
+		_internalMoveEnabled = place.Kind == Place.Type.Runnable || place.Kind == Place.Type.Swimmable;
+		_internalShootEnabled = place.Kind == Place.Type.Runnable || place.Kind == Place.Type.Swimmable;
 		_internalJumpEnabled = place.Kind == Place.Type.Runnable;
 	}
 

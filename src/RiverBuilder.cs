@@ -13,7 +13,7 @@ public class RiverBuilder : RoadBuilder<RiverResources>
 	/// With a transition, building waits until the player reaches the entry river place. Without
 	/// one, every block the player enters builds more.
 	/// </summary>
-	public RiverBuilder(RoadController controller, int zone, Transition transition = null)
+	public RiverBuilder(RoadController controller, int zone, BlockBase.Transition transition = null)
 		: base(controller, zone, transition)
 	{
 		Area = (RiverResources)Areas["River"];

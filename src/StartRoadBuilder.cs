@@ -7,7 +7,7 @@ using UnityExtension;
 /// </summary>
 public class StartRoadBuilder : RoadBuilder<IntroResources>
 {
-	public StartRoadBuilder(RoadController controller, int zone, Transition transition = null)
+	public StartRoadBuilder(RoadController controller, int zone, BlockBase.Transition transition = null)
 		: base(controller, zone, transition)
 	{
 		Area = (IntroResources) Areas["Intro"];

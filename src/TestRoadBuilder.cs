@@ -11,7 +11,7 @@ public class TestRoadBuilder : CanyonBuilder
     public const int BlocksBetween = 4;
     public static Enemy TestEnemy;
 
-    public TestRoadBuilder(RoadController controller, int zone, Transition transition = null)
+    public TestRoadBuilder(RoadController controller, int zone, BlockBase.Transition transition = null)
 		: base(controller, zone, transition)
 	{
 		// Throws if the area has no Werewolf among its enemies.

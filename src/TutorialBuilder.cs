@@ -8,12 +8,12 @@ using Action = System.Action;
 /// Yields a fixed tutorial sequence of blocks, then a crossroad whose branches go to separate mines
 /// and canyon builders.
 /// </summary>
-public class TutorialBuilder : BlockBase.Transition.RoadBuilder<CanyonResources>
+public class TutorialBuilder : RoadBuilder<CanyonResources>
 {
 
 	public TutorialBuilder(RoadController controller, int zone, BlockBase.Transition transition = null) : base(controller, zone, transition, 100)
 	{
-		Area = Areas["Tutorial"];
+		Area = (CanyonResources)Areas["Tutorial"];
 
 		// Both handlers are on a static event, so Dispose must remove them. Otherwise they keep
 		// running after this builder is gone.

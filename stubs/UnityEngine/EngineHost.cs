@@ -1,0 +1,238 @@
+// Stand-in for the Unity engine's player loop (what Unity does around the scripts); not the real engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>What the host and the tests use to drive the engine stand-in: scenes, frames, input and settings.</summary>
+	public static class EngineHost
+	{
+		/// <summary>Builds the named scene; called by level loads (with Loading on).</summary>
+		public static Action<string> SceneLoader;
+
+		/// <summary>(type, text) of every Debug.Log* call and logged exception; type is Log, Warning, Error or Exception.</summary>
+		public static event Action<string, string> Logged;
+
+		internal static bool _loading;
+		internal static bool _quitRequested;
+		private static bool _quitSent;
+		private static NetworkReachability _reachability = DefaultReachability();
+
+		/// <summary>Set by Application.Quit.</summary>
+		public static bool QuitRequested
+		{
+			get { return _quitRequested; }
+		}
+
+		/// <summary>Defaults to the GAME_REACHABILITY environment variable: "none" is NotReachable, else ReachableViaLocalAreaNetwork.</summary>
+		public static NetworkReachability Reachability
+		{
+			get { return _reachability; }
+			set { _reachability = value; }
+		}
+
+		/// <summary>
+		/// While true, objects built are in the scene (found by FindObjectsOfType) but get no Awake/OnEnable,
+		/// as while Unity loads a scene; set false, every live object not yet woken gets Awake and OnEnable,
+		/// root by root in creation order.
+		/// </summary>
+		public static bool Loading
+		{
+			get { return _loading; }
+			set
+			{
+				_loading = value;
+				if (!value)
+				{
+					foreach (GameObject go in GameObject.All.ToArray())
+					{
+						if (go.transform._parent == null)
+							go.Activate();
+					}
+				}
+			}
+		}
+
+		/// <summary>Every live GameObject of the scene, active or not, in creation order.</summary>
+		public static GameObject[] AllSceneObjects()
+		{
+			List<GameObject> found = new List<GameObject>();
+			foreach (GameObject go in GameObject.All)
+			{
+				if (go.IsInScene)
+					found.Add(go);
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>A root kept outside the scene: no messages, not found, cloned by Instantiate.</summary>
+		public static GameObject CreatePrefab(string name)
+		{
+			GameObject go = new GameObject(name);
+			go._prefab = true;
+			return go;
+		}
+
+		/// <summary>A child of a prefab, with identity local position, rotation and scale.</summary>
+		public static GameObject CreatePrefab(string name, Transform parent)
+		{
+			if (parent == null)
+				return CreatePrefab(name);
+			GameObject go = new GameObject(name);
+			go.transform.SetParentInternal(parent);
+			return go;
+		}
+
+		/// <summary>Loads a level now: scene objects go (but DontDestroyOnLoad ones), loadedLevelName is set, SceneLoader builds it with Loading on, then it wakes.</summary>
+		public static void LoadLevel(string name)
+		{
+			foreach (GameObject go in GameObject.All.ToArray())
+			{
+				if (go.IsInScene && go.transform._parent == null && !go._dontDestroyOnLoad)
+					go.DestroyNow();
+			}
+			Application._loadedLevelName = name;
+			if (SceneLoader == null)
+			{
+				Debug.LogWarning("No scene loader for level " + name);
+				return;
+			}
+			bool wasLoading = _loading;
+			_loading = true;
+			try
+			{
+				SceneLoader(name);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			Loading = wasLoading;
+		}
+
+		/// <summary>
+		/// One frame of deltaSeconds (unscaled): Starts, FixedUpdate, trigger messages, Update, coroutines,
+		/// LateUpdate, WaitForEndOfFrame coroutines, due destroys, a pending level load.
+		/// </summary>
+		public static void Step(float deltaSeconds)
+		{
+			Time._frameCount++;
+			Time._realtime += deltaSeconds;
+			Time._deltaTime = deltaSeconds * Time._timeScale;
+			Time._time += Time._deltaTime;
+			MonoBehaviour.RunStarts();
+			MonoBehaviour.RunUpdates("FixedUpdate");
+			try
+			{
+				Physics.UpdateTriggers();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			MonoBehaviour.RunUpdates("Update");
+			MonoBehaviour.RunCoroutines(false);
+			MonoBehaviour.RunUpdates("LateUpdate");
+			MonoBehaviour.RunCoroutines(true);
+			Object.RunPendingDestroys();
+			Application.RunPendingLoad();
+			Input.EndFrame();
+		}
+
+		/// <summary>Steps frames of step seconds for about the given seconds (at least one frame).</summary>
+		public static void Run(float seconds, float step)
+		{
+			int frames = Math.Max(1, (int)Math.Round(seconds / step));
+			for (int i = 0; i < frames; i++)
+				Step(step);
+		}
+
+		/// <summary>OnApplicationPause(paused) (or OnApplicationPause()) to every live behaviour.</summary>
+		public static void SendApplicationPause(bool paused)
+		{
+			MonoBehaviour.Broadcast("OnApplicationPause", paused, typeof(bool));
+		}
+
+		/// <summary>OnApplicationQuit to every live behaviour (once), then PlayerPrefs.Save.</summary>
+		public static void SendApplicationQuit()
+		{
+			if (_quitSent)
+				return;
+			_quitSent = true;
+			MonoBehaviour.Broadcast("OnApplicationQuit", null, null);
+			PlayerPrefs.Save();
+		}
+
+		/// <summary>
+		/// Destroys every object at once (DontDestroyOnLoad ones and prefabs too) and clears the stand-in's
+		/// state: time, input, screen size, pending loads and destroys, quit, reachability; PlayerPrefs held in
+		/// memory are dropped unsaved (read again from the file at next use).
+		/// </summary>
+		public static void Reset()
+		{
+			_loading = false;
+			for (int pass = 0; pass < 10 && GameObject.All.Count > 0; pass++)
+			{
+				foreach (GameObject go in GameObject.All.ToArray())
+				{
+					if (go.transform._parent == null)
+						go.DestroyNow();
+				}
+			}
+			GameObject.All.Clear();
+			MonoBehaviour.All.Clear();
+			MonoBehaviour.PendingStarts.Clear();
+			MonoBehaviour.Running.Clear();
+			Object.ClearPendingDestroys();
+			Time.Reset();
+			Input.Reset();
+			Screen._width = 1280;
+			Screen._height = 720;
+			Application.Reset();
+			PlayerPrefs.Discard();
+			_quitRequested = false;
+			_quitSent = false;
+			_reachability = DefaultReachability();
+		}
+
+		public static void SetKey(KeyCode key, bool down)
+		{
+			Input.SetKey(key, down);
+		}
+
+		/// <summary>The touches Input reports until the next call.</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			Input._touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
+		}
+
+		public static void SetAcceleration(Vector3 a)
+		{
+			Input._acceleration = a;
+		}
+
+		public static void SetMousePosition(Vector3 p)
+		{
+			Input._mousePosition = p;
+		}
+
+		public static void SetScreenSize(int width, int height)
+		{
+			Screen._width = width;
+			Screen._height = height;
+		}
+
+		internal static void Write(string type, string text)
+		{
+			Console.Out.WriteLine("[" + type + "] " + text);
+			if (Logged != null)
+				Logged(type, text);
+		}
+
+		private static NetworkReachability DefaultReachability()
+		{
+			string env = Environment.GetEnvironmentVariable("GAME_REACHABILITY");
+			return string.Equals(env, "none", StringComparison.OrdinalIgnoreCase) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
+	}
+}

@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine (UnityEngine.Time); not the real engine.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>Game time, advanced only by EngineHost.Step (never by the wall clock).</summary>
+	public sealed class Time
+	{
+		internal static double _time;
+		internal static double _realtime;
+		internal static float _deltaTime;
+		internal static float _timeScale = 1f;
+		internal static float _fixedDeltaTime = 0.02f;
+		internal static int _frameCount;
+
+		public static float time
+		{
+			get { return (float)_time; }
+		}
+
+		public static float deltaTime
+		{
+			get { return _deltaTime; }
+		}
+
+		public static float timeScale
+		{
+			get { return _timeScale; }
+			set { _timeScale = Math.Max(0f, value); }
+		}
+
+		public static float fixedDeltaTime
+		{
+			get { return _fixedDeltaTime; }
+			set { _fixedDeltaTime = value; }
+		}
+
+		public static int frameCount
+		{
+			get { return _frameCount; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return (float)_realtime; }
+		}
+
+		internal static void Reset()
+		{
+			_time = 0;
+			_realtime = 0;
+			_deltaTime = 0f;
+			_timeScale = 1f;
+			_fixedDeltaTime = 0.02f;
+			_frameCount = 0;
+		}
+	}
+}
