@@ -14,6 +14,7 @@ public static class CameraEffects
 	private static readonly Vector3 QuakeOffset = new Vector3(0.1f, 0.15f, 0f);
 
 	private static float _shakeEndTime;
+	private static Camera _shakeCamera;
 
 	/// <summary>
 	/// Knocks the camera along the hit's direction and back.
@@ -51,10 +52,12 @@ public static class CameraEffects
 	private static void Shake(Vector3 offset, float time, int loops)
 	{
 		var camera = Camera.main;
-		if (camera == null || Time.time < _shakeEndTime)
+		if (camera == null || (camera == _shakeCamera && Time.time < _shakeEndTime))
 		{
 			return;
 		}
+		// A shake belongs to its camera: the camera of a newly loaded scene starts still.
+		_shakeCamera = camera;
 		_shakeEndTime = Time.time + time * loops;
 		var parms = new TweenParms().Loops(loops, LoopType.Yoyo);
 		var tracker = camera.GetComponent<PlayerCameraTracker>();

@@ -45,11 +45,10 @@ public class CanyonBuilder : RoadBuilder<CanyonResources>
 	{
 		while (true)
 		{
-			// 4 to 7 blocks, since Random.Range excludes the upper int bound. The first block of a
-			// stretch gets no enemies.
+			// 4 to 7 blocks, since Random.Range excludes the upper int bound.
 			var count = Random.Range(4, 8);
 			for (var i = 0; i < count; i++)
-				yield return BuildStretchBlock(i > 0);
+				yield return BuildStretchBlock(i == 0);
 
 			// The zone changes past the configured distance, and not within 100 m of the last change.
 			if (Player.Distance > Controller.NextZoneChangeDistance && Player.Distance > Controller.LastZoneChangeDistance + 100)
@@ -100,11 +99,12 @@ public class CanyonBuilder : RoadBuilder<CanyonResources>
 
 	/// <summary>
 	/// A quarter of the blocks are turns, with an obstacle or pickups; one in five is a threshold
-	/// or an overhang; the rest is road with decorations, pickups and enemies.
+	/// or an overhang; the rest is road with decorations, pickups and enemies. The first block of a
+	/// stretch (the road's start, or right after a fork) is road without enemies.
 	/// </summary>
-	BlockBase BuildStretchBlock(bool withEnemies)
+	BlockBase BuildStretchBlock(bool first)
 	{
-		var value = Random.value;
+		var value = first ? 1f : Random.value;
 		if (value < 0.25f)
 		{
 			var turn = BuildTurn();
@@ -122,7 +122,7 @@ public class CanyonBuilder : RoadBuilder<CanyonResources>
 		for (var i = Random.Range(0, 3); i > 0; i--)
 			Decoration.BuildDecoration(Area).Put(road, 0, true);
 		BuildPickups(road);
-		if (withEnemies)
+		if (!first)
 			BuildEnemies(road);
 		return road;
 	}
@@ -157,7 +157,9 @@ public class CanyonBuilder : RoadBuilder<CanyonResources>
 		IEnumerable<PickUp> pickups;
 		var count = block.GetPickUpCount();
 
-		if (Random.value < 0.5f)
+		// Game.Init2 builds the road before Player.Init hands the weapons back, and the ammo pickups
+		// read the player's weapon: until then blocks get rubies only.
+		if (Random.value < 0.5f || Player.Weapons.Count == 0)
 			pickups = PickUp.BuildPickUp<Ruby>(Common, (int)(count * 0.8f));
 		else if (Player.Health <= 40)
 			pickups = PickUp.BuildPickUp<AidKit>(Common, 1);
@@ -174,7 +176,7 @@ public class CanyonBuilder : RoadBuilder<CanyonResources>
 	}
 
 	/// <summary>
-	/// The pack grows with distance as in the mines (at 5000 m with the multiplier 10: 1 to 3), up
+	/// The pack grows with distance as in the mines (at 5000 m with the multiplier 10: 2 to 3), up
 	/// to OptionsStorage.MaxEnemiesCanyon, and to 2 until the player has the shotgun. The run after
 	/// the tutorial gets none.
 	/// </summary>

@@ -184,6 +184,11 @@ namespace UnityEngine
 			return (x << 32) | y;
 		}
 
+		private static bool Live(Collider collider)
+		{
+			return collider.enabled && collider.gameObject.activeInHierarchy;
+		}
+
 		private static bool Overlap(Bounds a, Bounds b)
 		{
 			Vector3 alo = a.min, ahi = a.max, blo = b.min, bhi = b.max;
@@ -198,12 +203,13 @@ namespace UnityEngine
 
 		private static void SendTo(string message, Collider receiver, Collider other)
 		{
-			if (receiver == null || other == null)
+			// An earlier handler of the same pass may have deactivated or destroyed either of them.
+			if (receiver == null || other == null || !Live(receiver) || !Live(other))
 				return;
 			GameObject target = receiver.gameObject;
 			Rigidbody body = receiver.attachedRigidbody;
 			target.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
-			if (body != null && body.gameObject != target && receiver != null && other != null)
+			if (body != null && body.gameObject != target && receiver != null && other != null && Live(other))
 				body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 	}
