@@ -353,6 +353,8 @@ public static class Placeholders
 			// The muzzle flash's light, animated on each shot.
 			b.Child(b.Child(go, "Fire", typeof(ParticleSystem)), "Light", typeof(Animation));
 			b.Child(go, c is GrenadeLauncherRGP40 ? "Magazine" : "Shells", c is GrenadeLauncherRGP40 ? new Type[0] : new[] { typeof(ParticleSystem) });
+			// The launcher ejects no shells: its magazine change is its own effect.
+			((Firearms)c).HasOwnCartridgesPS = c is GrenadeLauncherRGP40;
 		}
 		else if (c is Enemy)
 		{
@@ -523,6 +525,11 @@ public static class Placeholders
 			trigger.layer = EnemyTargetLayer;
 			var head = name.StartsWith("Head");
 			Box(b.Add<BoxCollider>(trigger), new Vector3(0, head ? 1.75f : 0.9f, 0), head ? new Vector3(0.5f, 0.5f, 0.5f) : new Vector3(1, 1.8f, 1));
+		}
+		if (enemy is Boulder)
+		{
+			// The rock: what it rolls into gets its contact (Mobility.Contact).
+			Box(b.Add<BoxCollider>(go), new Vector3(0, 1, 0), new Vector3(2, 2, 2));
 		}
 		if (enemy is People)
 		{

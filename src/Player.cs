@@ -410,6 +410,8 @@ public class Player : Mobility
         var positionX = prevPlace.transform.InverseTransformPoint(_transform.position).x;
 
         base.PlaceChanged(block, place, prevPlace);
+        // The player is now parented to the new place: the distance goes on from there.
+        _oldPosition = _transform.localPosition;
         if (place.Smooth)
         {
             var smoothRotation = Quaternion.FromToRotation(prevPlace.transform.forward, place.transform.forward);

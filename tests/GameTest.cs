@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -30,9 +31,47 @@ public abstract class GameTest : IDisposable
 		UnityEngine.Random.seed = 1;
 		Time.timeScale = 1;
 		EngineHost.Logged += OnLogged;
+		// Listeners of the static events that an earlier test's run left (the game's own exits
+		// remove them), and a pause's statistics mark.
+		Unhook(typeof(BlockBase), "Enter", "PlaceChanged");
+		Unhook(typeof(PickUp), "Collect");
+		Unhook(typeof(PlayerController), "Shot", "Swipe", "Shift", "ShiftEnd");
+		typeof(Game).GetField("isPauseOnRunned", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Constants.IsGodMode = false;
+	}
+
+	private static void Unhook(Type type, params string[] events)
+	{
+		foreach (var name in events)
+		{
+			type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
 	}
 
 	public void Dispose()
+	{
+		try
+		{
+			// A run ends as the game ends it: the tutorial hides and the road is cleared, so that
+			// they leave the static events, which outlive the scene.
+			var road = EngineHost.AllSceneObjects().Select(go => go.GetComponent<RoadController>()).FirstOrDefault(c => c != null);
+			if (road != null)
+			{
+				if (GameUI.Tutorial.IsShow)
+				{
+					GameUI.Tutorial.Hide();
+				}
+				road.Clear();
+			}
+		}
+		finally
+		{
+			Constants.IsGodMode = false;
+			EndTest();
+		}
+	}
+
+	private void EndTest()
 	{
 		EngineHost.Logged -= OnLogged;
 		EngineHost.Reset();

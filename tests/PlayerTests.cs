@@ -1,8 +1,10 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// A run of the Level scene as the program starts it, and what the tests of the run do in it:
@@ -16,7 +18,7 @@ public abstract class RunTest : GameTest
 		OptionsStorage.Ruby = 0;
 		OptionsStorage.Deathmode = false;
 		OptionsStorage.IsCanShoot = true;
-		Constants.IsGodMode = false;
+		OptionsStorage.ZoneChangeDistance = 2000;
 	}
 
 	protected static Player Hero
@@ -49,12 +51,12 @@ public abstract class RunTest : GameTest
 	}
 
 	/// <summary>
-	/// An orc standing on the hero's way, as a builder puts one.
+	/// An orc standing ahead, a metre to the right of the hero, as a builder puts one.
 	/// </summary>
 	protected static Orc OrcAhead(float metres)
 	{
 		var orc = Enemy.BuildEnemy<Orc>(Canyon);
-		orc.SetPlace(Hero.Place, Hero.transform.localPosition + Vector3.forward * metres);
+		orc.SetPlace(Hero.Place, Hero.transform.localPosition + new Vector3(1, 0, metres));
 		return orc;
 	}
 
@@ -69,7 +71,7 @@ public abstract class RunTest : GameTest
 	/// </summary>
 	protected void Attack(Enemy enemy)
 	{
-		Tap(enemy.transform.position + Vector3.up * 1.3f);
+		Tap(enemy.transform.position + Vector3.up);
 		if (Hero.Weapon is Firearms)
 		{
 			Model.OnShot();
@@ -170,7 +172,7 @@ public class PlayerTests : RunTest
 	public void Tap_WithTheMachete_SlashesTheEnemyInFront_ButNotFromTheRightStrip()
 	{
 		StartRun();
-		var orc = OrcAhead(2);
+		var orc = OrcAhead(1.5f);
 		Do("tap 1200 300");
 		Assert.False(Model.animation.IsPlaying("RunMacheteSlashMiddle"));
 
@@ -189,7 +191,7 @@ public class PlayerTests : RunTest
 		StartRun();
 		var handgun = (Handgun)Hero.Weapon;
 		var orc = OrcAhead(10);
-		Tap(orc.transform.position + Vector3.up * 1.3f);
+		Tap(orc.transform.position + Vector3.up);
 		Assert.True(Model.animation.IsPlaying("RunHandgunShoot"));
 		Assert.Equal(1f, Find<HUD>().Crosshair.GetComponentInChildren<UISprite>().alpha);
 		Assert.Equal(8, handgun.Magazine);
@@ -358,7 +360,7 @@ public class PlayerTests : RunTest
 		counter.SetValue(null, 0);
 		var orc = OrcAhead(12);
 		var loot = LootOfKilling(orc).Single();
-		// At full health with a handgun: rubies or handgun rounds, a metre above the body.
+		// At full health with a handgun: rubies or handgun rounds, left on the orc's block.
 		Assert.True(loot is Ruby || loot is HandgunBullets);
 		Assert.Same(orc.Block.transform, loot.transform.parent);
 		Assert.Empty(LootOfKilling(OrcAhead(12)));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,28 +9,12 @@ using Xunit;
 /// The run's start and its road (scenes Level and TestLevel): road and player init, the begin
 /// scene, the builders of each zone as the player enters blocks, obstacles, forks and enemies.
 /// </summary>
-public class RoadTests : GameTest, IDisposable
+public class RoadTests : GameTest
 {
 	public RoadTests()
 	{
 		OptionsStorage.Tutorial = false;
 		OptionsStorage.ZoneChangeDistance = 2000;
-		Constants.IsGodMode = false;
-	}
-
-	/// <summary>
-	/// The road goes as the game ends a run (Game.Dispose): the builders leave the static block
-	/// events, which outlive the scene.
-	/// </summary>
-	void IDisposable.Dispose()
-	{
-		var road = EngineHost.AllSceneObjects().Select(go => go.GetComponent<RoadController>()).FirstOrDefault(c => c != null);
-		if (road != null)
-		{
-			road.Clear();
-		}
-		Constants.IsGodMode = false;
-		Dispose();
 	}
 
 	static RoadController Road
@@ -64,11 +49,16 @@ public class RoadTests : GameTest, IDisposable
 		}
 	}
 
-	void RunUntil(Func<bool> done, float seconds, string what)
+	void RunUntil(Func<bool> done, float seconds, string what, bool jumpForks = false)
 	{
 		for (var t = 0f; t < seconds && !done(); t += Program.Step)
 		{
 			EngineHost.Step(Program.Step);
+			// A jump keeps the player on the road over a river or a pit.
+			if (jumpForks && (Hero.Block is RiverIn || Hero.Block is PitFork) && Hero.State == Player.PlayerState.Run)
+			{
+				Do("swipe up");
+			}
 		}
 		Assert.True(done(), what);
 	}
@@ -143,10 +133,12 @@ public class RoadTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void EnteringABlock_MakesTheBuilderAddTheNextBlocksAtThePreviousExit_AndTheRoadFarBehindGoesToTheCache()
+	public void EnteringABlock_MakesTheCanyonBuilderAddItsBlocksAtThePreviousExit_AndTheRoadFarBehindGoesToTheCache()
 	{
 		PickAllWeapons();
 		Load("Level");
+		var area = Area<CanyonResources>("Canyon");
+		var prefabs = area.Straights.Concat<BlockBase>(area.Turns).Concat(area.Thresholds).Concat(area.Overhangs).Concat(area.Forks).Select(b => b.name).ToList();
 		var first = Hero.Block;
 		var canyon = Road.Builders[1];
 		var built = Blocks().Count(b => b.Builder == canyon);
@@ -156,6 +148,7 @@ public class RoadTests : GameTest, IDisposable
 		Assert.True(added.Count > built, "entering the canyon builds more of it");
 		foreach (var block in added)
 		{
+			Assert.Contains(block.name, prefabs);
 			Assert.Contains(block.Prev.Transfers, exit => StartsAt(block, exit));
 		}
 		Assert.True(BlockBase.Cache.IsCached(first), "the first cave, three blocks back, is back in the cache");
@@ -194,6 +187,7 @@ public class RoadTests : GameTest, IDisposable
 		Assert.Empty(Blocks().OfType<Fork>());
 		var canyon = Area<CanyonResources>("Canyon");
 		canyon.Forks = canyon.Forks.Where(fork.IsInstanceOfType).ToArray();
+		// Hits on the way do not end the run before the fork.
 		Constants.IsGodMode = true;
 		RunUntil(() => fork.IsInstanceOfType(Hero.Block), 30, "the player reaches a " + fork.Name);
 		Constants.IsGodMode = false;
@@ -222,7 +216,7 @@ public class RoadTests : GameTest, IDisposable
 		Constants.IsGodMode = true;
 		var zones = ZonesResources.Instance;
 
-		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Next != null), 60, "a passage out of the canyon");
+		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Next != null), 60, "a passage out of the canyon", true);
 		var passage = Blocks().OfType<Passage>().Single();
 		Assert.IsType<CanyonBuilder>(passage.Builder);
 		Assert.True(Road.LastZoneChangeDistance > 100, "built past the zone-change distance");
@@ -232,6 +226,8 @@ public class RoadTests : GameTest, IDisposable
 		AssertAttachedAt(cave, passage.Transfer);
 		Assert.Same(zones.Mines[1], cave.BlockRenderer.material);
 
+		// A short zone for the mines, so that they build their passage before their first fork.
+		OptionsStorage.ZoneChangeDistance = 10;
 		var entered = -1f;
 		Action<BlockBase, Mobility> onEnter = (block, mobility) =>
 		{
@@ -239,11 +235,11 @@ public class RoadTests : GameTest, IDisposable
 				entered = Hero.Distance;
 		};
 		BlockBase.Enter += onEnter;
-		RunUntil(() => entered >= 0, 20, "the player enters the passage");
+		RunUntil(() => entered >= 0, 20, "the player enters the passage", true);
 		BlockBase.Enter -= onEnter;
-		Assert.Equal(entered + 100, Road.NextZoneChangeDistance);
+		Assert.Equal(entered + 10, Road.NextZoneChangeDistance);
 
-		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Builder is MinesBuilder && p.Next != null), 60, "a passage out of the mines");
+		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Builder is MinesBuilder && p.Next != null), 60, "a passage out of the mines", true);
 		passage = Blocks().OfType<Passage>().Single(p => p.Builder is MinesBuilder);
 		Assert.Equal(new[] { zones.Mines[1], zones.Canyons[2], zones.Mines2NextCanyon[1] }, passage.transform.Find("Model/Mesh").renderer.materials);
 		var road = (Road)passage.Next;
@@ -329,6 +325,7 @@ public class RoadTests : GameTest, IDisposable
 	{
 		Load("Level");
 		Wait(3.5f);
+		// A wounded player, for whom the next hit is the last.
 		Hero.HealthDecrease(90);
 		LayInTheWay(obstacle);
 
@@ -359,11 +356,89 @@ public class RoadTests : GameTest, IDisposable
 			Assert.Equal(90, Hero.Health);
 			Wait(1f);
 			Assert.Equal(90, Hero.Health);
+			// A trolley in the middle throws the player 0.6 of the way to one side.
+			Assert.True(Hero.transform.localPosition.x < -1, "rebound to " + Hero.transform.localPosition.x);
 			AssertNoErrors();
 		}
 		finally
 		{
 			Obstacle.Hit -= onHit;
+		}
+	}
+
+	static readonly Dictionary<Type, Constants.ReasonOfDeath> Reasons = new Dictionary<Type, Constants.ReasonOfDeath>
+	{
+		{ typeof(Zombie), Constants.ReasonOfDeath.HitZombie }, { typeof(Orc), Constants.ReasonOfDeath.HitOrc },
+		{ typeof(Werewolf), Constants.ReasonOfDeath.HitWerewolf }, { typeof(Bat), Constants.ReasonOfDeath.HitBat },
+		{ typeof(Boulder), Constants.ReasonOfDeath.HitRock },
+	};
+
+	[Theory]
+	[InlineData("Level", typeof(CanyonBuilder))]
+	[InlineData("TestLevel", typeof(RiverBuilder))]
+	public void EnemiesTheBuildersPlaceOnTheRoad_ChaseThePlayer_AndTheirAttackCostsTenHealth(string scene, Type builder)
+	{
+		PickAllWeapons();
+		Load(scene);
+		var chasing = new HashSet<Enemy>();
+		Enemy attacker = null;
+		BlockBase on = null;
+		int before = 0, after = 0;
+		Action<Enemy> onAttacked = enemy =>
+		{
+			if (attacker == null)
+			{
+				attacker = enemy;
+				on = enemy.Block;
+				after = Hero.Health;
+			}
+		};
+		Enemy.Attacked += onAttacked;
+		try
+		{
+			for (var t = 0f; t < 40 && attacker == null; t += Program.Step)
+			{
+				before = Hero.Health;
+				chasing.UnionWith(EngineHost.AllSceneObjects().Select(go => go.GetComponent<Enemy>()).Where(e => e != null && e.State == Enemy.States.Chase));
+				EngineHost.Step(Program.Step);
+			}
+		}
+		finally
+		{
+			Enemy.Attacked -= onAttacked;
+		}
+
+		Assert.NotNull(attacker);
+		Assert.IsType(builder, on.Builder);
+		Assert.Contains(attacker, chasing);
+		Assert.Equal(before - 10, after);
+		Assert.Equal(Reasons[attacker.GetType()], Hero.LastAttacker);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void ABouldersContact_KillsAPedestrian()
+	{
+		Load("Level");
+		Wait(3.5f);
+		var canyon = Area<CanyonResources>("Canyon");
+		var boulder = Enemy.BuildEnemy(canyon.Enemies.OfType<Boulder>().First()).SetBlock(Hero.Block.Next.Next);
+		var orc = Enemy.BuildEnemy(canyon.Enemies.OfType<Orc>().First());
+		orc.SetPlace(boulder.Place, boulder.transform.localPosition + Vector3.back * 5);
+		boulder.Idle();
+		var died = new List<Enemy>();
+		Action<Enemy> onDied = died.Add;
+		Enemy.Died += onDied;
+		try
+		{
+			RunUntil(() => died.Any(), 3, "the boulder rolls over the orc");
+			Assert.Equal(new Enemy[] { orc }, died);
+			Assert.Equal(Enemy.States.Chase, boulder.State);
+			AssertNoErrors();
+		}
+		finally
+		{
+			Enemy.Died -= onDied;
 		}
 	}
 }
