@@ -93,7 +93,7 @@ public static class Placeholders
 	static readonly Kind[] Turns = K(typeof(LeftTurn), typeof(RightTurn), typeof(UpTurn), typeof(DownTurn));
 	static readonly Kind[] Decorations = K(typeof(Decoration), typeof(StoneDecoration));
 	static readonly Kind[] RoadStones = { N(typeof(CommonObstacle), "RoadStone1"), N(typeof(CommonObstacle), "RoadStone2"), N(typeof(CommonObstacle), "RoadStone3") };
-	static readonly Kind[] Cliffs = { N(typeof(CommonObstacle), "OverhangCliff1"), N(typeof(CommonObstacle), "OverhangCliff2") };
+	static readonly Kind[] Cliffs = { N(typeof(CommonObstacle), "Trunk"), N(typeof(CommonObstacle), "OverhangCliff1"), N(typeof(CommonObstacle), "OverhangCliff2") };
 
 	/// <summary>
 	/// What the arrays hold, by owner (type name or, for the road's resources, object name) and field.
@@ -368,7 +368,7 @@ public static class Placeholders
 		else if (c is Obstacle)
 		{
 			var box = b.Add<BoxCollider>(go);
-			var head = go.name.StartsWith("OverhangCliff");
+			var head = go.name.StartsWith("OverhangCliff") || go.name == "Trunk";
 			Box(box, new Vector3(0, head ? 2.1f : 0.6f, 0), new Vector3(1.5f, head ? 1.8f : 1.2f, 1f));
 			((Obstacle)c).HitCollider = box;
 		}

@@ -319,6 +319,7 @@ public class RoadTests : GameTest
 	[InlineData("Threshold", Constants.ReasonOfDeath.HitGroundBarricades)]
 	[InlineData("Overhang", Constants.ReasonOfDeath.HitRockShed)]
 	[InlineData("OverhangCliff2", Constants.ReasonOfDeath.HitRockShed)]
+	[InlineData("Trunk", Constants.ReasonOfDeath.HitWoodShed)]
 	[InlineData("RoadStone1", Constants.ReasonOfDeath.HitRock)]
 	[InlineData("Trolley", Constants.ReasonOfDeath.HitTrolley)]
 	public void HittingAnObstacleWithTheLastHealth_OpensSaveMe_AndTheGameOverShowsThatDeathsReason(string obstacle, Constants.ReasonOfDeath reason)
