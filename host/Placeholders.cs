@@ -19,10 +19,6 @@ public static class Placeholders
 
 	public const float ClipLength = 1f;
 
-	const int EnemyTargetLayer = 9;
-	const int PlayerMobLayer = 10;
-	const int PickupsLayer = 11;
-
 	public class Kind
 	{
 		public string Name;
@@ -203,8 +199,7 @@ public static class Placeholders
 	{
 		return (field == "Bullet" && !(owner is GrenadeLauncherRGP40))
 			|| (owner is MessageBox && field.EndsWith("Label") && field.StartsWith("Btn"))
-			|| (owner is InAppStoreWindow && field.EndsWith("GO"))
-			|| (owner is Game && field == "Level");
+			|| (owner is InAppStoreWindow && field.EndsWith("GO"));
 	}
 
 	public static bool IsPrefabField(Component owner, string field)
@@ -217,7 +212,7 @@ public static class Placeholders
 	/// </summary>
 	public static bool HoldsPrefabs(Component owner)
 	{
-		return owner is LevelResources || owner is CommonResources || owner is ZonesResources || owner is AudioContainer;
+		return owner is LevelResources || owner is CommonResources || owner is ZonesResources;
 	}
 
 	/// <summary>
@@ -283,11 +278,6 @@ public static class Placeholders
 			b.Child(go, "OnSprite", typeof(UISprite));
 			b.Child(go, "OffSprite", typeof(UISprite));
 		}
-		else if (c is ConfirmDialog)
-		{
-			b.Child(go, "YesBtn", typeof(UISprite));
-			b.Child(go, "NoBtn", typeof(UISprite));
-		}
 		else if (c is WeaponInfoTable)
 		{
 			foreach (var weapon in new[] { "Machete", "Handgun", "Shotgun", "GrenadeLauncherRGP40" })
@@ -305,13 +295,9 @@ public static class Placeholders
 		{
 			Clips(b, b.Child(go, "RubyIcon"), "StoreIconRotation");
 		}
-		else if (c is OptionsMenu)
-		{
-			b.Child(go, "Controls");
-		}
 		else if (c is Player)
 		{
-			go.layer = PlayerMobLayer;
+			go.layer = LayerMask.NameToLayer("PlayerMob");
 			var body = b.Add<CapsuleCollider>(b.Child(go, "Body"));
 			body.center = new Vector3(0, 1, 0);
 			b.Child(go, "TargetTrigger").transform.localPosition = new Vector3(0, 1, 0);
@@ -344,10 +330,6 @@ public static class Placeholders
 		{
 			b.Child(go, "Piece", typeof(Rigidbody));
 		}
-		else if (c is ThreeDSound)
-		{
-			b.Add<AudioSource>(go);
-		}
 		else if (c is Firearms)
 		{
 			// The muzzle flash's light, animated on each shot.
@@ -362,7 +344,7 @@ public static class Placeholders
 		}
 		else if (c is PickUp)
 		{
-			go.layer = PickupsLayer;
+			go.layer = LayerMask.NameToLayer("Pickups");
 			Box(b.Add<BoxCollider>(go), new Vector3(0, 0.5f, 0), Vector3.one);
 		}
 		else if (c is Obstacle)
@@ -379,10 +361,6 @@ public static class Placeholders
 		else if (c is BlockBase)
 		{
 			Block(b, (BlockBase)c);
-		}
-		else if (c is Place)
-		{
-			Box(go.GetComponent<BoxCollider>(), new Vector3(0, Height / 2, Length / 2), new Vector3(Width, Height, Length));
 		}
 	}
 
@@ -522,7 +500,7 @@ public static class Placeholders
 		{
 			var trigger = b.Child(go, name);
 			trigger.tag = name;
-			trigger.layer = EnemyTargetLayer;
+			trigger.layer = LayerMask.NameToLayer("EnemyTarget");
 			var head = name.StartsWith("Head");
 			Box(b.Add<BoxCollider>(trigger), new Vector3(0, head ? 1.75f : 0.9f, 0), head ? new Vector3(0.5f, 0.5f, 0.5f) : new Vector3(1, 1.8f, 1));
 		}
@@ -540,18 +518,18 @@ public static class Placeholders
 	}
 
 	/// <summary>
-	/// A place of a block: a trigger box from bottom to top, length long from its origin, and the
-	/// exit anchor (tagged FinishAnchor) at its far end.
+	/// A place of a block (a branch unless it is the start): a trigger box from bottom to top,
+	/// length long from its origin, and the exit anchor (tagged FinishAnchor) at its far end.
 	/// </summary>
-	static Place AddPlace(SceneBuilder b, GameObject block, string name, Place.Type kind, bool start, bool branch, Vector3 at, float length, float bottom, string exit, float exitYaw = 0)
+	static Place AddPlace(SceneBuilder b, GameObject block, string name, Place.Type kind, bool start, Vector3 at, float length, float bottom, string exit, float exitYaw = 0)
 	{
 		var go = b.Child(block, name);
 		go.transform.localPosition = at;
 		var place = b.Add<Place>(go);
 		place.Kind = kind;
 		place.Start = start;
-		place.Branch = branch;
-		place.Finish = exit != null || (start && !branch && !(block.GetComponent<BlockBase>() is Fork));
+		place.Branch = !start;
+		place.Finish = exit != null || (start && !(block.GetComponent<BlockBase>() is Fork));
 		place.GroundOffset = bottom;
 		// An overhang's place stays below its head-height trigger.
 		var top = bottom < 0 ? 0.5f : block.GetComponent<Overhang>() != null ? 1f : Height;
@@ -574,27 +552,27 @@ public static class Placeholders
 		{
 			// The hole lies below the road between the start and the way on; a jump clears it.
 			var pit = block is PitFork;
-			AddPlace(b, go, "Start", runnable, true, false, Vector3.zero, 3, 0, null);
-			AddPlace(b, go, pit ? "Top" : "Coast", runnable, false, true, new Vector3(0, 0, 8), Length, 0, pit ? "TopExit" : "CoastExit");
-			AddPlace(b, go, pit ? "Pit" : "River", pit ? Place.Type.FreeFall : Place.Type.Swimmable, false, true, new Vector3(0, 0, 3), 5, -Drop, pit ? "BottomExit" : "RiverExit");
+			AddPlace(b, go, "Start", runnable, true, Vector3.zero, 3, 0, null);
+			AddPlace(b, go, pit ? "Top" : "Coast", runnable, false, new Vector3(0, 0, 8), Length, 0, pit ? "TopExit" : "CoastExit");
+			AddPlace(b, go, pit ? "Pit" : "River", pit ? Place.Type.FreeFall : Place.Type.Swimmable, false, new Vector3(0, 0, 3), 5, -Drop, pit ? "BottomExit" : "RiverExit");
 		}
 		else if (block is RiverOut)
 		{
-			AddPlace(b, go, "River", Place.Type.Swimmable, true, false, Vector3.zero, 10, 0, null);
-			AddPlace(b, go, "LeftExit", runnable, false, true, new Vector3(-Width / 2, 0, 10), Length, 0, "ToRoadLeft", -90);
-			AddPlace(b, go, "RightExit", runnable, false, true, new Vector3(Width / 2, 0, 10), Length, 0, "ToRoadRight", 90);
+			AddPlace(b, go, "River", Place.Type.Swimmable, true, Vector3.zero, 10, 0, null);
+			AddPlace(b, go, "LeftExit", runnable, false, new Vector3(-Width / 2, 0, 10), Length, 0, "ToRoadLeft", -90);
+			AddPlace(b, go, "RightExit", runnable, false, new Vector3(Width / 2, 0, 10), Length, 0, "ToRoadRight", 90);
 		}
 		else if (block is CrossroadFork)
 		{
-			AddPlace(b, go, "Start", runnable, true, false, Vector3.zero, 5, 0, null);
-			AddPlace(b, go, "Left", runnable, false, true, new Vector3(-Width / 2, 0, 5), Length, 0, "LeftExit", -90);
-			AddPlace(b, go, "Right", runnable, false, true, new Vector3(Width / 2, 0, 5), Length, 0, "RightExit", 90);
+			AddPlace(b, go, "Start", runnable, true, Vector3.zero, 5, 0, null);
+			AddPlace(b, go, "Left", runnable, false, new Vector3(-Width / 2, 0, 5), Length, 0, "LeftExit", -90);
+			AddPlace(b, go, "Right", runnable, false, new Vector3(Width / 2, 0, 5), Length, 0, "RightExit", 90);
 		}
 		else
 		{
 			var length = block is UpTurn || block is DownTurn ? 2 * Length : Length;
 			var kind = block is River ? Place.Type.Swimmable : runnable;
-			AddPlace(b, go, block is RiverMiddle ? "RiverPlace" : "Place", kind, true, false, Vector3.zero, length, 0, null).IsOverhang = block is Overhang;
+			AddPlace(b, go, block is RiverMiddle ? "RiverPlace" : "Place", kind, true, Vector3.zero, length, 0, null).IsOverhang = block is Overhang;
 		}
 
 		if (block is Overhang)

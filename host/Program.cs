@@ -51,7 +51,7 @@ public static class Program
 	public static bool Execute(string line)
 	{
 		line = line.Trim();
-		if (line.Length == 0 || line.StartsWith("#"))
+		if (line.Length == 0)
 		{
 			return true;
 		}
@@ -105,7 +105,7 @@ public static class Program
 	/// A tap on the object, as NGUI's UICamera sends it: OnClick to the named object, or to the
 	/// button whose label reads the name.
 	/// </summary>
-	public static void Click(string name)
+	static void Click(string name)
 	{
 		var target = Find(name, true);
 		if (target == null)
@@ -119,7 +119,7 @@ public static class Program
 	/// <summary>
 	/// A key held for one frame.
 	/// </summary>
-	public static void Key(KeyCode key)
+	static void Key(KeyCode key)
 	{
 		EngineHost.SetKey(key, true);
 		EngineHost.Step(Step);
@@ -130,7 +130,7 @@ public static class Program
 	/// A drag from the middle of the screen, as FingerGestures reports it: up and down a tenth of
 	/// the screen's height, left and right 100 pixels.
 	/// </summary>
-	public static void Swipe(string direction)
+	static void Swipe(string direction)
 	{
 		var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		Vector2 delta;
@@ -161,7 +161,7 @@ public static class Program
 	/// A label's text, or whether a window (or any object) is shown; for one on the road (the
 	/// player, an enemy), its block and position.
 	/// </summary>
-	public static string Show(string name)
+	static string Show(string name)
 	{
 		var target = Find(name, false);
 		if (target == null)
@@ -184,7 +184,7 @@ public static class Program
 	/// ones only if no active one matches. A click may also name a label's text: it goes to the
 	/// label's button.
 	/// </summary>
-	public static GameObject Find(string name, bool button)
+	static GameObject Find(string name, bool button)
 	{
 		var all = EngineHost.AllSceneObjects();
 		foreach (var active in new[] { true, false })

@@ -14,8 +14,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class SceneBuilder
 {
-	private const int MaxDepth = 6;
-
 	/// <summary>
 	/// The UI sits apart from the road, so their colliders never meet.
 	/// </summary>
@@ -23,35 +21,24 @@ public class SceneBuilder
 
 	private readonly List<GameObject> _roots = new List<GameObject>();
 	private readonly List<Component> _singles = new List<Component>();
-	private readonly HashSet<Component> _filled = new HashSet<Component>();
 	private readonly Queue<Component> _pending = new Queue<Component>();
-	private readonly Dictionary<Component, int> _depth = new Dictionary<Component, int>();
 	private readonly Dictionary<Type, Component> _shared = new Dictionary<Type, Component>();
 	private readonly HashSet<GameObject> _prefabs = new HashSet<GameObject>();
-	private int _currentDepth;
 
 	/// <summary>
-	/// Makes Application.LoadLevel build its scenes here.
-	/// </summary>
-	public static void Install()
-	{
-		EngineHost.SceneLoader = Build;
-	}
-
-	/// <summary>
-	/// Loads a scene now, as Application.LoadLevel does at a frame's end: its objects are awake,
-	/// their Start comes with the next frame.
+	/// Makes Application.LoadLevel build its scenes here and loads a scene now, as LoadLevel does
+	/// at a frame's end: its objects are awake, their Start comes with the next frame.
 	/// </summary>
 	public static void Load(string scene)
 	{
-		Install();
+		EngineHost.SceneLoader = Build;
 		EngineHost.LoadLevel(scene);
 	}
 
 	/// <summary>
 	/// Builds the named scene into the current (empty) scene.
 	/// </summary>
-	public static void Build(string scene)
+	private static void Build(string scene)
 	{
 		var builder = new SceneBuilder();
 		if (scene == "MainMenu")
@@ -120,9 +107,7 @@ public class SceneBuilder
 	{
 		while (_pending.Count > 0)
 		{
-			var component = _pending.Dequeue();
-			_currentDepth = _depth[component];
-			Fill(component);
+			Fill(_pending.Dequeue());
 		}
 		Placeholders.Link(this);
 		foreach (var root in _roots)
@@ -137,7 +122,7 @@ public class SceneBuilder
 	/// A root of the scene, inactive until the scene is finished; its components are the scene's
 	/// own, which fields of their types point at.
 	/// </summary>
-	public GameObject Root(string name, params Type[] types)
+	private GameObject Root(string name, params Type[] types)
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
@@ -152,14 +137,12 @@ public class SceneBuilder
 	/// <summary>
 	/// A window of the scene named after its class, under the given parent.
 	/// </summary>
-	public Component Window(GameObject parent, Type type)
+	private void Window(GameObject parent, Type type)
 	{
-		var window = Add(Child(parent, type.Name), type);
-		Register(window);
-		return window;
+		Register(Add(Child(parent, type.Name), type));
 	}
 
-	public void Register(Component component)
+	private void Register(Component component)
 	{
 		_singles.Add(component);
 	}
@@ -175,7 +158,7 @@ public class SceneBuilder
 	/// <summary>
 	/// The scene's own component of exactly this type, if it has one.
 	/// </summary>
-	public Component Single(Type type)
+	private Component Single(Type type)
 	{
 		return _singles.FirstOrDefault(c => c.GetType() == type);
 	}
@@ -222,7 +205,7 @@ public class SceneBuilder
 		return go;
 	}
 
-	public bool IsPrefab(GameObject go)
+	private bool IsPrefab(GameObject go)
 	{
 		return _prefabs.Contains(go.transform.root.gameObject);
 	}
@@ -239,7 +222,10 @@ public class SceneBuilder
 			return component;
 		}
 		component = go.AddComponent(type);
-		Enqueue(component, _currentDepth + 1);
+		if (component is MonoBehaviour)
+		{
+			_pending.Enqueue(component);
+		}
 		Placeholders.Shape(this, component);
 		return component;
 	}
@@ -247,15 +233,6 @@ public class SceneBuilder
 	public T Add<T>(GameObject go) where T : Component
 	{
 		return (T)Add(go, typeof(T));
-	}
-
-	private void Enqueue(Component component, int depth)
-	{
-		if (component is MonoBehaviour && !_depth.ContainsKey(component))
-		{
-			_depth[component] = depth;
-			_pending.Enqueue(component);
-		}
 	}
 
 	#endregion
@@ -266,7 +243,7 @@ public class SceneBuilder
 	/// The fields Unity would serialize: public or [SerializeField], not static, readonly or
 	/// [NonSerialized], declared below MonoBehaviour.
 	/// </summary>
-	public static IEnumerable<FieldInfo> SerializedFields(Type type)
+	private static IEnumerable<FieldInfo> SerializedFields(Type type)
 	{
 		for (var t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 		{
@@ -282,10 +259,6 @@ public class SceneBuilder
 
 	private void Fill(Component component)
 	{
-		if (_currentDepth > MaxDepth || !_filled.Add(component))
-		{
-			return;
-		}
 		foreach (var field in SerializedFields(component.GetType()))
 		{
 			FillField(component, component, field);
@@ -304,16 +277,11 @@ public class SceneBuilder
 		{
 			if ((Object)value == null)
 			{
-				field.SetValue(target, Make(owner, field.Name, type));
+				field.SetValue(target, Make(owner, field.Name, type, false));
 			}
 		}
 		else if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
 		{
-			var list = (IList)value;
-			if (list != null && list.Count > 0)
-			{
-				return;
-			}
 			var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
 			var items = MakeMany(owner, field.Name, element);
 			if (type.IsArray)
@@ -327,7 +295,7 @@ public class SceneBuilder
 			}
 			else
 			{
-				list = (IList)Activator.CreateInstance(type);
+				var list = (IList)Activator.CreateInstance(type);
 				foreach (var item in items)
 				{
 					list.Add(item);
@@ -342,13 +310,9 @@ public class SceneBuilder
 				field.SetValue(target, "");
 			}
 		}
-		else if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
+		else if (value != null && type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
 		{
-			if (value == null)
-			{
-				value = Activator.CreateInstance(type, true);
-				field.SetValue(target, value);
-			}
+			// A serializable class the owner made (CommonResources.PickUps): its fields are filled too.
 			foreach (var inner in SerializedFields(type))
 			{
 				FillField(value, owner, inner);
@@ -369,10 +333,6 @@ public class SceneBuilder
 			result.AddRange(values);
 			return result;
 		}
-		if (!typeof(Object).IsAssignableFrom(element))
-		{
-			return result;
-		}
 		if (!IsPrefab(owner.gameObject))
 		{
 			result.AddRange(_singles.Where(c => element.IsInstanceOfType(c)).Cast<object>());
@@ -385,7 +345,7 @@ public class SceneBuilder
 		var names = new Dictionary<string, int>();
 		foreach (var kind in kinds)
 		{
-			var name = kind.Name ?? Placeholders.PrefabName(kind.Type) ?? (typeof(Component).IsAssignableFrom(kind.Type) || kind.Type == typeof(GameObject) ? kind.Type.Name : field);
+			var name = kind.Name ?? (typeof(Component).IsAssignableFrom(kind.Type) || kind.Type == typeof(GameObject) ? kind.Type.Name : field);
 			int count;
 			names.TryGetValue(name, out count);
 			names[name] = ++count;
@@ -396,11 +356,6 @@ public class SceneBuilder
 			}
 		}
 		return result;
-	}
-
-	private Object Make(Component owner, string field, Type type)
-	{
-		return Make(owner, field, type, false);
 	}
 
 	/// <summary>
@@ -486,10 +441,6 @@ public class SceneBuilder
 		if (type == typeof(AudioClip))
 		{
 			return new AudioClip(name, Placeholders.ClipLength);
-		}
-		if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
-		{
-			return null;
 		}
 		var asset = (Object)Activator.CreateInstance(type);
 		asset.name = name;

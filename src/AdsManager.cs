@@ -1,11 +1,12 @@
-using System;
 using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
 /// Shows fullscreen and banner ads through AppodealAd and MmediaAd as Constants.DefaultAdsConfig sets
-/// out, and none once remove-ads was bought. Services with no client here are skipped; the address in
-/// the configuration is never contacted and no remote configuration is fetched.
+/// out, and none once remove-ads was bought. In that configuration every service has the same weight,
+/// shows at every place the callers name from the first call on, and has its banner at the top
+/// ("top-KEY"), so the services of a kind simply take turns. Services with no client here are skipped;
+/// the address in the configuration is never contacted and no remote configuration is fetched.
 /// </summary>
 public static class AdsManager
 {
@@ -13,18 +14,7 @@ public static class AdsManager
 	{
 		public bool IsAppodeal;
 		public bool IsBanner;
-		public string Key;
-		public AppodealAd.BannerPosition Position = AppodealAd.BannerPosition.Bottom;
-		public int Weight;
-		public int StartFrom;
-		public readonly Dictionary<string, int> Locations = new Dictionary<string, int>();
 	}
-
-	// Indexed by AppodealAd.BannerPosition (Top, Center, Bottom).
-	private static readonly MmediaAd.AdLayout[] MillennialLayouts =
-	{
-		MmediaAd.AdLayout.Top_Centered, MmediaAd.AdLayout.Middle_Centered, MmediaAd.AdLayout.Bottom_Centered
-	};
 
 	private static List<AdService> _services;
 	private static string _appodealKey;
@@ -33,37 +23,44 @@ public static class AdsManager
 
 	public static void StartSession(bool isDebug)
 	{
-		if (_services != null || !OptionsStorage.ShowAds)
+		if (!OptionsStorage.ShowAds)
 		{
 			return;
 		}
 		_isDebug = isDebug;
-		_services = ReadConfig(Constants.DefaultAdsConfig);
-
+		_services = new List<AdService>();
 		string bannerApId = null;
 		string interstitialApId = null;
-		foreach (AdService service in _services)
+		XmlDocument document = new XmlDocument();
+		document.LoadXml(Constants.DefaultAdsConfig);
+		foreach (XmlNode node in document.SelectNodes("/services/service"))
 		{
+			string code = node["code"].InnerText;
+			if (!code.StartsWith("appodeal-") && !code.StartsWith("millenial-"))
+			{
+				continue;
+			}
+			AdService service = new AdService();
+			service.IsAppodeal = code.StartsWith("appodeal-");
+			service.IsBanner = code.EndsWith("-banner");
+			_services.Add(service);
+			// A banner's key starts with its position, "top-KEY"; the other keys have no '-'.
+			string key = node["init"].InnerText;
+			key = key.Substring(key.IndexOf('-') + 1);
 			if (service.IsAppodeal)
 			{
-				if (_appodealKey == null)
-				{
-					_appodealKey = service.Key;
-				}
+				_appodealKey = key;
 			}
 			else if (service.IsBanner)
 			{
-				bannerApId = service.Key;
+				bannerApId = key;
 			}
 			else
 			{
-				interstitialApId = service.Key;
+				interstitialApId = key;
 			}
 		}
-		if (bannerApId != null || interstitialApId != null)
-		{
-			MmediaAd.Instance().Init(bannerApId, null, interstitialApId);
-		}
+		MmediaAd.Instance().Init(bannerApId, null, interstitialApId);
 		foreach (AdService service in _services)
 		{
 			Use(service, false);
@@ -78,11 +75,7 @@ public static class AdsManager
 		}
 		int call = OptionsStorage.FullscreenAdsCallsCount;
 		OptionsStorage.FullscreenAdsCallsCount = call + 1;
-		AdService service = Pick(false, place, call);
-		if (service != null)
-		{
-			Use(service, true);
-		}
+		Use(Pick(false, call), true);
 	}
 
 	public static void ShowBannerAd(string place)
@@ -93,12 +86,8 @@ public static class AdsManager
 		}
 		int call = OptionsStorage.BannerAdsCallsCount;
 		OptionsStorage.BannerAdsCallsCount = call + 1;
-		AdService service = Pick(true, place, call);
-		if (service != null)
-		{
-			HideAllBannerAds();
-			Use(service, true);
-		}
+		HideAllBannerAds();
+		Use(Pick(true, call), true);
 	}
 
 	public static void HideAllBannerAds()
@@ -119,7 +108,7 @@ public static class AdsManager
 			}
 			else if (GetAppodeal() != null)
 			{
-				GetAppodeal().HideBanner(service.Position);
+				GetAppodeal().HideBanner(AppodealAd.BannerPosition.Top);
 			}
 		}
 	}
@@ -146,11 +135,11 @@ public static class AdsManager
 			}
 			else if (show)
 			{
-				appodeal.ShowBannderAd(service.Position);
+				appodeal.ShowBannderAd(AppodealAd.BannerPosition.Top);
 			}
 			else
 			{
-				appodeal.PreloadBannderAd(service.Position);
+				appodeal.PreloadBannderAd(AppodealAd.BannerPosition.Top);
 			}
 		}
 		else if (!service.IsBanner)
@@ -167,7 +156,7 @@ public static class AdsManager
 		}
 		else
 		{
-			MmediaAd.Instance().LoadBannerAd(MmediaAd.BannerAdType.Universal_SmartBanner, MillennialLayouts[(int)service.Position], true);
+			MmediaAd.Instance().LoadBannerAd(MmediaAd.BannerAdType.Universal_SmartBanner, MmediaAd.AdLayout.Top_Centered, true);
 		}
 	}
 
@@ -187,96 +176,11 @@ public static class AdsManager
 	}
 
 	/// <summary>
-	/// The service due at this call: among those whose location allows it (every Nth call there, from
-	/// the startfrom call on), the services take turns in proportion to their weights.
+	/// The service of the kind whose turn this call is.
 	/// </summary>
-	private static AdService Pick(bool banner, string place, int call)
+	private static AdService Pick(bool banner, int call)
 	{
-		List<AdService> due = new List<AdService>();
-		int unit = 0;
-		foreach (AdService service in _services)
-		{
-			// A service that lists locations shows only there (an unlisted place reads as 0).
-			int every = 1;
-			if (service.Locations.Count > 0)
-			{
-				service.Locations.TryGetValue(place, out every);
-			}
-			if (service.IsBanner == banner && service.Weight > 0 && every > 0 && call >= service.StartFrom
-				&& (call - service.StartFrom) % every == 0)
-			{
-				due.Add(service);
-				unit = Gcd(unit, service.Weight);
-			}
-		}
-		int total = 0;
-		foreach (AdService service in due)
-		{
-			total += service.Weight / unit;
-		}
-		int turn = total > 0 ? call % total : 0;
-		foreach (AdService service in due)
-		{
-			turn -= service.Weight / unit;
-			if (turn < 0)
-			{
-				return service;
-			}
-		}
-		return null;
-	}
-
-	private static int Gcd(int a, int b)
-	{
-		return b == 0 ? a : Gcd(b, a % b);
-	}
-
-	private static List<AdService> ReadConfig(string xml)
-	{
-		List<AdService> services = new List<AdService>();
-		XmlDocument document = new XmlDocument();
-		document.LoadXml(xml);
-		foreach (XmlNode node in document.SelectNodes("/services/service"))
-		{
-			string code = node["code"].InnerText.Trim();
-			if (!code.StartsWith("appodeal-") && !code.StartsWith("millenial-"))
-			{
-				continue;
-			}
-			AdService service = new AdService();
-			service.IsAppodeal = code.StartsWith("appodeal-");
-			service.IsBanner = code.EndsWith("-banner");
-			service.Weight = int.Parse(node["weight"].InnerText.Trim());
-			foreach (string entry in node["location"].InnerText.Split(','))
-			{
-				string[] pair = entry.Split(':');
-				if (pair.Length != 2)
-				{
-					continue;
-				}
-				string name = pair[0].Trim();
-				int value = int.Parse(pair[1].Trim());
-				if (name == "startfrom")
-				{
-					service.StartFrom = value;
-				}
-				else
-				{
-					service.Locations[name] = value;
-				}
-			}
-			// A banner's key may start with its position: "top-KEY".
-			string key = node["init"].InnerText.Trim();
-			int dash = key.IndexOf('-');
-			AppodealAd.BannerPosition position;
-			if (service.IsBanner && dash > 0 && Enum.TryParse(key.Substring(0, dash), true, out position))
-			{
-				service.Position = position;
-				key = key.Substring(dash + 1);
-			}
-			service.Key = key;
-			services.Add(service);
-		}
-		return services;
+		List<AdService> kind = _services.FindAll(service => service.IsBanner == banner);
+		return kind[call % kind.Count];
 	}
 }

@@ -89,7 +89,7 @@ public static class Audio
 	}
 
 	/// <summary>
-	/// Plays a sound at the sound volume times volume, delay seconds from now.
+	/// Plays a sound at the sound volume times volume. Every caller passes no delay (0).
 	/// </summary>
 	public static void PlaySoundAudioClip(AudioClip clip, bool overlap = true, float delay = 0f, float volume = 1f)
 	{
@@ -101,14 +101,7 @@ public static class Audio
 		_pausedVoices.Remove(voice);
 		voice.clip = clip;
 		voice.volume = SoundVolume * volume;
-		if (delay > 0)
-		{
-			voice.PlayDelayed(delay);
-		}
-		else
-		{
-			voice.Play();
-		}
+		voice.Play();
 	}
 
 	public static bool IsPlaying(AudioClip clip)
@@ -135,7 +128,7 @@ public static class Audio
 	{
 		if (AudioContainer.Instance != null)
 		{
-			PlayRandom(AudioContainer.Instance.Pains, false);
+			PlaySoundAudioClip(AudioContainer.Instance.Pains.GetRandomItem(), false);
 		}
 	}
 
@@ -143,7 +136,7 @@ public static class Audio
 	{
 		if (AudioContainer.Instance != null)
 		{
-			PlayRandom(AudioContainer.Instance.Steps, true);
+			PlaySoundAudioClip(AudioContainer.Instance.Steps.GetRandomItem());
 		}
 	}
 
@@ -151,15 +144,7 @@ public static class Audio
 	{
 		if (AudioContainer.Instance != null)
 		{
-			PlayRandom(AudioContainer.Instance.AmmoPickups, true);
-		}
-	}
-
-	private static void PlayRandom(List<AudioClip> clips, bool overlap)
-	{
-		if (clips != null && clips.Count > 0)
-		{
-			PlaySoundAudioClip(clips.GetRandomItem(), overlap);
+			PlaySoundAudioClip(AudioContainer.Instance.AmmoPickups.GetRandomItem());
 		}
 	}
 

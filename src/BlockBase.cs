@@ -94,7 +94,7 @@ public abstract class BlockBase : Cacheable
 	/// <summary>
 	/// The builder that attached the block.
 	/// </summary>
-	public RoadBuilderBase Builder { get; internal set; }
+	public RoadBuilderBase Builder { get; private set; }
 
 	public bool IsOverhang
 	{
@@ -167,7 +167,7 @@ public abstract class BlockBase : Cacheable
 
 	protected static Mobility GetMobileEntity(Collider collider)
 	{
-		return NGUITools.FindInParents<Mobility>(collider.gameObject);
+		return Entity.GetEntity<Mobility>(collider);
 	}
 
 	/// <summary>

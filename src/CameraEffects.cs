@@ -14,7 +14,7 @@ public static class CameraEffects
 	private static readonly Vector3 QuakeOffset = new Vector3(0.1f, 0.15f, 0f);
 
 	private static float _shakeEndTime;
-	private static Camera _shakeCamera;
+	private static PlayerCameraTracker _shakeTracker;
 
 	/// <summary>
 	/// Knocks the camera along the hit's direction and back.
@@ -45,29 +45,20 @@ public static class CameraEffects
 	}
 
 	/// <summary>
-	/// Swings the camera by offset and back, loops times (an even count ends where it began). A
-	/// camera that follows the player gets the tracker's DeltaPosition swung, since the tracker
-	/// sets its position every frame. A shake still running is not interrupted.
+	/// Swings the camera by offset and back, loops times (an even count ends where it began),
+	/// through the tracker's DeltaPosition, since the tracker sets the camera's position every
+	/// frame. A shake still running is not interrupted.
 	/// </summary>
 	private static void Shake(Vector3 offset, float time, int loops)
 	{
-		var camera = Camera.main;
-		if (camera == null || (camera == _shakeCamera && Time.time < _shakeEndTime))
+		var tracker = PlayerCameraTracker.Instance;
+		if (tracker == null || (tracker == _shakeTracker && Time.time < _shakeEndTime))
 		{
 			return;
 		}
-		// A shake belongs to its camera: the camera of a newly loaded scene starts still.
-		_shakeCamera = camera;
+		// A shake belongs to its tracker: the camera of a newly loaded scene starts still.
+		_shakeTracker = tracker;
 		_shakeEndTime = Time.time + time * loops;
-		var parms = new TweenParms().Loops(loops, LoopType.Yoyo);
-		var tracker = camera.GetComponent<PlayerCameraTracker>();
-		if (tracker != null)
-		{
-			HOTween.To(tracker, time, parms.Prop("DeltaPosition", tracker.DeltaPosition + offset));
-		}
-		else
-		{
-			HOTween.To(camera.transform, time, parms.Prop("localPosition", camera.transform.localPosition + offset));
-		}
+		HOTween.To(tracker, time, new TweenParms().Loops(loops, LoopType.Yoyo).Prop("DeltaPosition", tracker.DeltaPosition + offset));
 	}
 }

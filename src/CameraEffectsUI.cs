@@ -13,16 +13,10 @@ public class CameraEffectsUI : PanelWindow
 	public UISprite BloodSplash;
 	public UISprite FilmFrame;
 
-	private bool _isFilmShown;
-
 	private void Awake()
 	{
-		// Both start invisible, unless the film was started before the panel woke.
 		BloodSplash.alpha = 0;
-		if (!_isFilmShown)
-		{
-			FilmFrame.alpha = 0;
-		}
+		FilmFrame.alpha = 0;
 	}
 
 	/// <summary>
@@ -39,7 +33,6 @@ public class CameraEffectsUI : PanelWindow
 
 	public void ShowFilm(bool value)
 	{
-		_isFilmShown = value;
 		HOTween.Kill(FilmFrame);
 		HOTween.To(FilmFrame, FilmFadeTime, new TweenParms().Prop("alpha", value ? 1f : 0f)
 			.UpdateType(UpdateType.TimeScaleIndependentUpdate));

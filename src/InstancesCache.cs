@@ -7,14 +7,12 @@ using UnityEngine;
 /// </summary>
 public class InstancesCache
 {
-	readonly string _name;
 	readonly Dictionary<string, List<Cacheable>> _pools = new Dictionary<string, List<Cacheable>>();
 	readonly Dictionary<Cacheable, Cacheable> _prefabs = new Dictionary<Cacheable, Cacheable>();
 	readonly HashSet<Cacheable> _cached = new HashSet<Cacheable>();
 
 	public InstancesCache(string name)
 	{
-		_name = name;
 	}
 
 	public T Get<T>(T prefab) where T : Cacheable
@@ -77,10 +75,5 @@ public class InstancesCache
 	public bool IsCached(Cacheable instance)
 	{
 		return _cached.Contains(instance);
-	}
-
-	public override string ToString()
-	{
-		return string.Format("(InstancesCache: {0}, {1} cached)", _name, _cached.Count);
 	}
 }

@@ -71,8 +71,7 @@ public abstract class RoadBuilder<T> : RoadBuilderBase where T : LevelResources
 			if (!_factory.MoveNext())
 				return;
 
-			if (_factory.Current != null)
-				Attach(_factory.Current, Zone);
+			Attach(_factory.Current, Zone);
 		}
 	}
 
@@ -97,7 +96,7 @@ public abstract class RoadBuilder<T> : RoadBuilderBase where T : LevelResources
 	/// spots), idle when asked. While Player.LeaveCreateBlockWithoutAnimals is above 0 a block gets
 	/// none, and each such block counts it down by one.
 	/// </summary>
-	protected Enemy BuildEnemy(BlockBase block, bool idle)
+	protected void BuildEnemy(BlockBase block, bool idle)
 	{
 		if (block != _enemyBlock)
 		{
@@ -108,15 +107,14 @@ public abstract class RoadBuilder<T> : RoadBuilderBase where T : LevelResources
 		}
 
 		if (_isEnemyBlockEmpty)
-			return null;
+			return;
 
 		var prefab = Area.Enemies.Where(e => !(e is Flying) || block.SpawnSpots.Any()).GetRandomItem();
 		if (prefab == null)
-			return null;
+			return;
 
 		var enemy = Enemy.BuildEnemy(prefab).SetBlock(block);
 		if (idle)
 			enemy.Idle();
-		return enemy;
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// A builder of one stretch of road. It is listed in its controller's Builders from its creation
@@ -43,7 +42,7 @@ public abstract class RoadBuilderBase
 		if (!keepThePath)
 		{
 			// With its own blocks go those of the paths kept by builders already gone.
-			foreach (var block in _blocks.Where(IsMine).ToArray())
+			foreach (var block in _blocks.ToArray())
 			{
 				if (!IsMine(block))
 					continue;

@@ -144,10 +144,10 @@ public class MainMenuTests : GameTest
 		options.MusicUISlider.sliderValue = 0.3f;
 		options.SoundUISlider.sliderValue = 0.4f;
 		Assert.Equal(0.3f, OptionsStorage.MusicVolume);
-		Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusicValue"));
+		Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusicValue", 0f));
 		Assert.Equal(0.3f, Music().volume);
 		Assert.Equal(0.4f, OptionsStorage.SoundVolume);
-		Assert.Equal(0.4f, PlayerPrefs.GetFloat("SoundValue"));
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("SoundValue", 0f));
 
 		Click("TurorialRadioButton");
 		Assert.False(OptionsStorage.Tutorial);
@@ -195,7 +195,7 @@ public class MainMenuTests : GameTest
 		Assert.Equal(0.8f, options.MusicUISlider.sliderValue);
 		Assert.Equal("Crosshair", options.CrosshairImageSelector.Image);
 		Assert.True(options.TurorialRadioButton.Enabled);
-		Assert.Equal(0.8f, PlayerPrefs.GetFloat("MusicValue"));
+		Assert.Equal(0.8f, PlayerPrefs.GetFloat("MusicValue", 0f));
 		AssertNoErrors();
 	}
 

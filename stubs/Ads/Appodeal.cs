@@ -102,20 +102,11 @@ public interface IAppodealAdsClient
 	bool isShown(int adTypes);
 }
 
+// AndroidAppodealClient calls a listener's methods by name, as the Java side does.
 public interface IInterstitialAdListener
 {
-	void onInterstitialLoaded();
-	void onInterstitialFailedToLoad();
-	void onInterstitialShown();
-	void onInterstitialClosed();
-	void onInterstitialClicked();
 }
 
 public interface IRewardedVideoAdListener
 {
-	void onRewardedVideoLoaded();
-	void onRewardedVideoFailedToLoad();
-	void onRewardedVideoShown();
-	void onRewardedVideoFinished(int amount, string name);
-	void onRewardedVideoClosed();
 }

@@ -2,19 +2,15 @@
 using System;
 
 /// <summary>
-/// The calls MmediaAdAndroid makes to the Java side through the project's native helper.
+/// The project's bridge to the Java side; there is no Java side here, so nothing calls it.
 /// </summary>
 public interface IMmediaAdNativeHelper
 {
-	void CreateInstance(string className, string instanceMethod);
-	void Call(string methodName, params object[] args);
-	void Call(string methodName, string signature, object arg);
-	ReturnType Call<ReturnType>(string methodName, params object[] args);
 }
 
 /// <summary>
-/// Android bridge. There is no Java VM here, so the helper is kept but never called: the ads are
-/// held in memory and their notices are sent to MmediaAdAgent. An interstitial closes as soon as it
+/// Android bridge. There is no Java VM here, so the native helper is not used: the ads are held in
+/// memory and their notices are sent to MmediaAdAgent. An interstitial closes as soon as it
 /// is shown; a banner stays shown until hidden.
 /// </summary>
 public class MmediaAdAndroid
@@ -23,7 +19,6 @@ public class MmediaAdAndroid
 
 	private static MmediaAdAndroid _instance;
 
-	private IMmediaAdNativeHelper _helper;
 	private string _bannerApId;
 	private string _rectangleApId;
 	private string _interstitialApId;
@@ -50,7 +45,6 @@ public class MmediaAdAndroid
 
 	public void SetNativeHelper(IMmediaAdNativeHelper helper)
 	{
-		_helper = helper;
 	}
 
 	public void Init(string bannerApId, string rectangleApId, string interstitialApId)

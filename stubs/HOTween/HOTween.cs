@@ -38,20 +38,17 @@ namespace Holoville.HOTween
 		}
 
 		/// <summary>
-		/// Stops the target's tweens where they are, without their OnComplete; returns how many.
+		/// Stops the target's tweens where they are, without their OnComplete.
 		/// </summary>
-		public static int Kill(object p_target)
+		public static void Kill(object p_target)
 		{
-			int count = 0;
 			for (int i = _tweens.Count - 1; i >= 0; i--)
 			{
 				if (object.ReferenceEquals(_tweens[i].target, p_target))
 				{
 					Remove(_tweens[i]);
-					count++;
 				}
 			}
-			return count;
 		}
 
 		/// <summary>

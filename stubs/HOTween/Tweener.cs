@@ -1,4 +1,4 @@
-// Stand-in for the HOTween plug-in's tweens (ABSTweenComponent, Tweener); not the real HOTween.
+// Stand-in for the HOTween plug-in's tweens (Tweener); not the real HOTween.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,33 +7,13 @@ using UnityEngine;
 
 namespace Holoville.HOTween
 {
-	public abstract class ABSTweenComponent
-	{
-		internal bool complete;
-		internal bool destroyed;
-
-		public bool isComplete
-		{
-			get { return complete; }
-		}
-
-		/// <summary>
-		/// For a coroutine to yield on: ends when the tween completes or is killed.
-		/// </summary>
-		public IEnumerator WaitForCompletion()
-		{
-			while (!complete && !destroyed)
-			{
-				yield return null;
-			}
-		}
-	}
-
 	/// <summary>
 	/// One tween of a target's named members, advanced by the HOTween updater.
 	/// </summary>
-	public class Tweener : ABSTweenComponent
+	public class Tweener
 	{
+		internal bool complete;
+		internal bool destroyed;
 		internal readonly object target;
 		internal readonly List<ABSTweenPlugin> plugins = new List<ABSTweenPlugin>();
 		private readonly float _duration;
@@ -56,6 +36,22 @@ namespace Holoville.HOTween
 				{
 					Debug.LogWarning(string.Format("HOTween: {0} has no field or property '{1}'", target.GetType().Name, plugin.propName));
 				}
+			}
+		}
+
+		public bool isComplete
+		{
+			get { return complete; }
+		}
+
+		/// <summary>
+		/// For a coroutine to yield on: ends when the tween completes or is killed.
+		/// </summary>
+		public IEnumerator WaitForCompletion()
+		{
+			while (!complete && !destroyed)
+			{
+				yield return null;
 			}
 		}
 

@@ -8,7 +8,6 @@ using UnityEngine;
 public abstract class UIWidget : MonoBehaviour
 {
 	private Color _color = Color.white;
-	private Texture _mainTexture;
 
 	public Color color
 	{
@@ -22,11 +21,7 @@ public abstract class UIWidget : MonoBehaviour
 		set { _color = new Color(_color.r, _color.g, _color.b, value); }
 	}
 
-	public Texture mainTexture
-	{
-		get { return _mainTexture; }
-		set { _mainTexture = value; }
-	}
+	public Texture mainTexture { get; set; }
 }
 
 public class UILabel : UIWidget
@@ -42,24 +37,14 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	private UIAtlas _atlas;
-	private string _spriteName;
 	private float _fillAmount = 1f;
 
 	/// <summary>
 	/// The atlas the sprite names come from (set by the scene).
 	/// </summary>
-	public UIAtlas atlas
-	{
-		get { return _atlas; }
-		set { _atlas = value; }
-	}
+	public UIAtlas atlas { get; set; }
 
-	public string spriteName
-	{
-		get { return _spriteName; }
-		set { _spriteName = value; }
-	}
+	public string spriteName { get; set; }
 
 	public float fillAmount
 	{

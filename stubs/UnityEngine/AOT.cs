@@ -4,13 +4,10 @@ using System;
 namespace AOT
 {
 	/// <summary>
-	/// Marks a static method that native code calls back; it has no effect here.
+	/// Nothing applies it here: src only names its namespace (using AOT;).
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Method)]
 	public class MonoPInvokeCallbackAttribute : Attribute
 	{
-		public MonoPInvokeCallbackAttribute(Type type)
-		{
-		}
 	}
 }

@@ -6,12 +6,8 @@ namespace UnityEngine
 	/// <summary>
 	/// There is no Java VM here: calls do nothing and return their type's default (null for objects).
 	/// </summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
-		public AndroidJavaObject(string className, params object[] args)
-		{
-		}
-
 		public void Call(string methodName, params object[] args)
 		{
 		}
@@ -35,15 +31,11 @@ namespace UnityEngine
 		{
 			return IntPtr.Zero;
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className)
+		public AndroidJavaClass(string className)
 		{
 		}
 	}

@@ -7,12 +7,8 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
 		Once = 1,
-		Clamp = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Loop = 2
 	}
 
 	/// <summary>
@@ -24,18 +20,14 @@ namespace UnityEngine
 		private float _frameRate = 60;
 		private WrapMode _wrapMode;
 
-		public AnimationClip()
-		{
-		}
-
 		public AnimationClip(string name, float length)
 		{
 			this.name = name;
 			_length = length;
 		}
 
-		public float length { get { return _length; } set { _length = value; } }
-		public float frameRate { get { return _frameRate; } set { _frameRate = value; } }
+		public float length { get { return _length; } }
+		public float frameRate { get { return _frameRate; } }
 		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
 	}
 
@@ -45,31 +37,25 @@ namespace UnityEngine
 	/// </summary>
 	public sealed class AnimationState
 	{
-		private readonly Animation _owner;
 		private readonly AnimationClip _clip;
 		private readonly string _name;
 		private bool _enabled;
 		private float _time;
 		private float _stamp;
 		private float _speed = 1;
-		private float _weight;
 		private int _layer;
-		private WrapMode _wrapMode;
 
-		internal AnimationState(Animation owner, AnimationClip clip, string name)
+		internal AnimationState(AnimationClip clip, string name)
 		{
-			_owner = owner;
 			_clip = clip;
 			_name = name;
-			_wrapMode = clip.wrapMode;
 		}
 
-		internal AnimationState CopyFor(Animation owner)
+		internal AnimationState Copy()
 		{
-			var copy = new AnimationState(owner, _clip, _name);
+			var copy = new AnimationState(_clip, _name);
 			copy._speed = _speed;
 			copy._layer = _layer;
-			copy._wrapMode = _wrapMode;
 			return copy;
 		}
 
@@ -77,57 +63,16 @@ namespace UnityEngine
 		public AnimationClip clip { get { return _clip; } }
 		public float length { get { return _clip.length; } }
 		public int layer { get { return _layer; } set { _layer = value; } }
-		public float weight { get { return _weight; } set { _weight = value; } }
-		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
 
 		public float speed
 		{
 			get { return _speed; }
 			set
 			{
-				Rebase();
+				_time = CurrentTime;
+				_stamp = Time.time;
 				_speed = value;
 			}
-		}
-
-		public float time
-		{
-			get
-			{
-				_owner.Advance();
-				return CurrentTime;
-			}
-			set
-			{
-				_time = value;
-				_stamp = Time.time;
-			}
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0 ? time / length : 0; }
-			set { time = value * length; }
-		}
-
-		public bool enabled
-		{
-			get
-			{
-				_owner.Advance();
-				return _enabled;
-			}
-			set
-			{
-				Rebase();
-				_enabled = value;
-			}
-		}
-
-		private void Rebase()
-		{
-			_time = CurrentTime;
-			_stamp = Time.time;
 		}
 
 		private float CurrentTime
@@ -139,11 +84,7 @@ namespace UnityEngine
 
 		internal bool Loops
 		{
-			get
-			{
-				WrapMode mode = _wrapMode != WrapMode.Default ? _wrapMode : _owner.wrapMode;
-				return mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever;
-			}
+			get { return _clip.wrapMode == WrapMode.Loop; }
 		}
 
 		internal bool IsPlaying
@@ -162,7 +103,6 @@ namespace UnityEngine
 		internal void Begin(float at)
 		{
 			_enabled = true;
-			_weight = 1;
 			_time = 0;
 			_stamp = at;
 		}
@@ -170,7 +110,6 @@ namespace UnityEngine
 		internal void Halt()
 		{
 			_enabled = false;
-			_weight = 0;
 			_time = 0;
 		}
 	}
@@ -186,23 +125,14 @@ namespace UnityEngine
 		[NonSerialized]
 		private List<AnimationState> _queue = new List<AnimationState>();
 		private AnimationClip _clip;
-		private WrapMode _wrapMode;
 
 		/// <summary>
-		/// The default clip (played by Play()); setting it adds its state if missing.
+		/// The default clip (the first one added; played by Play()).
 		/// </summary>
 		public AnimationClip clip
 		{
 			get { return _clip; }
-			set
-			{
-				_clip = value;
-				if (value != null && _states.Find(s => s.clip == value) == null)
-					_states.Add(new AnimationState(this, value, value.name));
-			}
 		}
-
-		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
 
 		/// <summary>
 		/// The state of that name, null if there is none.
@@ -215,23 +145,9 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			_states.RemoveAll(s => s.name == newName);
-			_states.Add(new AnimationState(this, clip, newName));
+			_states.Add(new AnimationState(clip, newName));
 			if (_clip == null)
 				_clip = clip;
-		}
-
-		public int GetClipCount()
-		{
-			return _states.Count;
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				Advance();
-				return _states.Exists(s => s.IsPlaying);
-			}
 		}
 
 		public bool IsPlaying(string name)
@@ -345,7 +261,7 @@ namespace UnityEngine
 		protected internal override void OnCloned(Component original)
 		{
 			foreach (AnimationState state in ((Animation)original)._states)
-				_states.Add(state.CopyFor(this));
+				_states.Add(state.Copy());
 		}
 	}
 }

@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine.Application, NetworkReachability); not the real engine.
+using System;
+
 namespace UnityEngine
 {
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
@@ -25,15 +26,14 @@ namespace UnityEngine
 			set { _targetFrameRate = value; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		/// <summary>Set by the host (EngineHost.Reachability).</summary>
+		/// <summary>From the GAME_REACHABILITY environment variable: "none" is NotReachable, else ReachableViaLocalAreaNetwork.</summary>
 		public static NetworkReachability internetReachability
 		{
-			get { return EngineHost.Reachability; }
+			get
+			{
+				string env = Environment.GetEnvironmentVariable("GAME_REACHABILITY");
+				return string.Equals(env, "none", StringComparison.OrdinalIgnoreCase) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
 		}
 
 		/// <summary>The level loads at the end of the frame: scene objects go (but DontDestroyOnLoad ones) and EngineHost.SceneLoader builds it.</summary>

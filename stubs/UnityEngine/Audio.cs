@@ -10,17 +10,13 @@ namespace UnityEngine
 	{
 		private float _length;
 
-		public AudioClip()
-		{
-		}
-
 		public AudioClip(string name, float length)
 		{
 			this.name = name;
 			_length = length;
 		}
 
-		public float length { get { return _length; } set { _length = value; } }
+		public float length { get { return _length; } }
 	}
 
 	/// <summary>
@@ -31,9 +27,7 @@ namespace UnityEngine
 	{
 		private AudioClip _clip;
 		private float _volume = 1;
-		private float _pitch = 1;
 		private bool _loop;
-		private bool _mute;
 		[NonSerialized]
 		private bool _playing;
 		[NonSerialized]
@@ -45,9 +39,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return _pitch; } set { _pitch = value; } }
 		public bool loop { get { return _loop; } set { _loop = value; } }
-		public bool mute { get { return _mute; } set { _mute = value; } }
 
 		public bool isPlaying
 		{
@@ -66,13 +58,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				float t = _playing && !_paused ? _time + Math.Max(0, Time.realtimeSinceStartup - _stamp) * Math.Abs(_pitch) : _time;
+				float t = _playing && !_paused ? _time + Math.Max(0, Time.realtimeSinceStartup - _stamp) : _time;
 				return _loop && _clip != null && _clip.length > 0 ? Mathf.Repeat(t, _clip.length) : t;
-			}
-			set
-			{
-				_time = value;
-				_stamp = Time.realtimeSinceStartup;
 			}
 		}
 
@@ -88,15 +75,6 @@ namespace UnityEngine
 			_stamp = Time.realtimeSinceStartup;
 			_playing = true;
 			_paused = false;
-		}
-
-		/// <summary>
-		/// Plays as Play does, its time starting delay seconds from now.
-		/// </summary>
-		public void PlayDelayed(float delay)
-		{
-			Play();
-			_stamp += delay;
 		}
 
 		public void Pause()
@@ -118,10 +96,6 @@ namespace UnityEngine
 		/// Fires a sound over the source's own; it changes nothing of the source.
 		/// </summary>
 		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 		}
 	}

@@ -5,22 +5,16 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Renders nothing. Converts points with a plain projection from its transform (scale ignored) over the whole
-	/// screen: perspective with a vertical fieldOfView, or orthographic with half-height orthographicSize;
-	/// aspect is Screen.width / Screen.height. Viewport (0,0) is bottom left, (1,1) top right; z is the distance
-	/// along the camera's forward axis.
+	/// screen: perspective with a vertical field of view of 60 degrees; aspect is Screen.width / Screen.height.
+	/// Viewport (0,0) is bottom left, (1,1) top right; z is the distance along the camera's forward axis.
 	/// </summary>
 	public class Camera : Behaviour
 	{
 		private float _fieldOfView = 60;
 		private float _nearClipPlane = 0.3f;
-		private bool _orthographic;
-		private float _orthographicSize = 5;
 		private float[] _layerCullDistances = new float[32];
 
-		public float fieldOfView { get { return _fieldOfView; } set { _fieldOfView = value; } }
 		public float nearClipPlane { get { return _nearClipPlane; } set { _nearClipPlane = value; } }
-		public bool orthographic { get { return _orthographic; } set { _orthographic = value; } }
-		public float orthographicSize { get { return _orthographicSize; } set { _orthographicSize = value; } }
 
 		public float[] layerCullDistances
 		{
@@ -63,7 +57,7 @@ namespace UnityEngine
 		/// </summary>
 		private Vector2 HalfSize(float z)
 		{
-			float halfHeight = _orthographic ? _orthographicSize : (float)Math.Tan(_fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+			float halfHeight = (float)Math.Tan(_fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
 			return new Vector2(halfHeight * Aspect, halfHeight);
 		}
 

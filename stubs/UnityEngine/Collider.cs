@@ -69,8 +69,6 @@ namespace UnityEngine
 		private int _direction = 1;
 
 		public Vector3 center { get { return _center; } set { _center = value; } }
-		public float radius { get { return _radius; } set { _radius = value; } }
-		public float height { get { return _height; } set { _height = value; } }
 
 		/// <summary>
 		/// The axis of the capsule's length: 0 x, 1 y, 2 z.

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component, UnityEngine.Behaviour); not the real engine.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -21,12 +19,6 @@ namespace UnityEngine
 		{
 			get { return _gameObject != null ? _gameObject.name : base.name; }
 			set { _gameObject.name = value; }
-		}
-
-		public string tag
-		{
-			get { return _gameObject.tag; }
-			set { _gameObject.tag = value; }
 		}
 
 		public Animation animation
@@ -59,19 +51,9 @@ namespace UnityEngine
 			get { return GetComponent<Renderer>(); }
 		}
 
-		public Rigidbody rigidbody
-		{
-			get { return GetComponent<Rigidbody>(); }
-		}
-
 		public bool CompareTag(string tag)
 		{
 			return _gameObject.CompareTag(tag);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return _gameObject.GetComponent(type);
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -113,11 +95,6 @@ namespace UnityEngine
 		{
 			if (_dead)
 				return;
-			if (this is Transform)
-			{
-				Debug.LogError("Destroying the transform component is not allowed.");
-				return;
-			}
 			Behaviour b = this as Behaviour;
 			if (b != null)
 				b.Sleep();

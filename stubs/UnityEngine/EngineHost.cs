@@ -7,7 +7,7 @@ namespace UnityEngine
 	/// <summary>What the host and the tests use to drive the engine stand-in: scenes, frames, input and settings.</summary>
 	public static class EngineHost
 	{
-		/// <summary>Builds the named scene; called by level loads (with Loading on).</summary>
+		/// <summary>Builds the named scene; called by LoadLevel.</summary>
 		public static Action<string> SceneLoader;
 
 		/// <summary>(type, text) of every Debug.Log* call and logged exception; type is Log, Warning, Error or Exception.</summary>
@@ -16,41 +16,11 @@ namespace UnityEngine
 		internal static bool _loading;
 		internal static bool _quitRequested;
 		private static bool _quitSent;
-		private static NetworkReachability _reachability = DefaultReachability();
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested
 		{
 			get { return _quitRequested; }
-		}
-
-		/// <summary>Defaults to the GAME_REACHABILITY environment variable: "none" is NotReachable, else ReachableViaLocalAreaNetwork.</summary>
-		public static NetworkReachability Reachability
-		{
-			get { return _reachability; }
-			set { _reachability = value; }
-		}
-
-		/// <summary>
-		/// While true, objects built are in the scene (found by FindObjectsOfType) but get no Awake/OnEnable,
-		/// as while Unity loads a scene; set false, every live object not yet woken gets Awake and OnEnable,
-		/// root by root in creation order.
-		/// </summary>
-		public static bool Loading
-		{
-			get { return _loading; }
-			set
-			{
-				_loading = value;
-				if (!value)
-				{
-					foreach (GameObject go in GameObject.All.ToArray())
-					{
-						if (go.transform._parent == null)
-							go.Activate();
-					}
-				}
-			}
 		}
 
 		/// <summary>Every live GameObject of the scene, active or not, in creation order.</summary>
@@ -76,14 +46,17 @@ namespace UnityEngine
 		/// <summary>A child of a prefab, with identity local position, rotation and scale.</summary>
 		public static GameObject CreatePrefab(string name, Transform parent)
 		{
-			if (parent == null)
-				return CreatePrefab(name);
 			GameObject go = new GameObject(name);
 			go.transform.SetParentInternal(parent);
 			return go;
 		}
 
-		/// <summary>Loads a level now: scene objects go (but DontDestroyOnLoad ones), loadedLevelName is set, SceneLoader builds it with Loading on, then it wakes.</summary>
+		/// <summary>
+		/// Loads a level now: scene objects go (but DontDestroyOnLoad ones), loadedLevelName is set and
+		/// SceneLoader builds it. While it builds, objects are in the scene (found by FindObjectsOfType) but
+		/// get no Awake/OnEnable, as while Unity loads a scene; then every live object not yet woken gets
+		/// Awake and OnEnable, root by root in creation order.
+		/// </summary>
 		public static void LoadLevel(string name)
 		{
 			foreach (GameObject go in GameObject.All.ToArray())
@@ -92,12 +65,6 @@ namespace UnityEngine
 					go.DestroyNow();
 			}
 			Application._loadedLevelName = name;
-			if (SceneLoader == null)
-			{
-				Debug.LogWarning("No scene loader for level " + name);
-				return;
-			}
-			bool wasLoading = _loading;
 			_loading = true;
 			try
 			{
@@ -107,7 +74,12 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			Loading = wasLoading;
+			_loading = false;
+			foreach (GameObject go in GameObject.All.ToArray())
+			{
+				if (go.transform._parent == null)
+					go.Activate();
+			}
 		}
 
 		/// <summary>
@@ -147,30 +119,23 @@ namespace UnityEngine
 				Step(step);
 		}
 
-		/// <summary>OnApplicationPause(paused) (or OnApplicationPause()) to every live behaviour.</summary>
-		public static void SendApplicationPause(bool paused)
-		{
-			MonoBehaviour.Broadcast("OnApplicationPause", paused, typeof(bool));
-		}
-
 		/// <summary>OnApplicationQuit to every live behaviour (once), then PlayerPrefs.Save.</summary>
 		public static void SendApplicationQuit()
 		{
 			if (_quitSent)
 				return;
 			_quitSent = true;
-			MonoBehaviour.Broadcast("OnApplicationQuit", null, null);
+			MonoBehaviour.Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
 
 		/// <summary>
 		/// Destroys every object at once (DontDestroyOnLoad ones and prefabs too) and clears the stand-in's
-		/// state: time, input, screen size, pending loads and destroys, quit, reachability; PlayerPrefs held in
+		/// state: time, input, screen size, pending loads and destroys, quit; PlayerPrefs held in
 		/// memory are dropped unsaved (read again from the file at next use).
 		/// </summary>
 		public static void Reset()
 		{
-			_loading = false;
 			for (int pass = 0; pass < 10 && GameObject.All.Count > 0; pass++)
 			{
 				foreach (GameObject go in GameObject.All.ToArray())
@@ -192,28 +157,11 @@ namespace UnityEngine
 			PlayerPrefs.Discard();
 			_quitRequested = false;
 			_quitSent = false;
-			_reachability = DefaultReachability();
 		}
 
 		public static void SetKey(KeyCode key, bool down)
 		{
 			Input.SetKey(key, down);
-		}
-
-		/// <summary>The touches Input reports until the next call.</summary>
-		public static void SetTouches(params Touch[] touches)
-		{
-			Input._touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-		}
-
-		public static void SetAcceleration(Vector3 a)
-		{
-			Input._acceleration = a;
-		}
-
-		public static void SetMousePosition(Vector3 p)
-		{
-			Input._mousePosition = p;
 		}
 
 		public static void SetScreenSize(int width, int height)
@@ -227,12 +175,6 @@ namespace UnityEngine
 			Console.Out.WriteLine("[" + type + "] " + text);
 			if (Logged != null)
 				Logged(type, text);
-		}
-
-		private static NetworkReachability DefaultReachability()
-		{
-			string env = Environment.GetEnvironmentVariable("GAME_REACHABILITY");
-			return string.Equals(env, "none", StringComparison.OrdinalIgnoreCase) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 }

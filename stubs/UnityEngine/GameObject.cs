@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver
 	}
 
@@ -20,10 +19,6 @@ namespace UnityEngine
 		internal bool _building;
 		internal bool _dontDestroyOnLoad;
 		private readonly Transform _transform;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -51,11 +46,6 @@ namespace UnityEngine
 		public Collider collider
 		{
 			get { return GetComponent<Collider>(); }
-		}
-
-		public Renderer renderer
-		{
-			get { return GetComponent<Renderer>(); }
 		}
 
 		public bool activeSelf
@@ -192,11 +182,9 @@ namespace UnityEngine
 		/// <summary>Adds the component (and the ones its [RequireComponent] asks for); Awake / OnEnable at once if the object is live.</summary>
 		public Component AddComponent(Type componentType)
 		{
-			if (componentType == typeof(Transform))
-				return _transform;
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (GetComponent(r.Type) == null && !r.Type.IsAbstract)
+				if (GetComponent(r.Type) == null)
 					AddComponent(r.Type);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -250,11 +238,6 @@ namespace UnityEngine
 			return found.Count > 0 ? (T)found[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			List<Component> found = new List<Component>();
@@ -306,41 +289,25 @@ namespace UnityEngine
 			return result;
 		}
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			SendMessage(methodName, null, options);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
 		/// <summary>Calls the method of that name on every MonoBehaviour of this object (not on inactive objects).</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
-			if (IsLive)
+			if (!IsLive)
+				return;
+			foreach (Component c in _components.ToArray())
 			{
-				foreach (Component c in _components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb._dead)
-						continue;
-					MethodInfo m = Messages.Find(mb.GetType(), methodName, true, value == null ? null : value.GetType());
-					if (m == null)
-						continue;
-					received = true;
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb == null || mb._dead)
+					continue;
+				MethodInfo m = Messages.Find(mb.GetType(), methodName, true, value == null ? null : value.GetType());
+				if (m != null)
 					Messages.Call(mb, m, value);
-				}
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
 		}
 	}
 }

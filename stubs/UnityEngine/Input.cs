@@ -1,53 +1,33 @@
 // Stand-in for the Unity engine (UnityEngine.Input, Touch, TouchPhase, KeyCode); not the real engine.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319
+		Escape = 27
 	}
 
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
-	/// <summary>One finger on the screen; the host builds these for EngineHost.SetTouches.</summary>
+	/// <summary>One finger on the screen.</summary>
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-
 		public Vector2 position { get; set; }
 
-		public Vector2 deltaPosition { get; set; }
-
 		public TouchPhase phase { get; set; }
-
-		public int tapCount { get; set; }
 	}
 
-	/// <summary>Keys, touches, acceleration and mouse position as the host set them (EngineHost.Set*).</summary>
+	/// <summary>Keys as the host set them (EngineHost.SetKey); no touch screen or accelerometer here (the host's taps and drags go through FingerGestures).</summary>
 	public sealed class Input
 	{
 		private static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> HeldLastFrame = new HashSet<KeyCode>();
-		internal static Touch[] _touches = new Touch[0];
-		internal static Vector3 _acceleration;
-		internal static Vector3 _mousePosition;
 
 		public static bool GetKey(KeyCode key)
 		{
@@ -60,34 +40,19 @@ namespace UnityEngine
 			return Held.Contains(key) && !HeldLastFrame.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !Held.Contains(key) && HeldLastFrame.Contains(key);
-		}
-
 		public static int touchCount
 		{
-			get { return _touches.Length; }
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])_touches.Clone(); }
+			get { return 0; }
 		}
 
 		public static Touch GetTouch(int index)
 		{
-			return _touches[index];
+			throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
 		}
 
 		public static Vector3 acceleration
 		{
-			get { return _acceleration; }
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return _mousePosition; }
+			get { return Vector3.zero; }
 		}
 
 		internal static void SetKey(KeyCode key, bool down)
@@ -108,9 +73,6 @@ namespace UnityEngine
 		{
 			Held.Clear();
 			HeldLastFrame.Clear();
-			_touches = new Touch[0];
-			_acceleration = Vector3.zero;
-			_mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -47,11 +47,6 @@ namespace UnityEngine
 		{
 			return new Vector3(v.x, v.y, 0);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Vector3
@@ -347,11 +342,6 @@ namespace UnityEngine
 			Vector3 t = 2 * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 
 	public struct Mathf
@@ -449,11 +439,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	/// <summary>
@@ -472,7 +457,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return _center; } }
 		public Vector3 size { get { return _extents * 2; } }
-		public Vector3 extents { get { return _extents; } }
 		public Vector3 min { get { return _center - _extents; } }
 		public Vector3 max { get { return _center + _extents; } }
 
@@ -534,11 +518,6 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance)
 		{
 			return _origin + _direction * distance;
-		}
-
-		public override string ToString()
-		{
-			return string.Format("Origin: {0}, Dir: {1}", _origin, _direction);
 		}
 	}
 

@@ -120,16 +120,13 @@ namespace UnityEngine
 			Running.RemoveAll(delegate(Coroutine c) { return c._done; });
 		}
 
-		/// <summary>Sends a message to every behaviour live in the scene (OnApplicationPause / OnApplicationQuit).</summary>
-		internal static void Broadcast(string message, object arg, Type argType)
+		/// <summary>Sends a message to every behaviour live in the scene (OnApplicationQuit).</summary>
+		internal static void Broadcast(string message)
 		{
 			foreach (MonoBehaviour mb in All.ToArray())
 			{
-				if (mb._dead || !mb.gameObject.IsLive)
-					continue;
-				MethodInfo m = Messages.Find(mb.GetType(), message, argType != null, argType);
-				if (m != null)
-					Messages.Call(mb, m, arg);
+				if (!mb._dead && mb.gameObject.IsLive)
+					Messages.Send(mb, message);
 			}
 		}
 	}
@@ -179,15 +176,13 @@ namespace UnityEngine
 				Call(mb, m, null);
 		}
 
-		/// <summary>Calls the message; an exception is logged and the frame goes on; a returned IEnumerator runs as a coroutine.</summary>
+		/// <summary>Calls the message; an exception is logged and the frame goes on.</summary>
 		internal static void Call(MonoBehaviour mb, MethodInfo m, object arg)
 		{
 			try
 			{
 				object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
-				IEnumerator routine = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null) as IEnumerator;
-				if (routine != null)
-					mb.StartCoroutine(routine);
+				m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			catch (Exception e)
 			{

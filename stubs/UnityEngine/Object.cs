@@ -75,12 +75,6 @@ namespace UnityEngine
 			PendingDestroys.Add(new KeyValuePair<Object, double>(obj, t > 0f ? Time._time + t : double.MinValue));
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj != null)
-				obj.DestroyNow();
-		}
-
 		internal virtual void DestroyNow()
 		{
 			_dead = true;
@@ -103,7 +97,7 @@ namespace UnityEngine
 				if (due.Count == 0)
 					return;
 				foreach (Object o in due)
-					DestroyImmediate(o);
+					o.DestroyNow();
 			}
 		}
 
@@ -136,8 +130,6 @@ namespace UnityEngine
 			{
 				if (!go.IsInScene || !go.activeInHierarchy)
 					continue;
-				if (type.IsAssignableFrom(typeof(GameObject)))
-					found.Add(go);
 				foreach (Component c in go._components)
 				{
 					if (!c._dead && type.IsInstanceOfType(c))
@@ -148,16 +140,6 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++)
 				result.SetValue(found[i], i);
 			return (Object[])result;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return (T[])FindObjectsOfType(typeof(T));
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -175,13 +157,7 @@ namespace UnityEngine
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
-			GameObject source = comp != null ? comp.gameObject : original as GameObject;
-			if (source == null)
-			{
-				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = comp != null ? comp.gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<Component> sources = new List<Component>();
 			GameObject root = CloneObjects(source, null, map, sources);

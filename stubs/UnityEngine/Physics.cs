@@ -6,10 +6,7 @@ namespace UnityEngine
 {
 	public enum ForceMode
 	{
-		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		Impulse = 1
 	}
 
 	public struct RaycastHit
@@ -29,7 +26,6 @@ namespace UnityEngine
 		public Vector3 point { get { return _point; } }
 		public float distance { get { return _distance; } }
 		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
-		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
 	}
 
 	/// <summary>
@@ -44,8 +40,6 @@ namespace UnityEngine
 		};
 
 		private int _mask;
-
-		public int value { get { return _mask; } set { _mask = value; } }
 
 		public static implicit operator int(LayerMask mask)
 		{
@@ -65,11 +59,6 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName)
 		{
 			return Array.IndexOf(Names, layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < Names.Length && Names[layer] != null ? Names[layer] : "";
 		}
 	}
 

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Held in memory, read from FilePath at first use and written there by Save (and on quit).
-	/// File lines: "i|f|s TAB key TAB value", with backslash, tab and line breaks escaped.
+	/// File lines: "i|f TAB key TAB value".
 	/// </summary>
 	public sealed class PlayerPrefs
 	{
@@ -47,26 +47,10 @@ namespace UnityEngine
 			return v is int ? (int)v : defaultValue;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v = Get(key);
 			return v is float ? (float)v : defaultValue;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			string v = Get(key) as string;
-			return v ?? defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
@@ -79,37 +63,15 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static void SetString(string key, string value)
-		{
-			Set(key, value ?? "");
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Get(key) != null;
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Load();
-			Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			Values.Clear();
-		}
-
 		public static void Save()
 		{
 			Load();
 			StringBuilder text = new StringBuilder();
 			foreach (KeyValuePair<string, object> pair in Values)
 			{
-				string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-				string value = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
-				text.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				string kind = pair.Value is int ? "i" : "f";
+				string value = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : ((int)pair.Value).ToString(CultureInfo.InvariantCulture);
+				text.Append(kind).Append('\t').Append(pair.Key).Append('\t').Append(value).Append('\n');
 			}
 			try
 			{
@@ -156,38 +118,13 @@ namespace UnityEngine
 				string[] parts = line.Split('\t');
 				if (parts.Length != 3)
 					continue;
-				string key = Unescape(parts[1]);
-				string value = Unescape(parts[2]);
 				int i;
 				float f;
-				if (parts[0] == "i" && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-					Values[key] = i;
-				else if (parts[0] == "f" && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-					Values[key] = f;
-				else if (parts[0] == "s")
-					Values[key] = value;
+				if (parts[0] == "i" && int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+					Values[parts[1]] = i;
+				else if (parts[0] == "f" && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+					Values[parts[1]] = f;
 			}
-		}
-
-		private static string Escape(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		private static string Unescape(string s)
-		{
-			StringBuilder b = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				char c = s[i];
-				if (c == '\\' && i + 1 < s.Length)
-				{
-					c = s[++i];
-					c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c;
-				}
-				b.Append(c);
-			}
-			return b.ToString();
 		}
 	}
 }

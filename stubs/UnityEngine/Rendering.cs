@@ -54,25 +54,12 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		private Vector3[] _positions = new Vector3[2];
-		private Color _startColor = Color.white;
-		private Color _endColor = Color.white;
-
 		public void SetColors(Color start, Color end)
 		{
-			_startColor = start;
-			_endColor = end;
 		}
 
-		/// <summary>
-		/// Sets a point of the line; an index past the two points is logged and ignored.
-		/// </summary>
 		public void SetPosition(int index, Vector3 position)
 		{
-			if (index >= 0 && index < _positions.Length)
-				_positions[index] = position;
-			else
-				Debug.LogError("LineRenderer.SetPosition index out of bounds!");
 		}
 	}
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal static double _realtime;
 		internal static float _deltaTime;
 		internal static float _timeScale = 1f;
-		internal static float _fixedDeltaTime = 0.02f;
 		internal static int _frameCount;
 
 		public static float time
@@ -29,17 +28,6 @@ namespace UnityEngine
 			set { _timeScale = Math.Max(0f, value); }
 		}
 
-		public static float fixedDeltaTime
-		{
-			get { return _fixedDeltaTime; }
-			set { _fixedDeltaTime = value; }
-		}
-
-		public static int frameCount
-		{
-			get { return _frameCount; }
-		}
-
 		public static float realtimeSinceStartup
 		{
 			get { return (float)_realtime; }
@@ -51,7 +39,6 @@ namespace UnityEngine
 			_realtime = 0;
 			_deltaTime = 0f;
 			_timeScale = 1f;
-			_fixedDeltaTime = 0.02f;
 			_frameCount = 0;
 		}
 	}

@@ -47,26 +47,9 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return _parent == null ? _localScale : Scale(_parent.lossyScale, _localScale); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
 		}
 
 		public Vector3 up
@@ -105,11 +88,6 @@ namespace UnityEngine
 		public Transform root
 		{
 			get { return _parent == null ? this : _parent.root; }
-		}
-
-		public int childCount
-		{
-			get { return _children.Count; }
 		}
 
 		/// <summary>Moves under the parent keeping the local values; activates or deactivates the object as the move makes it live or not.</summary>
@@ -183,11 +161,6 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(_localRotation) * (p - _localPosition), _localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Quaternion.Inverse(rotation) * direction;
@@ -214,12 +187,6 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
 			_localRotation = _localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
-		}
-
-		/// <summary>Moves along the local axes.</summary>
-		public void Translate(Vector3 translation)
-		{
-			position = position + TransformDirection(translation);
 		}
 
 		public IEnumerator GetEnumerator()

@@ -46,7 +46,7 @@ namespace UnityEngine
 		/// <summary>Waiting for nothing but a later frame and its time.</summary>
 		internal bool Ready
 		{
-			get { return !_done && !_endOfFrame && _waitFor == null && Time.frameCount > _frame && Time._time + 1e-5 >= _until; }
+			get { return !_done && !_endOfFrame && _waitFor == null && Time._frameCount > _frame && Time._time + 1e-5 >= _until; }
 		}
 
 		/// <summary>Runs the routine to its next yield and sets what it waits for.</summary>
@@ -77,17 +77,14 @@ namespace UnityEngine
 				return;
 			}
 			object current = _routine.Current;
-			_frame = Time.frameCount;
+			_frame = Time._frameCount;
 			_until = double.MinValue;
 			WaitForSeconds seconds = current as WaitForSeconds;
 			Coroutine other = current as Coroutine;
-			IEnumerator nested = current as IEnumerator;
 			if (seconds != null)
 				_until = Time._time + seconds._seconds;
 			else if (current is WaitForEndOfFrame)
 				_endOfFrame = true;
-			else if (nested != null)
-				other = _owner.StartCoroutine(nested);
 			if (other != null && !other._done)
 			{
 				_waitFor = other;
