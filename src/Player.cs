@@ -745,9 +745,10 @@ public class Player : Mobility
 
     public void Shift(float deviation, float time = 0)
     {
+        deviation = Mathf.Clamp(deviation, -1f, 1f);
         NormalizedDeviation = deviation;
 
-        // Deviation is a fraction of the half-width, limited to 80% of it. Example: deviation 1 on
+        // Deviation is a fraction of the half-width (the argument kept within -1..1), limited to 80% of it. Example: deviation 1 on
         // a place 5 wide gives 1 × 5 × 0.5 × 0.8 = 2.
         var newDeviation = deviation * Place.Size.x * 0.5f * 0.8f;
 

@@ -342,7 +342,7 @@ public class RoadTests : GameTest
 	}
 
 	[Fact]
-	public void ATrolleyHit_RaisesObstacleHit_AndCostsThePlayerTenHealthThroughGame()
+	public void ATrolleyHit_RaisesObstacleHit_CostsThePlayerTenHealthThroughGame_AndReboundsItAwayWithinTheRoad()
 	{
 		Load("Level");
 		Wait(3.5f);
@@ -359,6 +359,12 @@ public class RoadTests : GameTest
 			Assert.Equal(90, Hero.Health);
 			// A trolley in the middle throws the player 0.6 of the way to one side.
 			Assert.True(Hero.transform.localPosition.x < -1, "rebound to " + Hero.transform.localPosition.x);
+
+			// One off the middle throws the player to the other side, still on the road: 80% of its half-width.
+			LayInTheWay("Trolley");
+			RunUntil(() => hits.Count == 2, 3, "the side trolley hits the player");
+			Wait(1f);
+			Assert.Equal(2.4f, Hero.transform.localPosition.x, 2);
 			AssertNoErrors();
 		}
 		finally
