@@ -63,6 +63,21 @@ public static class Placeholders
 	};
 
 	/// <summary>
+	/// Clip events, at plain times inside each clip: a firearm fires on its shoot clip's OnShot, the
+	/// RGP40's reload clip moves the magazine in four steps (the old one is disposed 0.75 s into the
+	/// reload), and each foot of the run cycle lands.
+	/// </summary>
+	static readonly Dictionary<string, AnimationEvent[]> ClipEvents = new Dictionary<string, AnimationEvent[]>
+	{
+		{ "RunHandgunShoot", new[] { Event(0.1f, "OnShot") } },
+		{ "RunShotgunShoot", new[] { Event(0.1f, "OnShot") } },
+		{ "RunGrenadeLauncherShoot", new[] { Event(0.1f, "OnShot") } },
+		{ "RunGrenadeLauncherReload", new[] { Event(0.2f, "OnDetachMagazine"), Event(0.4f, "OnThrowMagazine"), Event(0.6f, "OnGetMagazine"), Event(0.8f, "OnAttachMagazine") } },
+		{ "Run", new[] { Event(0.25f, "OnLegOnGround"), Event(0.75f, "OnLegOnGround") } },
+		{ "RunWithItem", new[] { Event(0.25f, "OnLegOnGround"), Event(0.75f, "OnLegOnGround") } },
+	};
+
+	/// <summary>
 	/// Names the 720x720 layout looks for, by owner type and field.
 	/// </summary>
 	static readonly Dictionary<string, string> Names = new Dictionary<string, string>
@@ -468,8 +483,21 @@ public static class Placeholders
 			float length;
 			var clip = new AnimationClip(name, ClipLengths.TryGetValue(name, out length) ? length : ClipLength);
 			clip.wrapMode = LoopClips.Contains(name) ? WrapMode.Loop : WrapMode.Once;
+			AnimationEvent[] events;
+			if (ClipEvents.TryGetValue(name, out events))
+			{
+				foreach (var evt in events)
+				{
+					clip.AddEvent(evt);
+				}
+			}
 			animation.AddClip(clip, name);
 		}
+	}
+
+	static AnimationEvent Event(float time, string functionName)
+	{
+		return new AnimationEvent { time = time, functionName = functionName };
 	}
 
 	static void Box(BoxCollider box, Vector3 center, Vector3 size)

@@ -72,10 +72,7 @@ public abstract class RunTest : GameTest
 	protected void Attack(Enemy enemy)
 	{
 		Tap(enemy.transform.position + Vector3.up);
-		if (Hero.Weapon is Firearms)
-		{
-			Model.OnShot();
-		}
+		Wait(0.2f);
 	}
 
 	/// <summary>
@@ -197,7 +194,7 @@ public class PlayerTests : RunTest
 		Assert.Equal(8, handgun.Magazine);
 		Assert.Equal(Enemy.States.Idle, orc.State);
 
-		Model.OnShot();
+		Wait(0.2f);
 		Assert.Equal(7, handgun.Magazine);
 		Assert.Equal(9, OptionsStorage.GetRounds("Handgun"));
 		Assert.Equal(Enemy.States.Die, orc.State);
@@ -244,14 +241,14 @@ public class PlayerTests : RunTest
 		Assert.True(Model.animation.IsPlaying("RunGrenadeLauncherReload"));
 		Assert.Equal(6, launcher.Magazine);
 		Assert.Equal(1, launcher.Rounds);
-		Model.OnDetachMagazine();
+		Wait(0.2f);
 		Assert.Same(Hero.LeftPalm, old.transform.parent);
-		Model.OnThrowMagazine();
+		Wait(0.2f);
 		Assert.Same(Hero.Block.transform, old.transform.parent);
-		Model.OnGetMagazine();
+		Wait(0.2f);
 		Assert.NotSame(old, launcher.MagazineGO);
 		Assert.Same(Hero.LeftPalm, launcher.MagazineGO.transform.parent);
-		Model.OnAttachMagazine();
+		Wait(0.2f);
 		Assert.Same(launcher.transform.FindChild("Magazine"), launcher.MagazineGO.transform.parent);
 		Wait(1f);
 		Assert.False(old.Enabled);

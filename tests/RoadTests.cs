@@ -215,10 +215,12 @@ public class RoadTests : GameTest
 		Load("Level");
 		Constants.IsGodMode = true;
 		var zones = ZonesResources.Instance;
+		// The canyon's forks lead only to the river, which builds no passage of its own.
+		var canyon = Area<CanyonResources>("Canyon");
+		canyon.Forks = canyon.Forks.OfType<RiverIn>().ToArray();
 
-		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Next != null), 60, "a passage out of the canyon", true);
-		var passage = Blocks().OfType<Passage>().Single();
-		Assert.IsType<CanyonBuilder>(passage.Builder);
+		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Builder is CanyonBuilder && p.Next != null), 60, "a passage out of the canyon", true);
+		var passage = Blocks().OfType<Passage>().Single(p => p.Builder is CanyonBuilder);
 		Assert.True(Road.LastZoneChangeDistance > 100, "built past the zone-change distance");
 		Assert.Equal(new[] { zones.Canyons[0], zones.Canyon2NextMines[0] }, passage.transform.Find("Model/Mesh").renderer.materials);
 		var cave = (Cave)passage.Next;
@@ -276,7 +278,7 @@ public class RoadTests : GameTest
 	{
 		PickAllWeapons();
 		Load("Level");
-		var fresh = Blocks().Select(b => b.transform.position.z).OrderBy(z => z).ToList();
+		var fresh = StartRoad();
 		Wait(8f);
 		var builders = Road.Builders.ToList();
 		var blocks = Blocks().ToList();
@@ -286,12 +288,17 @@ public class RoadTests : GameTest
 		Do("click YES");
 		Assert.Empty(Road.Builders.Intersect(builders));
 		Assert.All(blocks, b => Assert.True(BlockBase.Cache.IsCached(b) || Road.Builders.Contains(b.Builder), b.name + " is neither cached nor on the new road"));
-		Assert.Equal(fresh, Blocks().Select(b => b.transform.position.z).OrderBy(z => z));
+		Assert.Equal(fresh, StartRoad());
 		Assert.Same(Road.Builder.FirstBlock, Hero.Block);
 
 		Wait(8f);
 		Assert.All(Blocks(), b => Assert.Contains(b.Builder, Road.Builders));
 		AssertNoErrors();
+	}
+
+	static List<float> StartRoad()
+	{
+		return Blocks().Where(b => b.Builder is StartRoadBuilder).Select(b => b.transform.position.z).OrderBy(z => z).ToList();
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Animation, AnimationClip, AnimationState, WrapMode); not the real engine.
+// Stand-in for the Unity engine (UnityEngine.Animation, AnimationClip, AnimationEvent, AnimationState, WrapMode); not the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,13 +12,23 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A clip by name and length only (no curves, no events).
+	/// A message that a playing clip sends to its object when its time passes the event's time.
+	/// </summary>
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+	}
+
+	/// <summary>
+	/// A clip by name and length, with its events (no curves).
 	/// </summary>
 	public class AnimationClip : Object
 	{
 		private float _length;
 		private float _frameRate = 60;
 		private WrapMode _wrapMode;
+		private readonly List<AnimationEvent> _events = new List<AnimationEvent>();
 
 		public AnimationClip(string name, float length)
 		{
@@ -29,6 +39,16 @@ namespace UnityEngine
 		public float length { get { return _length; } }
 		public float frameRate { get { return _frameRate; } }
 		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
+
+		public AnimationEvent[] events
+		{
+			get { return _events.ToArray(); }
+		}
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			_events.Add(evt);
+		}
 	}
 
 	/// <summary>
@@ -44,6 +64,8 @@ namespace UnityEngine
 		private float _stamp;
 		private float _speed = 1;
 		private int _layer;
+		private float _sentUntil;
+		private int _plays;
 
 		internal AnimationState(AnimationClip clip, string name)
 		{
@@ -105,12 +127,41 @@ namespace UnityEngine
 			_enabled = true;
 			_time = 0;
 			_stamp = at;
+			_sentUntil = -1;
+			_plays++;
 		}
 
 		internal void Halt()
 		{
 			_enabled = false;
 			_time = 0;
+			_plays++;
+		}
+
+		/// <summary>
+		/// Sends the events that the state's time has passed since the last call (each cycle of a looping
+		/// clip again, a clip that does not loop up to its end); stops if a receiver stops or restarts it.
+		/// </summary>
+		internal void SendEvents(GameObject target)
+		{
+			AnimationEvent[] events = _clip.events;
+			if (!_enabled || events.Length == 0)
+				return;
+			float from = _sentUntil;
+			float now = Loops ? CurrentTime : Math.Min(CurrentTime, length);
+			int plays = _plays;
+			_sentUntil = Math.Max(from, now);
+			for (int cycle = Loops && length > 0 ? (int)(Math.Max(from, 0) / length) : 0; cycle * length <= now; cycle++)
+			{
+				foreach (AnimationEvent evt in events)
+				{
+					float at = cycle * length + evt.time;
+					if (at > from && at <= now && _plays == plays)
+						target.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
+				}
+				if (!Loops || length <= 0)
+					break;
+			}
 		}
 	}
 
@@ -120,6 +171,11 @@ namespace UnityEngine
 	/// </summary>
 	public class Animation : Behaviour, IEnumerable
 	{
+		/// <summary>
+		/// The animations that hold a clip with events.
+		/// </summary>
+		private static readonly List<Animation> WithEvents = new List<Animation>();
+
 		[NonSerialized]
 		private List<AnimationState> _states = new List<AnimationState>();
 		[NonSerialized]
@@ -148,6 +204,8 @@ namespace UnityEngine
 			_states.Add(new AnimationState(clip, newName));
 			if (_clip == null)
 				_clip = clip;
+			if (clip.events.Length > 0 && !WithEvents.Contains(this))
+				WithEvents.Add(this);
 		}
 
 		public bool IsPlaying(string name)
@@ -258,10 +316,30 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Once a frame, before the scripts run: each live animation sends the events its states have passed.
+		/// </summary>
+		internal static void SendEvents()
+		{
+			WithEvents.RemoveAll(a => a._dead);
+			foreach (Animation animation in WithEvents.ToArray())
+			{
+				if (!animation._enabled || !animation.gameObject.IsLive)
+					continue;
+				foreach (AnimationState state in animation._states.ToArray())
+					state.SendEvents(animation.gameObject);
+				animation.Advance();
+				foreach (AnimationState state in animation._states.ToArray())
+					state.SendEvents(animation.gameObject);
+			}
+		}
+
 		protected internal override void OnCloned(Component original)
 		{
 			foreach (AnimationState state in ((Animation)original)._states)
 				_states.Add(state.Copy());
+			if (WithEvents.Contains((Animation)original))
+				WithEvents.Add(this);
 		}
 	}
 }

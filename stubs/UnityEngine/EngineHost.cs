@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame of deltaSeconds (unscaled): Starts, FixedUpdate, trigger messages, Update, coroutines,
+		/// One frame of deltaSeconds (unscaled): animation events, Starts, FixedUpdate, trigger messages, Update, coroutines,
 		/// LateUpdate, WaitForEndOfFrame coroutines, due destroys, a pending level load.
 		/// </summary>
 		public static void Step(float deltaSeconds)
@@ -92,6 +92,7 @@ namespace UnityEngine
 			Time._realtime += deltaSeconds;
 			Time._deltaTime = deltaSeconds * Time._timeScale;
 			Time._time += Time._deltaTime;
+			Animation.SendEvents();
 			MonoBehaviour.RunStarts();
 			MonoBehaviour.RunUpdates("FixedUpdate");
 			try
