@@ -19,6 +19,12 @@ public static class Placeholders
 
 	public const float ClipLength = 1f;
 
+	/// <summary>
+	/// What one ruby, or one bullets pickup (rounds), is worth, on the road and among the loot;
+	/// the builders lay them in rows of several. Weapon pickups keep 0: a full magazine.
+	/// </summary>
+	const int PickupValue = 1;
+
 	public class Kind
 	{
 		public string Name;
@@ -361,6 +367,10 @@ public static class Placeholders
 		{
 			go.layer = LayerMask.NameToLayer("Pickups");
 			Box(b.Add<BoxCollider>(go), new Vector3(0, 0.5f, 0), Vector3.one);
+			if (c is Ruby || c is BulletsPickup)
+			{
+				((PickUp)c).Value = PickupValue;
+			}
 		}
 		else if (c is Obstacle)
 		{

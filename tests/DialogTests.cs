@@ -111,9 +111,7 @@ public class DialogTests : RunTest
 		OptionsStorage.TotalRubiesCollected = 20;
 		StartRun();
 		Attack(OrcAhead(1.5f));
-		var ruby = PickUp.BuildPickUp(CommonResources.Instance.PickUps.Ruby);
-		ruby.Value = 5;
-		ruby.SetBlock(Hero.Block, AheadInBlock(2));
+		PickUp.BuildPickUp(CommonResources.Instance.PickUps.Ruby).SetBlock(Hero.Block, AheadInBlock(2));
 		Wait(0.5f);
 		Die();
 		Click("SkipBtn");
@@ -126,7 +124,7 @@ public class DialogTests : RunTest
 		Assert.False(Hero.gameObject.activeSelf);
 		Assert.False(PlayerController.Instance.Enabled);
 		Assert.Equal(((int)distance).ToString(), gameOver.Distance.text);
-		Assert.Equal("5", gameOver.Rubies.text);
+		Assert.Equal("1", gameOver.Rubies.text);
 		Assert.Equal("1", gameOver.Killed.text);
 		Assert.Contains(gameOver.Title.text, new[] { "Avoid rocks and stones\n on your way!", "Look sharp!", "The rock is too hard!" });
 
@@ -135,8 +133,8 @@ public class DialogTests : RunTest
 		Assert.Equal(50, OptionsStorage.MaxEnemiesKilled);
 		Assert.Equal(4, OptionsStorage.TotalKills);
 		Assert.Equal(1, OptionsStorage.MaxEnemiesKilledMachete);
-		Assert.Equal(5, OptionsStorage.RubiesCollected);
-		Assert.Equal(25, OptionsStorage.TotalRubiesCollected);
+		Assert.Equal(1, OptionsStorage.RubiesCollected);
+		Assert.Equal(21, OptionsStorage.TotalRubiesCollected);
 		AssertNoErrors();
 	}
 

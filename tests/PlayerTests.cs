@@ -290,11 +290,10 @@ public class PlayerTests : RunTest
 		StartRun();
 		var common = CommonResources.Instance;
 		var ruby = PickUp.BuildPickUp(common.PickUps.Ruby);
-		ruby.Value = 5;
 		ruby.SetBlock(Hero.Block, AheadInBlock(2));
 		Wait(0.5f);
-		Assert.Equal(12, Hero.Ruby);
-		Assert.Equal(12, OptionsStorage.Ruby);
+		Assert.Equal(8, Hero.Ruby);
+		Assert.Equal(8, OptionsStorage.Ruby);
 		Assert.False(ruby.Enabled);
 
 		HitStone();
@@ -303,13 +302,17 @@ public class PlayerTests : RunTest
 		Wait(0.5f);
 		Assert.Equal(100, Hero.Health);
 
-		var ammo = PickUp.BuildPickUp(common.PickUps.HandgunBullet);
-		ammo.Value = 6;
-		ammo.SetBlock(Hero.Block, AheadInBlock(2));
+		PickUp.BuildPickUp(common.PickUps.HandgunBullet).SetBlock(Hero.Block, AheadInBlock(2));
 		Wait(0.5f);
 		var handgun = Hero.Weapons.OfType<Handgun>().Single();
-		Assert.Equal(16, handgun.Magazine + handgun.Rounds);
-		Assert.Equal(16, OptionsStorage.GetRounds("Handgun"));
+		Assert.Equal(11, handgun.Magazine + handgun.Rounds);
+		Assert.Equal(11, OptionsStorage.GetRounds("Handgun"));
+
+		// Rounds for a firearm the player does not own go nowhere.
+		PickUp.BuildPickUp(common.PickUps.ShotgunBullet).SetBlock(Hero.Block, AheadInBlock(2));
+		Wait(0.5f);
+		Assert.Equal(2, Hero.Weapons.Count);
+		Assert.Equal(0, OptionsStorage.GetRounds("Shotgun"));
 		AssertNoErrors();
 	}
 
@@ -317,12 +320,11 @@ public class PlayerTests : RunTest
 	public void NewWeaponPickup_OpensTheWeaponInfoTable_WhoseTapClosesItAndResumesTheRun()
 	{
 		StartRun();
-		var pickup = PickUp.BuildPickUp(CommonResources.Instance.PickUps.Shotgun);
-		pickup.Value = 4;
-		pickup.SetBlock(Hero.Block, AheadInBlock(2));
+		PickUp.BuildPickUp(CommonResources.Instance.PickUps.Shotgun).SetBlock(Hero.Block, AheadInBlock(2));
 		Wait(0.4f);
 		Assert.IsType<Shotgun>(Hero.Weapon);
-		Assert.Equal(4, Hero.Weapon.Magazine + Hero.Weapon.Rounds);
+		// A new weapon off the road comes with one full magazine.
+		Assert.Equal(Hero.Weapon.MagazineCapacity, Hero.Weapon.Magazine + Hero.Weapon.Rounds);
 		Assert.True(OptionsStorage.GetPickedWeapon("Shotgun"));
 
 		Wait(0.5f);
