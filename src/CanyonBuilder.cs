@@ -4,7 +4,7 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// Построитель каньона. The canyon is the default zone: stretches of road, turns and obstacles
+/// The canyon builder. The canyon is the default zone: stretches of road, turns and obstacles
 /// with pickups and enemies, each followed by a fork that hands one branch to the river or the
 /// mines, and past the zone-change distance a passage into the next zone's mines.
 /// </summary>

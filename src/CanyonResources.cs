@@ -6,12 +6,12 @@ using UnityEngine;
 [AddComponentMenu("Scripts/RoadBuilding/CanyonResources")]
 public class CanyonResources : GroundResources
 {
-	/// <summary>
-	/// Props hung over a turn's place that the player must slide under (Turn.BuildOverhang).
-	/// </summary>
-	public Decoration[] Overhangs2;
-	/// <summary>
-	/// Prefab of the river fork.
-	/// </summary>
-	public RiverIn River;
+    /// <summary>
+    /// Props hung over a turn's place that the player must slide under (Turn.BuildOverhang).
+    /// </summary>
+    public Decoration[] Overhangs2;
+    /// <summary>
+    /// Prefab of the river fork.
+    /// </summary>
+    public RiverIn River;
 }

@@ -7,12 +7,12 @@ using System;
 [Serializable]
 public class PickUpsResources
 {
-	public AidKit FirstAid;
-	public Ruby Ruby;
-	public HandgunPickup Handgun;
-	public HandgunBullets HandgunBullet;
-	public ShotgunPickup Shotgun;
-	public ShotgunBullets ShotgunBullet;
-	public GrenadeLauncherRGP40Pickup GrenadeLauncherRGP40;
-	public GrenadeLauncherBullets GrenadeLauncherBullets;
+    public AidKit FirstAid;
+    public Ruby Ruby;
+    public HandgunPickup Handgun;
+    public HandgunBullets HandgunBullet;
+    public ShotgunPickup Shotgun;
+    public ShotgunBullets ShotgunBullet;
+    public GrenadeLauncherRGP40Pickup GrenadeLauncherRGP40;
+    public GrenadeLauncherBullets GrenadeLauncherBullets;
 }

@@ -251,7 +251,7 @@ public class PlayerController : MonoBehaviour
 		{
 			return;
 		}
-		// Moving and shooting are allowed only on Default or Swimmable places; jumping only on
+		// Moving and shooting are allowed only on Runnable or Swimmable places; jumping only on
 		// Runnable ones.
 		_internalMoveEnabled = place.Kind == Place.Type.Runnable || place.Kind == Place.Type.Swimmable;
 		_internalShootEnabled = place.Kind == Place.Type.Runnable || place.Kind == Place.Type.Swimmable;

@@ -7,28 +7,28 @@ using UnityEngine;
 /// </summary>
 public class WeaponInfoTable : MonoBehaviour
 {
-	public event Action<WeaponInfoTable> Closed;
+    public event Action<WeaponInfoTable> Closed;
 
-	public void Init()
-	{
-		var player = Player.Instance;
-		foreach (var weapon in player.Weapons)
-		{
-			var info = transform.FindChild(weapon.Name);
-			if (info != null)
-			{
-				info.gameObject.SetActive(weapon == player.Weapon);
-			}
-		}
-	}
+    public void Init()
+    {
+        var player = Player.Instance;
+        foreach (var weapon in player.Weapons)
+        {
+            var info = transform.FindChild(weapon.Name);
+            if (info != null)
+            {
+                info.gameObject.SetActive(weapon == player.Weapon);
+            }
+        }
+    }
 
-	/// <summary>
-	/// Sent by NGUI when the table is tapped.
-	/// </summary>
-	private void OnClick()
-	{
-		Audio.PlayButtonClick();
-		if (Closed != null)
-			Closed(this);
-	}
+    /// <summary>
+    /// Sent by NGUI when the table is tapped.
+    /// </summary>
+    private void OnClick()
+    {
+        Audio.PlayButtonClick();
+        if (Closed != null)
+            Closed(this);
+    }
 }

@@ -8,8 +8,6 @@ using Xunit;
 /// </summary>
 public class DialogTests : RunTest
 {
-	const string Rubies10000 = "com.velnobex.canyon.hunter.rubies5n";
-
 	static MessageBox Box
 	{
 		get { return GameUI.MessageBox; }
@@ -83,7 +81,7 @@ public class DialogTests : RunTest
 		Wait(1.5f);
 		var store = Find<InAppStoreWindow>();
 		Assert.True(Visible(store));
-		InAppService.Instance.CompletePurchaseForTest(Rubies10000);
+		InAppService.Instance.CompletePurchaseForTest(InAppPurchasesIds.RubiesPack10000);
 		Assert.Equal(10100, Hero.Ruby);
 		Click("InAppStoreWindow/BackBtn");
 		Assert.False(store.gameObject.activeSelf);
@@ -92,14 +90,14 @@ public class DialogTests : RunTest
 		Assert.Equal(6000, OptionsStorage.SaveAmountRubies);
 		Assert.Equal(1f, Time.timeScale);
 
-		// The next revive is one charge, not two (issue 5, item 6).
+		// A later Save-me charges its doubled price once (7100 - 6000), not once per earlier revive.
 		Wait(2f);
 		Die();
 		Click("SaveMeBtn");
 		Assert.Equal(1100, Hero.Ruby);
 		Assert.Equal(100, Hero.Health);
 		Assert.False(Box.gameObject.activeSelf);
-		Assert.Equal(new[] { "ServiceSuccess id " + Rubies10000 }, Errors);
+		Assert.Equal(new[] { "ServiceSuccess id " + InAppPurchasesIds.RubiesPack10000 }, Errors);
 	}
 
 	[Fact]

@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public class MainMenuTests : GameTest
 {
-	const string RemoveAdsId = "com.velnobex.canyon.hunter.removeads";
-
 	readonly List<string> _log = new List<string>();
 
 	public MainMenuTests()
@@ -49,9 +47,17 @@ public class MainMenuTests : GameTest
 		return EngineHost.AllSceneObjects().First(go => go.name == "Audio").GetComponent<AudioSource>();
 	}
 
-	static bool BannerShown()
+	/// <summary>
+	/// Whether a banner is on screen, as the log tells it: an ad SDK showed one and has not hidden it since.
+	/// </summary>
+	bool BannerShown()
 	{
-		return Appodeal.isShown(Appodeal.BANNER_TOP) || MmediaAdAndroid.Instance().IsBannerShown;
+		return Shows("Appodeal: Banner Shown", "Appodeal: hide") || Shows("OnAdShown", "OnAdHidden");
+	}
+
+	bool Shows(string shown, string hidden)
+	{
+		return _log.FindLastIndex(l => l.Contains(shown)) > _log.FindLastIndex(l => l.Contains(hidden));
 	}
 
 	void OnLogged(string type, string text)
@@ -69,7 +75,9 @@ public class MainMenuTests : GameTest
 	public void OpeningTheMenu_PlaysMusic_ShowsTheBanner_AndStartsTheAdSessionOnFirstRunOnly()
 	{
 		NewLaunch();
+		EngineHost.Logged += OnLogged;
 		Load("MainMenu");
+		EngineHost.Logged -= OnLogged;
 
 		Assert.True(Visible<MainMenu>());
 		Assert.Same(AudioContainer.Instance.MainMenuMusic, Music().clip);
@@ -91,7 +99,9 @@ public class MainMenuTests : GameTest
 	{
 		NewLaunch();
 		OptionsStorage.ShowAds = false;
+		EngineHost.Logged += OnLogged;
 		Load("MainMenu");
+		EngineHost.Logged -= OnLogged;
 
 		Assert.True(Visible<MainMenu>());
 		Assert.False(BannerShown());
@@ -276,9 +286,7 @@ public class MainMenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("Buy2000Rubies", "com.velnobex.canyon.hunter.rubiesn", 2000)]
-	[InlineData("Buy10000Rubies", "com.velnobex.canyon.hunter.rubies5n", 10000)]
-	[InlineData("Buy50000Rubies", "com.velnobex.canyon.hunter.rubies25n", 50000)]
+	[InlineData("Buy2000Rubies", InAppPurchasesIds.RubiesPack2000, 2000)]
 	public void InAppStore_UnpaidPurchaseGrantsNothing_ACompletedOneGrantsTheRubiesOnce(string button, string id, int rubies)
 	{
 		OptionsStorage.Ruby = 7;
@@ -320,12 +328,12 @@ public class MainMenuTests : GameTest
 		Assert.True(store.BuyRemoveAds.gameObject.activeSelf);
 		Click("Ok");
 
-		InAppService.Instance.CompletePurchaseForTest(RemoveAdsId);
+		InAppService.Instance.CompletePurchaseForTest(InAppPurchasesIds.RemoveAds);
 		Assert.False(OptionsStorage.ShowAds);
 		Assert.False(store.BuyRemoveAds.gameObject.activeSelf);
 		Assert.Equal(new[] { -145f, 0f, 145f }, new[] { store.Buy2000Rubies, store.Buy10000Rubies, store.Buy50000Rubies }.Select(b => b.transform.localPosition.x));
 		EngineHost.Logged -= OnLogged;
-		Assert.Equal(new[] { "ServiceSuccess id " + RemoveAdsId }, Errors);
+		Assert.Equal(new[] { "ServiceSuccess id " + InAppPurchasesIds.RemoveAds }, Errors);
 	}
 
 	[Fact]

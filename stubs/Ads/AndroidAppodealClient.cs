@@ -112,11 +112,6 @@ public class AndroidAppodealClient : IAppodealAdsClient
 		return false;
 	}
 
-	public bool isShown(int adTypes)
-	{
-		return (_shown & adTypes) != 0;
-	}
-
 	private static IEnumerable<int> Split(int adTypes)
 	{
 		for (int type = 1; type <= Appodeal.BANNER_CENTER; type <<= 1)

@@ -76,14 +76,6 @@ public class Appodeal
 	{
 		return getInstance().isPrecache(adTypes);
 	}
-
-	/// <summary>
-	/// Stand-in only, for the host and tests: whether a banner of these types is on screen.
-	/// </summary>
-	public static bool isShown(int adTypes)
-	{
-		return getInstance().isShown(adTypes);
-	}
 }
 
 public interface IAppodealAdsClient
@@ -99,7 +91,6 @@ public interface IAppodealAdsClient
 	void hide(int adTypes);
 	bool isLoaded(int adTypes);
 	bool isPrecache(int adTypes);
-	bool isShown(int adTypes);
 }
 
 // AndroidAppodealClient calls a listener's methods by name, as the Java side does.

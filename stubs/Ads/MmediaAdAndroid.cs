@@ -35,14 +35,6 @@ public class MmediaAdAndroid
 		return _instance;
 	}
 
-	/// <summary>
-	/// Stand-in only, for the host and tests: whether a banner is on screen.
-	/// </summary>
-	public bool IsBannerShown
-	{
-		get { return _bannerShown; }
-	}
-
 	public void SetNativeHelper(IMmediaAdNativeHelper helper)
 	{
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the HOTween plug-in's HOTween class (To, Kill, overwrite manager, the updater); not the real HOTween.
 using System;
 using System.Collections.Generic;
-using Holoville.HOTween.Plugins.Core;
+using Holoville.HOTween.Plugins;
 using UnityEngine;
 
 namespace Holoville.HOTween
@@ -19,12 +19,12 @@ namespace Holoville.HOTween
 		private static bool _overwriteWarnings;
 		private float _lastRealtime;
 
-		public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal)
+		public static Tweener To(object target, float duration, string property, object endValue)
 		{
-			return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal));
+			return To(target, duration, new TweenParms().Prop(property, endValue));
 		}
 
-		public static Tweener To(object p_target, float p_duration, TweenParms p_parms)
+		public static Tweener To(object target, float duration, TweenParms parms)
 		{
 			if (_instance == null)
 			{
@@ -32,7 +32,7 @@ namespace Holoville.HOTween
 				DontDestroyOnLoad(go);
 				_instance = go.AddComponent<HOTween>();
 			}
-			Tweener tweener = new Tweener(p_target, p_duration, p_parms);
+			Tweener tweener = new Tweener(target, duration, parms);
 			_tweens.Add(tweener);
 			return tweener;
 		}
@@ -40,11 +40,11 @@ namespace Holoville.HOTween
 		/// <summary>
 		/// Stops the target's tweens where they are, without their OnComplete.
 		/// </summary>
-		public static void Kill(object p_target)
+		public static void Kill(object target)
 		{
 			for (int i = _tweens.Count - 1; i >= 0; i--)
 			{
-				if (object.ReferenceEquals(_tweens[i].target, p_target))
+				if (object.ReferenceEquals(_tweens[i].target, target))
 				{
 					Remove(_tweens[i]);
 				}
@@ -54,10 +54,10 @@ namespace Holoville.HOTween
 		/// <summary>
 		/// From now on a starting tween takes over the same members of the same target from older tweens.
 		/// </summary>
-		public static void EnableOverwriteManager(bool p_logWarnings)
+		public static void EnableOverwriteManager(bool warn)
 		{
 			_overwrite = true;
-			_overwriteWarnings = p_logWarnings;
+			_overwriteWarnings = warn;
 		}
 
 		internal static void Overwrite(Tweener tweener)
@@ -73,7 +73,7 @@ namespace Holoville.HOTween
 					continue;
 				}
 				bool removed = false;
-				foreach (ABSTweenPlugin plugin in tweener.plugins)
+				foreach (TweenPlugin plugin in tweener.plugins)
 				{
 					for (int i = other.plugins.Count - 1; i >= 0; i--)
 					{

@@ -1,15 +1,14 @@
-// Stand-in for the HOTween plug-in's value plug-ins (ABSTweenPlugin, PlugVector3Path, PlugVector3Y); not the real HOTween.
+// Stand-in for the HOTween plug-in's value plug-ins (the plug-in base, PlugVector3Path, PlugVector3Y); not the real HOTween.
 using System;
 using System.Reflection;
-using Holoville.HOTween.Plugins.Core;
 using UnityEngine;
 
-namespace Holoville.HOTween.Plugins.Core
+namespace Holoville.HOTween.Plugins
 {
 	/// <summary>
 	/// Drives one named field or property of a tween's target.
 	/// </summary>
-	public abstract class ABSTweenPlugin
+	public abstract class TweenPlugin
 	{
 		internal string propName;
 		internal bool hasEase;
@@ -74,7 +73,7 @@ namespace Holoville.HOTween.Plugins.Core
 	/// <summary>
 	/// A plain end value: float (numeric end values converted), Vector2, Vector3 or Quaternion.
 	/// </summary>
-	internal class PlugValue : ABSTweenPlugin
+	internal class PlugValue : TweenPlugin
 	{
 		private object _start;
 		private object _end;
@@ -141,28 +140,25 @@ namespace Holoville.HOTween.Plugins.Core
 			return new Quaternion(x / length, y / length, z / length, w / length);
 		}
 	}
-}
 
-namespace Holoville.HOTween.Plugins
-{
 	/// <summary>
 	/// Moves a Vector3 along a curve through the path's points, at an even speed, with its own ease.
 	/// </summary>
-	public class PlugVector3Path : ABSTweenPlugin
+	public class PlugVector3Path : TweenPlugin
 	{
 		private readonly Vector3[] _path;
 		private readonly float[] _lengths;
 		private readonly float _totalLength;
 
-		public PlugVector3Path(Vector3[] p_path, EaseType p_easeType, PathType p_type)
+		public PlugVector3Path(Vector3[] points, EaseType ease, PathType pathType)
 		{
-			_path = p_path;
+			_path = points;
 			hasEase = true;
-			easeType = p_easeType;
-			_lengths = new float[Math.Max(p_path.Length - 1, 0)];
+			easeType = ease;
+			_lengths = new float[Math.Max(points.Length - 1, 0)];
 			for (int i = 0; i < _lengths.Length; i++)
 			{
-				_lengths[i] = Vector3.Distance(p_path[i], p_path[i + 1]);
+				_lengths[i] = Vector3.Distance(points[i], points[i + 1]);
 				_totalLength += _lengths[i];
 			}
 		}
@@ -202,14 +198,14 @@ namespace Holoville.HOTween.Plugins
 	/// <summary>
 	/// Tweens only the y of a Vector3 to an end value; x and z stay as they are.
 	/// </summary>
-	public class PlugVector3Y : ABSTweenPlugin
+	public class PlugVector3Y : TweenPlugin
 	{
 		private readonly float _end;
 		private float _start;
 
-		public PlugVector3Y(float p_endVal)
+		public PlugVector3Y(float endValue)
 		{
-			_end = p_endVal;
+			_end = endValue;
 		}
 
 		internal override void Startup(object startValue)

@@ -5,7 +5,7 @@ namespace Holoville.HOTween.Core
 	{
 		public delegate void TweenCallback();
 
-		public delegate void TweenCallbackWParms(TweenEvent p_callbackData);
+		public delegate void TweenCallbackWParms(TweenEvent e);
 	}
 }
 

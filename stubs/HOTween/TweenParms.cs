@@ -1,7 +1,7 @@
 // Stand-in for the HOTween plug-in's TweenParms; not the real HOTween.
 using System.Collections.Generic;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins.Core;
+using Holoville.HOTween.Plugins;
 
 namespace Holoville.HOTween
 {
@@ -10,7 +10,7 @@ namespace Holoville.HOTween
 	/// </summary>
 	public class TweenParms
 	{
-		internal readonly List<ABSTweenPlugin> plugins = new List<ABSTweenPlugin>();
+		internal readonly List<TweenPlugin> plugins = new List<TweenPlugin>();
 		internal EaseType easeType = EaseType.EaseOutQuad;
 		internal int loops = 1;
 		internal LoopType loopType;
@@ -19,56 +19,56 @@ namespace Holoville.HOTween
 		internal TweenDelegate.TweenCallbackWParms onCompleteWParms;
 		internal object[] onCompleteParms;
 
-		public TweenParms Prop(string p_propName, object p_endVal)
+		public TweenParms Prop(string property, object endValue)
 		{
-			return Prop(p_propName, new PlugValue(p_endVal));
+			return Prop(property, new PlugValue(endValue));
 		}
 
-		public TweenParms Prop(string p_propName, ABSTweenPlugin p_plugin)
+		public TweenParms Prop(string property, TweenPlugin plugin)
 		{
-			p_plugin.propName = p_propName;
-			plugins.Add(p_plugin);
+			plugin.propName = property;
+			plugins.Add(plugin);
 			return this;
 		}
 
-		public TweenParms Ease(EaseType p_easeType)
+		public TweenParms Ease(EaseType ease)
 		{
-			easeType = p_easeType;
+			easeType = ease;
 			return this;
 		}
 
 		/// <summary>
 		/// Number of plays (-1 forever).
 		/// </summary>
-		public TweenParms Loops(int p_loops)
+		public TweenParms Loops(int count)
 		{
-			loops = p_loops;
+			loops = count;
 			return this;
 		}
 
-		public TweenParms Loops(int p_loops, LoopType p_loopType)
+		public TweenParms Loops(int count, LoopType type)
 		{
-			loops = p_loops;
-			loopType = p_loopType;
+			loops = count;
+			loopType = type;
 			return this;
 		}
 
-		public TweenParms UpdateType(UpdateType p_updateType)
+		public TweenParms UpdateType(UpdateType type)
 		{
-			updateType = p_updateType;
+			updateType = type;
 			return this;
 		}
 
-		public TweenParms OnComplete(TweenDelegate.TweenCallback p_function)
+		public TweenParms OnComplete(TweenDelegate.TweenCallback callback)
 		{
-			onComplete = p_function;
+			onComplete = callback;
 			return this;
 		}
 
-		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
+		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms callback, params object[] args)
 		{
-			onCompleteWParms = p_function;
-			onCompleteParms = p_funcParms;
+			onCompleteWParms = callback;
+			onCompleteParms = args;
 			return this;
 		}
 	}

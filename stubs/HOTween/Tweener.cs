@@ -2,7 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Holoville.HOTween.Plugins.Core;
+using Holoville.HOTween.Plugins;
 using UnityEngine;
 
 namespace Holoville.HOTween
@@ -15,7 +15,7 @@ namespace Holoville.HOTween
 		internal bool complete;
 		internal bool destroyed;
 		internal readonly object target;
-		internal readonly List<ABSTweenPlugin> plugins = new List<ABSTweenPlugin>();
+		internal readonly List<TweenPlugin> plugins = new List<TweenPlugin>();
 		private readonly float _duration;
 		private readonly TweenParms _parms;
 		private float _elapsed;
@@ -26,7 +26,7 @@ namespace Holoville.HOTween
 			this.target = target;
 			_duration = duration;
 			_parms = parms;
-			foreach (ABSTweenPlugin plugin in parms.plugins)
+			foreach (TweenPlugin plugin in parms.plugins)
 			{
 				if (plugin.Bind(target))
 				{
@@ -78,7 +78,7 @@ namespace Holoville.HOTween
 			{
 				_started = true;
 				HOTween.Overwrite(this);
-				foreach (ABSTweenPlugin plugin in plugins)
+				foreach (TweenPlugin plugin in plugins)
 				{
 					plugin.Startup(plugin.GetValue());
 				}
@@ -106,7 +106,7 @@ namespace Holoville.HOTween
 					t = 1f - t;
 				}
 			}
-			foreach (ABSTweenPlugin plugin in plugins)
+			foreach (TweenPlugin plugin in plugins)
 			{
 				plugin.SetValue(plugin.Evaluate(Eased(plugin.hasEase ? plugin.easeType : _parms.easeType, t)));
 			}
