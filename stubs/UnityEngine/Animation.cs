@@ -28,7 +28,7 @@ namespace UnityEngine
 		private float _length;
 		private float _frameRate = 60;
 		private WrapMode _wrapMode;
-		private readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+		internal readonly List<AnimationEvent> _events = new List<AnimationEvent>();
 
 		public AnimationClip(string name, float length)
 		{
@@ -39,11 +39,6 @@ namespace UnityEngine
 		public float length { get { return _length; } }
 		public float frameRate { get { return _frameRate; } }
 		public WrapMode wrapMode { get { return _wrapMode; } set { _wrapMode = value; } }
-
-		public AnimationEvent[] events
-		{
-			get { return _events.ToArray(); }
-		}
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -144,8 +139,7 @@ namespace UnityEngine
 		/// </summary>
 		internal void SendEvents(GameObject target)
 		{
-			AnimationEvent[] events = _clip.events;
-			if (!_enabled || events.Length == 0)
+			if (!_enabled || _clip._events.Count == 0)
 				return;
 			float from = _sentUntil;
 			float now = Loops ? CurrentTime : Math.Min(CurrentTime, length);
@@ -153,7 +147,7 @@ namespace UnityEngine
 			_sentUntil = Math.Max(from, now);
 			for (int cycle = Loops && length > 0 ? (int)(Math.Max(from, 0) / length) : 0; cycle * length <= now; cycle++)
 			{
-				foreach (AnimationEvent evt in events)
+				foreach (AnimationEvent evt in _clip._events)
 				{
 					float at = cycle * length + evt.time;
 					if (at > from && at <= now && _plays == plays)
@@ -204,7 +198,7 @@ namespace UnityEngine
 			_states.Add(new AnimationState(clip, newName));
 			if (_clip == null)
 				_clip = clip;
-			if (clip.events.Length > 0 && !WithEvents.Contains(this))
+			if (clip._events.Count > 0 && !WithEvents.Contains(this))
 				WithEvents.Add(this);
 		}
 
@@ -326,9 +320,6 @@ namespace UnityEngine
 			{
 				if (!animation._enabled || !animation.gameObject.IsLive)
 					continue;
-				foreach (AnimationState state in animation._states.ToArray())
-					state.SendEvents(animation.gameObject);
-				animation.Advance();
 				foreach (AnimationState state in animation._states.ToArray())
 					state.SendEvents(animation.gameObject);
 			}
