@@ -284,7 +284,7 @@ public static class Placeholders
 			Label(b, go, "Label", go.name);
 			b.Add<UIAnchor>(go);
 		}
-		if (c is MessageBox)
+		if (c is MessageBox || c is BackButton)
 		{
 			b.Add<BoxCollider>(go);
 		}

@@ -76,6 +76,10 @@ public static class Program
 					var xy = argument.Split(' ');
 					FingerGestures.RaiseFingerTap(0, new Vector2(Number(xy[0]), Number(xy[1])));
 					break;
+				case "resume":
+					EngineHost.SendApplicationPause(true);
+					EngineHost.SendApplicationPause(false);
+					break;
 				case "wait":
 					EngineHost.Run(Number(argument), Step);
 					break;

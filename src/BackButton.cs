@@ -29,9 +29,8 @@ public class BackButton : MonoBehaviour
 	
 	private void Update()
 	{
-        // GetKey fires on every frame the key is held, so Clicked can be raised several times for
-        // one press.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown fires only in the frame the key goes down, so one press raises Clicked once.
+        if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			OnClicked();
 		}

@@ -392,6 +392,7 @@ public class HUD : PanelWindow
             SwitchWeaponButton(weapon.Value, false);
         }
         Instance._weapons.Clear();
+        Instance._activeWeapon = null;
     }
 
     private static void SwitchWeaponButton(GameObject weaponBtn, bool state)

@@ -88,7 +88,7 @@ public class InAppStoreWindow : PanelWindow
 	
     private void OnApplicationPause(bool pause)
     {
-        if (pause || _purchasesIsLoaded || IsVisible)
+        if (pause || _purchasesIsLoaded || !IsVisible)
         {
             return;
         }

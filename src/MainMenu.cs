@@ -304,7 +304,7 @@ public class MainMenu : PanelWindow
     /// </summary>
     void Update ()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && MainMenuUI.Instance.MainMenuWindow.gameObject.activeSelf)
+        if (Input.GetKeyDown(KeyCode.Escape) && MainMenuUI.Instance.MainMenuWindow.gameObject.activeSelf && !ExitGameDialog.gameObject.activeSelf)
         {
             ExitGameDialog.Show2Button("Are you sure you want to exit game?", "YES","NO");
             ExitGameDialog.Clicked += ConfirmOnButtonClicked;

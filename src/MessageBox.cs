@@ -16,9 +16,12 @@ public class MessageBox : MonoBehaviour
 	public UILabel Btn3Label;
 	
 	public event Action<string> Clicked;
+
+	private Vector3 _btn1LabelPosition;
 	
 	private void Awake()
 	{
+		_btn1LabelPosition = Btn1.transform.FindChild("Label").localPosition;
 		UIEventListener.Get(Btn1.gameObject).onClick += DoClicked;
 		UIEventListener.Get(Btn2.gameObject).onClick += DoClicked;
 		UIEventListener.Get(Btn3.gameObject).onClick += DoClicked;
@@ -76,6 +79,7 @@ public class MessageBox : MonoBehaviour
         Btn1.GetComponent<UIPanel>().alpha = Btn3.GetComponent<UIPanel>().alpha = 1;
         Btn1Label.text = leftBtnName;
         Btn1.transform.FindChild("Icon").gameObject.SetActive(true);
+        Btn1.transform.FindChild("Label").localPosition = _btn1LabelPosition;
 		Btn3Label.text = rightBtnName;
         Btn2.GetComponent<UIPanel>().alpha = 0 ;
         DownPremVersBtn.GetComponent<UIPanel>().alpha = 0;

@@ -56,13 +56,13 @@ public class Movie : PanelWindow
         }
         // Starts the coroutine by name, which only works while this component is active, so Show
         // must run before this call.
-        StartCoroutine("ShowNextFrame");
+        StartCoroutine("ShowNextFrameCoroutine");
     }
 
     private IEnumerator ShowNextFrameCoroutine()
     {
         // Index -1 means nothing is on screen yet, so the first call only slides in image 0.
-        if (_currentIndex >= 0)
+        if (_currentIndex >= 0 && _currentIndex < Images.Count())
         {
             yield return StartCoroutine(HOTween.To(Frame.transform, 0.2f, "localPosition", LeftPosition.localPosition).WaitForCompletion());
             // Compares by reference, so if the last texture also appears earlier in Images,
@@ -78,6 +78,7 @@ public class Movie : PanelWindow
         {
             Frame.transform.localPosition = RightPosition.localPosition;
             Frame.mainTexture = Images[_currentIndex];
+            DoFrameShowed(Images[_currentIndex]);
 
             yield return StartCoroutine(HOTween.To(Frame.transform, 0.2f, "localPosition", Vector3.zero).WaitForCompletion());
         }

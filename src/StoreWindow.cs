@@ -374,7 +374,7 @@ public class StoreWindow : PanelWindow
         InAppStore.Closed += InAppStoreOnClosed;
 
         var param = new Dictionary<string, string>(1);
-        if (button == InAppStoreBtn.gameObject)
+        if (button != null && button == InAppStoreBtn.gameObject)
         {
             param.Add("Source", Constants.Flurry.InAppClickSourceParam.RubiesPlus.ToString());
         }

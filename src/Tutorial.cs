@@ -380,13 +380,12 @@ public class Tutorial : MonoBehaviour
 
 			Label.text = string.Empty;
 
+			// Reset before the coroutine starts, since the coroutine checks the count at once.
+			_zombiesKilled = 0;
+
 			// Starts watching for nearby zombies only after the slide, so the melee lesson follows
 			// the slide step.
 			StartCoroutine(this.CheckForZombies());
-
-			// Reset after the coroutine starts; this is fine because the coroutine first checks
-			// the count on its next frame.
-			_zombiesKilled = 0;
 
 			SkipButton.gameObject.SetActive(true);
 		}
@@ -427,8 +426,7 @@ public class Tutorial : MonoBehaviour
 
 		RaycastHit[] hits = Physics.RaycastAll(ray, 50f, Constants.SolidEnemyTargetLayerMask);
 
-		// Several enemy triggers along one ray each count as a kill and each restarts the check,
-		// since this loop has no break.
+		// Only the first enemy trigger along the ray counts as a kill.
 		foreach (var hit in hits)
 		{
 			if (Enemy.IsTargetTrigger(hit.collider))
@@ -450,6 +448,7 @@ public class Tutorial : MonoBehaviour
 				{
 					StartCoroutine(this.CheckForZombies());
 				}
+				break;
 			}
 		}
 
@@ -793,8 +792,8 @@ public class Tutorial : MonoBehaviour
 		);
 
 		this.Arrow.gameObject.active = true;
-		// The arrow is turned 180 degrees to point left here, and turned a further 270 degrees
-		// when the step ends.
+		// The arrow is turned 180 degrees to point left here, and turned back 180 degrees when the
+		// step ends.
 		this.Arrow.transform.Rotate(0, 0, 180);
 		this.Arrow.transform.localPosition = new Vector3(-40f, 9.5f, 0);
 
@@ -825,7 +824,7 @@ public class Tutorial : MonoBehaviour
 			NGUITools.SetActive(Finger.gameObject, false);
 
 			Arrow.gameObject.active = false;
-			Arrow.transform.Rotate(0, 0, 270);
+			Arrow.transform.Rotate(0, 0, 180);
 
 			Label.text = string.Empty;
 			NGUITools.SetActive(SkipButton.gameObject, true);

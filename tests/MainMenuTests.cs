@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -354,6 +355,40 @@ public class MainMenuTests : GameTest
 		Wait(0.5f);
 		Assert.False(Find<InAppStoreWindow>().gameObject.activeSelf);
 		Assert.True(Visible<StoreWindow>());
+
+		// The back key held for a few frames goes back one window, not on through the store.
+		Click("InAppStoreBtn");
+		Wait(1f);
+		EngineHost.SetKey(KeyCode.Escape, true);
+		Wait(0.1f);
+		EngineHost.SetKey(KeyCode.Escape, false);
+		Assert.False(Find<InAppStoreWindow>().gameObject.activeSelf);
+		Assert.True(Visible<StoreWindow>());
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void InAppStore_ThatTimedOutLoading_LoadsAgainWhenTheAppResumes()
+	{
+		Load("MainMenu");
+		Click("StoreButton");
+		Environment.SetEnvironmentVariable("GAME_REACHABILITY", "none");
+		try
+		{
+			Click("InAppStoreBtn");
+			Wait(16f);
+			Assert.Equal("Connect to Internet, please...", Dialog.MessageLabel.text);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_REACHABILITY", null);
+		}
+		EngineHost.SendApplicationPause(true);
+		EngineHost.SendApplicationPause(false);
+		Wait(2f);
+		Assert.NotEmpty(InAppService.Instance.Purchases);
+		Assert.False(Dialog.gameObject.activeSelf);
+		Assert.True(Visible<InAppStoreWindow>());
 		AssertNoErrors();
 	}
 

@@ -120,13 +120,19 @@ namespace UnityEngine
 				Step(step);
 		}
 
+		/// <summary>OnApplicationPause to every live behaviour: true as the app goes to the background, false as it comes back.</summary>
+		public static void SendApplicationPause(bool pause)
+		{
+			MonoBehaviour.Broadcast("OnApplicationPause", pause);
+		}
+
 		/// <summary>OnApplicationQuit to every live behaviour (once), then PlayerPrefs.Save.</summary>
 		public static void SendApplicationQuit()
 		{
 			if (_quitSent)
 				return;
 			_quitSent = true;
-			MonoBehaviour.Broadcast("OnApplicationQuit");
+			MonoBehaviour.Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 		}
 

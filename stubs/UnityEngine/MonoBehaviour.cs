@@ -120,13 +120,14 @@ namespace UnityEngine
 			Running.RemoveAll(delegate(Coroutine c) { return c._done; });
 		}
 
-		/// <summary>Sends a message to every behaviour live in the scene (OnApplicationQuit).</summary>
-		internal static void Broadcast(string message)
+		/// <summary>Sends a message to every behaviour live in the scene (OnApplicationQuit; OnApplicationPause with or without its bool).</summary>
+		internal static void Broadcast(string message, object arg)
 		{
 			foreach (MonoBehaviour mb in All.ToArray())
 			{
-				if (!mb._dead && mb.gameObject.IsLive)
-					Messages.Send(mb, message);
+				MethodInfo m = Messages.Find(mb.GetType(), message, arg != null, arg == null ? null : arg.GetType());
+				if (m != null && !mb._dead && mb.gameObject.IsLive)
+					Messages.Call(mb, m, arg);
 			}
 		}
 	}
