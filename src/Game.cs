@@ -31,6 +31,9 @@ public class Game : MonoBehaviour
     private int _killsCount;
     private int _killsCountWithMachete;
     private int _rubiesCollected;
+    private float _distanceWritten;
+    private int _killsWritten;
+    private int _rubiesWritten;
     /// <summary>
     /// Static, so it outlives this component. It keeps WriteStatistics to one call per pause until
     /// PauseOff or the main menu exit clears it.
@@ -766,7 +769,8 @@ public class Game : MonoBehaviour
         _player.Dispose();
         _roadController.Clear();
         GameUI.HUD.ClearWeapons();
-        _killsCount = _killsCountWithMachete = _rubiesCollected = 0;
+        _killsCount = _killsCountWithMachete = _rubiesCollected = _killsWritten = _rubiesWritten = 0;
+        _distanceWritten = 0;
         GameUI.HUD.Hide(0);
     }
 
@@ -974,18 +978,21 @@ public class Game : MonoBehaviour
     }
 
     /// <summary>
-    /// Max fields take this run's value. Total fields add it, so each call adds the current run's
-    /// counters to the totals again.
+    /// Max fields take this run's value. Total fields add what the run gained since the last call,
+    /// so a run that was paused is still counted once.
     /// </summary>
     private void WriteStatistics()
     {
         OptionsStorage.MaxDistance = Player.Instance.Distance;
-        OptionsStorage.TotalDistance += Player.Instance.Distance;
+        OptionsStorage.TotalDistance += Player.Instance.Distance - _distanceWritten;
         OptionsStorage.MaxEnemiesKilled = _killsCount;
-        OptionsStorage.TotalKills += _killsCount;
+        OptionsStorage.TotalKills += _killsCount - _killsWritten;
         OptionsStorage.RubiesCollected = _rubiesCollected;
-        OptionsStorage.TotalRubiesCollected += _rubiesCollected;
+        OptionsStorage.TotalRubiesCollected += _rubiesCollected - _rubiesWritten;
         OptionsStorage.MaxEnemiesKilledMachete = _killsCountWithMachete;
+        _distanceWritten = Player.Instance.Distance;
+        _killsWritten = _killsCount;
+        _rubiesWritten = _rubiesCollected;
     }
 
     /// <summary>

@@ -553,6 +553,8 @@ public static class OptionsStorage
     {
         PlayerPrefs.SetFloat("Distance_Run", 0.0f);
         PlayerPrefs.SetInt("Monsters_Killed", 0);
+        PlayerPrefs.SetInt("Monsters_Killed_with_Machete", 0);
+        PlayerPrefs.SetInt("Rubies_Collected ", 0);
         PlayerPrefs.SetFloat("TotalDistance", 0.0f);
         PlayerPrefs.SetInt("TotalKills", 0);
         PlayerPrefs.SetInt("TotalRuns", 0);

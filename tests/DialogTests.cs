@@ -111,6 +111,10 @@ public class DialogTests : RunTest
 		Attack(OrcAhead(1.5f));
 		PickUp.BuildPickUp(CommonResources.Instance.PickUps.Ruby).SetBlock(Hero.Block, AheadInBlock(2));
 		Wait(0.5f);
+		// A pause writes the statistics too; the totals still take the run once.
+		Click("PauseImageBtn");
+		Click("Resume");
+		Wait(0.8f);
 		Die();
 		Click("SkipBtn");
 		Wait(1f);

@@ -362,6 +362,8 @@ public class MainMenuTests : GameTest
 	{
 		OptionsStorage.MaxDistance = 1234.9f;
 		OptionsStorage.MaxEnemiesKilled = 56;
+		OptionsStorage.MaxEnemiesKilledMachete = 12;
+		OptionsStorage.RubiesCollected = 40;
 		OptionsStorage.TotalDistance = 9876.5f;
 		OptionsStorage.TotalKills = 321;
 		OptionsStorage.TotalRuns = 12;
@@ -384,6 +386,8 @@ public class MainMenuTests : GameTest
 		Click("ResetButton");
 		Click("YES");
 		Assert.Equal(new[] { "0", "0", "0", "0", "0", "0", "0" }, labels.Select(l => l.text));
+		Assert.Equal(0, OptionsStorage.MaxEnemiesKilledMachete);
+		Assert.Equal(0, OptionsStorage.RubiesCollected);
 		Assert.Equal(0, OptionsStorage.Ruby);
 		Assert.Equal(3000, OptionsStorage.SaveAmountRubies);
 
