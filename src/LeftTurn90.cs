@@ -37,6 +37,5 @@ public class LeftTurn90 : LShapedRoad
         Player.Instance.SetPlace(TurnZone);
         TurnZone.transform.localRotation = Quaternion.LookRotation(Vector3.left);
         print("Hit the wall");
-        Debug.Break();
     }
 }

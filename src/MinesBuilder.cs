@@ -285,7 +285,7 @@ public class MinesBuilder : RoadBuilder<MinesResources>
         if (!Player.Instance.Weapons.Has<GrenadeLauncherRGP40>() && max > 4)
             max = 4;
         else if (!Player.Instance.Weapons.Has<Shotgun>() && max > 2)
-            max = 1;
+            max = 2;
 
         // Integer halving, so a max of 1 becomes 0.
         if (reducedCount)

@@ -49,12 +49,16 @@ public class MmediaAd {
 		
 		/// <summary>
 		/// Looks up the method by explicit JNI signature so a single argument is passed with an
-		/// exact type; any returned object is discarded.
+		/// exact type; any returned object is discarded, and its local reference and the argument
+		/// array are freed.
 		/// </summary>
 		public void Call(string methodName, string signature, object arg)
 		{
 			System.IntPtr methodID = AndroidJNI.GetMethodID (_plugin.GetRawClass (), methodName, signature);
-			AndroidJNI.CallObjectMethod (_plugin.GetRawObject (), methodID, AndroidJNIHelper.CreateJNIArgArray(new object[] { arg }));
+			object[] args = new object[] { arg };
+			jvalue[] jniArgs = AndroidJNIHelper.CreateJNIArgArray(args);
+			AndroidJNI.DeleteLocalRef (AndroidJNI.CallObjectMethod (_plugin.GetRawObject (), methodID, jniArgs));
+			AndroidJNIHelper.DeleteJNIArgArray(args, jniArgs);
 		}
 		
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)

@@ -52,7 +52,7 @@ public class Overhang : ObstacleBlock
 
     private Mobility ContactWithObtacle(Collider col)
     {
-        Debug.LogWarning("OBJECT overhang ==> " + NGUITools.FindInParents<Mobility>(col.gameObject).name);
+        Debug.LogWarning("OBJECT overhang ==> " + NGUITools.FindInParents<Mobility>(col.gameObject));
         return NGUITools.FindInParents<Mobility>(col.gameObject);
     }
 

@@ -3,22 +3,25 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Shattered-piece effect. The local positions of the pieces are recorded once and restored on
-/// disable, so the effect can be pooled.
+/// Shattered-piece effect. The local positions and rotations of the pieces are recorded once and
+/// restored on disable, so the effect can be pooled.
 /// </summary>
 [AddComponentMenu("Scripts/FX/Piece")]
 public class Pieces : FX
 {
     IEnumerable<Rigidbody> _rigidbodies;
     Vector3[] _positions;
+    Quaternion[] _rotations;
 
     private void Awake()
     {
         _rigidbodies = GetComponentsInChildren<Rigidbody>();
         _positions = new Vector3[_rigidbodies.Count()];
+        _rotations = new Quaternion[_positions.Length];
         for (var i = 0; i < _positions.Length; i++)
         {
             _positions[i] = _rigidbodies.ElementAt(i).transform.localPosition;
+            _rotations[i] = _rigidbodies.ElementAt(i).transform.localRotation;
         }
     }
 
@@ -33,6 +36,7 @@ public class Pieces : FX
             if (_rigidbodies.ElementAt(i))
             {
                 _rigidbodies.ElementAt(i).transform.localPosition = _positions[i];
+                _rigidbodies.ElementAt(i).transform.localRotation = _rotations[i];
                 _rigidbodies.ElementAt(i).useGravity = false;
             }
         }

@@ -5,6 +5,7 @@ public class ThreeDSound : MonoBehaviour
 {
 	AudioSource _audio;
 	float _oldVolume = 1;
+	bool _wasPlaying;
 	private void Awake()
 	{
 		_audio = GetComponent<AudioSource>();
@@ -29,14 +30,16 @@ public class ThreeDSound : MonoBehaviour
 
 	void AudioOnResumeSound()
 	{
-		if(gameObject.activeInHierarchy)
+		if(gameObject.activeInHierarchy && _wasPlaying)
 		{
 			_audio.Play();
 		}
+		_wasPlaying = false;
 	}
 
 	private void AudioOnPauseSound()
 	{
+		_wasPlaying |= _audio.isPlaying;
 		_audio.Pause();
 	}
 

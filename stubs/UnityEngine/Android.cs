@@ -65,6 +65,10 @@ namespace UnityEngine
 		{
 			return IntPtr.Zero;
 		}
+
+		public static void DeleteLocalRef(IntPtr obj)
+		{
+		}
 	}
 
 	public sealed class AndroidJNIHelper
@@ -72,6 +76,10 @@ namespace UnityEngine
 		public static jvalue[] CreateJNIArgArray(object[] args)
 		{
 			return new jvalue[args.Length];
+		}
+
+		public static void DeleteJNIArgArray(object[] args, jvalue[] jniArgs)
+		{
 		}
 	}
 }
