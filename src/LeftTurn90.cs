@@ -37,5 +37,6 @@ public class LeftTurn90 : LShapedRoad
         Player.Instance.SetPlace(TurnZone);
         TurnZone.transform.localRotation = Quaternion.LookRotation(Vector3.left);
         print("Hit the wall");
+        Debug.Break();
     }
 }
