@@ -64,7 +64,7 @@ public static class Placeholders
 	/// </summary>
 	static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>
 	{
-		{ "Jump1", 1.2f }, { "CrouchBegin1", 0.3f }, { "CrouchLoop1", 0.5f }, { "CrouchEnd1", 0.3f }, { "RunHandgunShoot", 0.3f },
+		{ "Jump1", 1.2f }, { "CrouchBegin1", 0.3f }, { "CrouchLoop1", 0.5f }, { "CrouchEnd1", 0.3f }, { "RunHandgunShoot", 0.3f }, { "RunHandgunReload", 0.5f },
 		{ "RunMacheteSlashLeftToRight", 0.4f }, { "RunMacheteSlashRightToLeft", 0.4f }, { "RunMacheteSlashMiddle", 0.4f },
 	};
 

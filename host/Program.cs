@@ -74,7 +74,7 @@ public static class Program
 					break;
 				case "tap":
 					var xy = argument.Split(' ');
-					FingerGestures.RaiseFingerTap(0, new Vector2(Number(xy[0]), Number(xy[1])));
+					Tap(new Vector2(Number(xy[0]), Number(xy[1])));
 					break;
 				case "wait":
 					EngineHost.Run(Number(argument), Step);
@@ -114,6 +114,20 @@ public static class Program
 			return;
 		}
 		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// A tap as a phone reports it: the finger down for a frame, then up for a frame, and
+	/// FingerGestures' tap.
+	/// </summary>
+	static void Tap(Vector2 position)
+	{
+		EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Began });
+		EngineHost.Step(Step);
+		EngineHost.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
+		EngineHost.Step(Step);
+		EngineHost.SetTouches();
+		FingerGestures.RaiseFingerTap(0, position);
 	}
 
 	/// <summary>

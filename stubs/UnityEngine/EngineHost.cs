@@ -165,6 +165,12 @@ namespace UnityEngine
 			Input.SetKey(key, down);
 		}
 
+		/// <summary>The fingers on the screen from now on (none when empty).</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			Input.SetTouches(touches);
+		}
+
 		public static void SetScreenSize(int width, int height)
 		{
 			Screen._width = width;

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Input, Touch, TouchPhase, KeyCode); not the real engine.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,11 +22,12 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	/// <summary>Keys as the host set them (EngineHost.SetKey); no touch screen or accelerometer here (the host's taps and drags go through FingerGestures).</summary>
+	/// <summary>Keys and touches as the host set them (EngineHost.SetKey, SetTouches); no accelerometer here (the host's drags go through FingerGestures only).</summary>
 	public sealed class Input
 	{
 		private static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> HeldLastFrame = new HashSet<KeyCode>();
+		private static readonly List<Touch> Touches = new List<Touch>();
 
 		public static bool GetKey(KeyCode key)
 		{
@@ -42,12 +42,12 @@ namespace UnityEngine
 
 		public static int touchCount
 		{
-			get { return 0; }
+			get { return Touches.Count; }
 		}
 
 		public static Touch GetTouch(int index)
 		{
-			throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
+			return Touches[index];
 		}
 
 		public static Vector3 acceleration
@@ -63,6 +63,12 @@ namespace UnityEngine
 				Held.Remove(key);
 		}
 
+		internal static void SetTouches(Touch[] touches)
+		{
+			Touches.Clear();
+			Touches.AddRange(touches);
+		}
+
 		internal static void EndFrame()
 		{
 			HeldLastFrame.Clear();
@@ -73,6 +79,7 @@ namespace UnityEngine
 		{
 			Held.Clear();
 			HeldLastFrame.Clear();
+			Touches.Clear();
 		}
 	}
 }
