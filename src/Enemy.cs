@@ -167,8 +167,8 @@ public abstract class Enemy : Mobility, IExplodable, IHittable
 
     protected virtual void PlayerOnDied()
     {
-        // Disabled pooled instances ignore the player's death.
-        if (Enabled)
+        // Disabled pooled instances and dead enemies ignore the player's death.
+        if (Enabled && State != States.Die)
         {
             Idle();
         }

@@ -43,7 +43,7 @@ public abstract class Firearms : Weapon
         // Vector3.zero marks a shot that hit nothing, so no explosion is made there.
         if (pointOfEntrance != Vector3.zero && Bullet != null)
             Explode(pointOfEntrance);
-        var bullet = ((object[]) e.parms)[1] as TrailRenderer;
+        var bullet = ((object[]) e.parms)[1] as GameObject;
         if (bullet != null)
             Destroy(bullet);
     }
@@ -84,8 +84,7 @@ public abstract class Firearms : Weapon
     protected virtual IEnumerable<IHittable> GetTargets(Ray direction)
     {
         var hits = Physics.RaycastAll(direction, ActionRange, (int) Constants.SolidEnemyTargetLayerMask);
-        // Distances are cast to int, so hits less than a unit apart may keep any order.
-        Array.Sort(hits, (raycastHit1, raycastHit2) => (int) (raycastHit1.distance - raycastHit2.distance));
+        Array.Sort(hits, (raycastHit1, raycastHit2) => raycastHit1.distance.CompareTo(raycastHit2.distance));
 
         foreach (var hit in hits)
         {

@@ -65,6 +65,7 @@ public abstract class Mobility : Entity
 
     protected virtual void Awake(IEnumerable<Place.Type> ignoredPlaces = null)
     {
+        IgnoredPlaces = ignoredPlaces != null ? ignoredPlaces.ToArray() : null;
         BlockBase.Enter += BlockOnEnter;
         BlockBase.PlaceChanged += BlockBaseOnPlaceChanged;
     }

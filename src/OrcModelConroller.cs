@@ -65,7 +65,7 @@ public class OrcModelConroller : EnemyModelController
 
     public void Attack()
     {
-        animation.CrossFade(_attackAnimations.GetRandomItem());
+        animation.CrossFade(AttackName);
     }
 
     public void Die()

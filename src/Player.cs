@@ -407,12 +407,12 @@ public class Player : Mobility
 
         // The lateral offset is read in the previous place's space before base.PlaceChanged
         // reparents the player.
-        var positionX = prevPlace.transform.InverseTransformPoint(_transform.position).x;
+        var positionX = prevPlace != null ? prevPlace.transform.InverseTransformPoint(_transform.position).x : 0;
 
         base.PlaceChanged(block, place, prevPlace);
         // The player is now parented to the new place: the distance goes on from there.
         _oldPosition = _transform.localPosition;
-        if (place.Smooth)
+        if (place.Smooth && prevPlace != null)
         {
             var smoothRotation = Quaternion.FromToRotation(prevPlace.transform.forward, place.transform.forward);
             SmoothRotation(smoothRotation);
@@ -785,7 +785,7 @@ public class Player : Mobility
         _dust.Play();
         OnCrouching();
         Audio.PlaySoundAudioClip(AudioContainer.Instance.Crouch, false);
-        StartCoroutine(CrouchFinishCheck());
+        StartCoroutine("CrouchFinishCheck");
     }
 
     private IEnumerator CrouchFinishCheck()
@@ -866,6 +866,7 @@ public class Player : Mobility
         
         if (State == PlayerState.Crouch)
         {
+            StopCoroutine("CrouchFinishCheck");
             FinishCrouch();
         }
         
@@ -906,25 +907,29 @@ public class Player : Mobility
         var firearms = Weapon as Firearms;
         if (firearms != null)
         {
+            var reloadTime = _model.animation.clip.length;
             if (Weapon is Handgun)
             {
                 _model.animation.Play("RunHandgunReload");
+                reloadTime = _model.animation["RunHandgunReload"].length;
             }
             else if (Weapon is Shotgun)
             {
                 _model.animation.Play("RunShotgunReload");
+                reloadTime = _model.animation["RunShotgunReload"].length;
             }
             else if (Weapon is GrenadeLauncherRGP40)
             {
                 var magazine = ((GrenadeLauncherRGP40)Weapon).MagazineGO;
                 _model.animation.Play("RunGrenadeLauncherReload");
+                reloadTime = _model.animation["RunGrenadeLauncherReload"].length;
                 this.DelayedStart(magazine.Dispose, 0.75f);
             }
             firearms.Reload();
             Audio.PlaySoundAudioClip(AudioContainer.Instance.Reload, false);
             IsReloading = true;
-            // Reloading stays true for the length of the clip that is current when this runs.
-            this.DelayedStart(() => { IsReloading = false; }, _model.animation.clip.length);
+            // Reloading stays true for the length of the reload clip just played.
+            this.DelayedStart(() => { IsReloading = false; }, reloadTime);
         }
     }
 
@@ -1214,10 +1219,9 @@ public class Player : Mobility
         if (rigidbody)
         {
             rigidbody.isKinematic = false;
+            rigidbody.AddForce(0, 1, 13, ForceMode.Impulse);
+            rigidbody.AddTorque(Random.onUnitSphere, ForceMode.Impulse);
         }
-
-        rigidbody.AddForce(0, 1, 13, ForceMode.Impulse);
-        rigidbody.AddTorque(Random.onUnitSphere, ForceMode.Impulse);
         item.transform.parent = Place.transform;
         _model.PlayThrowItem();
     }

@@ -316,14 +316,6 @@ public class PlayerController : MonoBehaviour
 				case TouchPhase.Began:
 					_touchDownPosition = touch.position;
 					break;
-				case TouchPhase.Ended:
-					// A release is counted as a tap if the touch moved less than 5% of screen
-					// height. This is alongside FingerGestures' own tap event.
-					if(Vector2.Distance(_touchDownPosition, touch.position) < _tapMoveTolerance)
-					{
-						FingerGesturesOnFingerTap(0, touch.position);
-					}
-					break;
 			}
 		}
 	}

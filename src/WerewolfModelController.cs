@@ -69,7 +69,6 @@ public class WerewolfModelController : EnemyModelController
 
     public void Attack()
     {
-        AttackName = "Attack3";
         animation.CrossFade(AttackName);
         print(AttackName);
     }

@@ -51,8 +51,8 @@ public class ZombieModelController : EnemyModelController
             InitOnce();
         }
 
-        // At 30 fps, 7 frames gives about 0.23 s to the hit. Because clip speed is set to 0.5
-        // below, the on-screen hit comes later than this value.
+        // At 30 fps, 7 frames gives about 0.23 s to the hit at full speed. The attack clips play at
+        // half speed below, so the time is divided by that speed there.
         switch (NGUITools.RandomRange(0, 2))
         {
             case 0:
@@ -86,6 +86,7 @@ public class ZombieModelController : EnemyModelController
             animation[anim].layer = 3;
             animation[anim].speed = 0.5f;
         }
+        AttackTime /= animation[AttackName].speed;
         foreach (var anim in HitAnimations)
         {
             // Hit and die share layer 4, so a death can take over from a hit reaction and a hit

@@ -170,10 +170,14 @@ public class PlayerTests : RunTest
 	{
 		StartRun();
 		var orc = OrcAhead(1.5f);
+		var shots = 0;
+		PlayerController.Shot += position => shots++;
 		Do("tap 1200 300");
 		Assert.False(Model.animation.IsPlaying("RunMacheteSlashMiddle"));
 
 		Attack(orc);
+		// The finger's release is one tap: one slash.
+		Assert.Equal(1, shots);
 		Assert.True(Model.animation.IsPlaying("RunMacheteSlashMiddle"));
 		Assert.Equal(Enemy.States.Die, orc.State);
 		Assert.Contains(Find<HUD>().BottomLeft.GetComponentsInChildren<BladeTrail>(), t => t.Enabled);
@@ -198,6 +202,8 @@ public class PlayerTests : RunTest
 		Assert.Equal(7, handgun.Magazine);
 		Assert.Equal(9, OptionsStorage.GetRounds("Handgun"));
 		Assert.Equal(Enemy.States.Die, orc.State);
+		// The trail that reached the orc is gone.
+		Assert.Empty(Object.FindObjectsOfType(typeof(TrailRenderer)));
 		AssertNoErrors();
 	}
 
@@ -223,6 +229,10 @@ public class PlayerTests : RunTest
 		Assert.True(Model.animation.IsPlaying("RunHandgunReload"));
 		Assert.Equal(8, handgun.Magazine);
 		Assert.Equal(0, handgun.Rounds);
+		Assert.True(Hero.IsReloading);
+		// The reload lasts as long as its clip (0.5 s), not the run's.
+		Wait(0.5f);
+		Assert.False(Hero.IsReloading);
 		AssertNoErrors();
 	}
 

@@ -218,6 +218,9 @@ public class RoadTests : GameTest
 		// The canyon's forks lead only to the river, which builds no passage of its own.
 		var canyon = Area<CanyonResources>("Canyon");
 		canyon.Forks = canyon.Forks.OfType<RiverIn>().ToArray();
+		// The mines' forks keep a player who runs on in the mines (their left branch).
+		var mines = Area<MinesResources>("Mines");
+		mines.Forks = mines.Forks.OfType<RightFork>().ToArray();
 
 		RunUntil(() => Blocks().OfType<Passage>().Any(p => p.Builder is CanyonBuilder && p.Next != null), 60, "a passage out of the canyon", true);
 		var passage = Blocks().OfType<Passage>().Single(p => p.Builder is CanyonBuilder);
@@ -228,7 +231,7 @@ public class RoadTests : GameTest
 		AssertAttachedAt(cave, passage.Transfer);
 		Assert.Same(zones.Mines[1], cave.BlockRenderer.material);
 
-		// A short zone for the mines, so that they build their passage before their first fork.
+		// A short zone for the mines, so that they soon build their passage.
 		OptionsStorage.ZoneChangeDistance = 10;
 		var entered = -1f;
 		Action<BlockBase, Mobility> onEnter = (block, mobility) =>
@@ -427,6 +430,48 @@ public class RoadTests : GameTest
 		Assert.Contains(attacker, chasing);
 		Assert.Equal(before - 10, after);
 		Assert.Equal(Reasons[attacker.GetType()], Hero.LastAttacker);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AnOrcAndAWerewolf_AttackWithTheClipTheirHitTimeWasSetFor()
+	{
+		Load("Level");
+		Wait(3.5f);
+		var canyon = Area<CanyonResources>("Canyon");
+		var attackName = typeof(EnemyModelController).GetField("AttackName", BindingFlags.NonPublic | BindingFlags.Instance);
+		foreach (var prefab in new Enemy[] { canyon.Enemies.OfType<Orc>().First(), canyon.Enemies.OfType<Werewolf>().First() })
+		{
+			for (var i = 0; i < 3; i++)
+			{
+				var enemy = Enemy.BuildEnemy(prefab).SetBlock(Hero.Block.Next.Next);
+				var model = enemy.GetComponentInChildren<EnemyModelController>();
+				var chosen = (string)attackName.GetValue(model);
+				enemy.Attack();
+				Assert.True(model.animation.IsPlaying(chosen), enemy.name + " plays another clip than " + chosen);
+			}
+		}
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void APedestrianChasingThePlayerOverAPit_KeepsToTheRoad()
+	{
+		Load("Level");
+		Wait(3.5f);
+		var canyon = Area<CanyonResources>("Canyon");
+		var fork = Fork.BuildFork<PitFork>(canyon.Forks.OfType<PitFork>().First(), Road.Common, canyon);
+		fork.transform.position = new Vector3(500, 0, 0);
+		Hero.SetBlock(fork);
+		var start = Hero.Place;
+		// The player jumps the pit; an orc behind runs after it.
+		Do("swipe up");
+		Wait(1.2f);
+		var orc = Enemy.BuildEnemy(canyon.Enemies.OfType<Orc>().First());
+		orc.SetPlace(start, Vector3.zero);
+		orc.Chase();
+		RunUntil(() => orc.Place != start, 4, "the orc runs on from the fork's start");
+		Assert.Equal(Place.Type.Runnable, orc.Place.Kind);
 		AssertNoErrors();
 	}
 
