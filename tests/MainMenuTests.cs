@@ -383,8 +383,7 @@ public class MainMenuTests : GameTest
 		{
 			Environment.SetEnvironmentVariable("GAME_REACHABILITY", null);
 		}
-		EngineHost.SendApplicationPause(true);
-		EngineHost.SendApplicationPause(false);
+		Do("resume");
 		Wait(2f);
 		Assert.NotEmpty(InAppService.Instance.Purchases);
 		Assert.False(Dialog.gameObject.activeSelf);
