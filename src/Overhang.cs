@@ -14,8 +14,8 @@ public class Overhang : ObstacleBlock
         base.Awake();
 		
         // The prefab must have a descendant named "OverhangTrigger" with a TriggerDispatcher.
-        var OverhangTrigger = transform.FindChildRecursively(OverhangTriggerName).GetComponent<Collider>();
-        var triggerDispatcher = OverhangTrigger.GetComponent<TriggerDispatcher>();
+        var overhangTrigger = transform.FindChildRecursively(OverhangTriggerName).GetComponent<Collider>();
+        var triggerDispatcher = overhangTrigger.GetComponent<TriggerDispatcher>();
         triggerDispatcher.TriggerEnter += (col =>
         {
             // A player inside the trigger raises Trap.
@@ -24,7 +24,7 @@ public class Overhang : ObstacleBlock
 
             // Enemies are stopped by name, and their component is expected on the collider's
             // parent object.
-            if (ContactWithObtacle(col) is Pedestrian)
+            if (ContactWithObstacle(col) is Pedestrian)
             {
                 var objectName = NGUITools.FindInParents<Mobility>(col.gameObject).name;
                 
@@ -43,14 +43,14 @@ public class Overhang : ObstacleBlock
             }
 
             // Flying enemies are assumed to be Bats on the collider's parent.
-            if (ContactWithObtacle(col) is Flying)
+            if (ContactWithObstacle(col) is Flying)
             {
                 col.transform.parent.gameObject.GetComponent<Bat>().StopEnemy();
             }
         });
     }
 
-    private Mobility ContactWithObtacle(Collider col)
+    private Mobility ContactWithObstacle(Collider col)
     {
         Debug.LogWarning("OBJECT overhang ==> " + NGUITools.FindInParents<Mobility>(col.gameObject));
         return NGUITools.FindInParents<Mobility>(col.gameObject);
