@@ -24,9 +24,9 @@ public abstract class Fork : BlockBase
     /// <returns></returns>
     public static T BuildFork<T>(Fork prefab, CommonResources common, LevelResources level) where T : Fork
     {
-        var road = BlockBase.Cache.Get<T>(prefab);
-        road.Build(common, level);
-        return road;
+        var fork = BlockBase.Cache.Get<T>(prefab);
+        fork.Build(common, level);
+        return fork;
     }
 
     protected override void Awake()

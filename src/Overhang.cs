@@ -65,10 +65,10 @@ public class Overhang : ObstacleBlock
     public static Overhang BuildOverhang(CommonResources common, LevelResources level)
     {
         // Picks uniformly from level.Overhangs, which must be non-empty.
-        var road = BlockBase.Cache.Get<Overhang>(
+        var overhang = BlockBase.Cache.Get<Overhang>(
             level.Overhangs[Random.Range(0, level.Overhangs.Length)]);
-        road.Build(common, level);
-        return road;
+        overhang.Build(common, level);
+        return overhang;
     }
 
 	protected override void Build (CommonResources common, LevelResources level)

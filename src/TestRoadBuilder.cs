@@ -38,12 +38,12 @@ public class TestRoadBuilder : CanyonBuilder
 	            yield return block;
 	        }
 
-	        var blockWithMonster = Fork.BuildFork<RiverIn>(Area.River, Common, Area);
-	        yield return blockWithMonster;
+	        var riverIn = Fork.BuildFork<RiverIn>(Area.River, Common, Area);
+	        yield return riverIn;
 
 	        // River blocks follow the fork's river exit. The factory then ends, so the test road
 	        // is one pass.
-	        new RiverBuilder(Controller, 0, blockWithMonster.RiverTransition);
+	        new RiverBuilder(Controller, 0, riverIn.RiverTransition);
 	        yield break;
 	    }
 	}
