@@ -130,7 +130,7 @@ public class MinesBuilder : RoadBuilder<MinesResources>
 
                 // The canyon builder takes over from the passage's exit. Zones go 0 to 4 and wrap
                 // from 4 back to 0.
-                CanyonBuilder nextBuilder = new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, nextZone);
+                new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, nextZone);
                 // This builder stops producing blocks after the passage.
                 yield break;
             }
@@ -145,13 +145,13 @@ public class MinesBuilder : RoadBuilder<MinesResources>
             // branch there.
             if (crossRoad is LeftFork)
             {
-                toCanyon = (crossRoad as CrossroadFork).LeftTransition;
-                toMines = (crossRoad as CrossroadFork).RightTransition;
+                toCanyon = crossRoad.LeftTransition;
+                toMines = crossRoad.RightTransition;
             }
             else
             {
-                toCanyon = (crossRoad as CrossroadFork).RightTransition;
-                toMines = (crossRoad as CrossroadFork).LeftTransition;
+                toCanyon = crossRoad.RightTransition;
+                toMines = crossRoad.LeftTransition;
             }
 
             // The canyon branch gets its own builder in the same zone. This builder continues down
