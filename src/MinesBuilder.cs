@@ -125,12 +125,12 @@ public class MinesBuilder : RoadBuilder<MinesResources>
                 var passage = Passage.BuildPassage(Common, Area);
                 BlockBase.Enter += OnPassageBlockEnter;
                 _passageBlock = passage;
-                var nextZone = passage.Transfer;
+                var toNextZone = passage.Transfer;
                 yield return passage;
 
                 // The canyon builder takes over from the passage's exit. Zones go 0 to 4 and wrap
                 // from 4 back to 0.
-                new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, nextZone);
+                new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, toNextZone);
                 // This builder stops producing blocks after the passage.
                 yield break;
             }
@@ -231,9 +231,9 @@ public class MinesBuilder : RoadBuilder<MinesResources>
             case 4:
                 if (OptionsStorage.GetPickedWeapon(Common.PickUps.Handgun))
                 {
-                    var scatguns = PickUp.BuildPickUp<ShotgunPickup>(Common, block.GetPickUpCount());
-                    var scatgunPositions = block.GetPickUpPositions(0.5f, UnityEngine.Random.Range(-1f, 1f));
-                    PickUp.SetBlockForSequence(block, scatguns, scatgunPositions);
+                    var shotguns = PickUp.BuildPickUp<ShotgunPickup>(Common, block.GetPickUpCount());
+                    var shotgunPositions = block.GetPickUpPositions(0.5f, UnityEngine.Random.Range(-1f, 1f));
+                    PickUp.SetBlockForSequence(block, shotguns, shotgunPositions);
                 }
                 else
                     goto case 3;
