@@ -15,10 +15,10 @@ public class RiverIn : Fork
 		CoastTransition = Transfers.Single(t => t.ExitAnchor.name == "CoastExit");
 		RiverTransition = Transfers.Single(t => t.ExitAnchor.name == "RiverExit");
 
-		River.TriggerEnter += (place, collider1) =>
+		River.TriggerEnter += (place, collider) =>
 		{
 			// Entering the river place while standing on it counts as a wrong turn.
-			if(Player.Instance.IsPlayerBody(collider1) && Player.Instance.Place == River)
+			if(Player.Instance.IsPlayerBody(collider) && Player.Instance.Place == River)
 				DoWrongTurn(this, place);
 		};
 	}
