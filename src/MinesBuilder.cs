@@ -125,12 +125,12 @@ public class MinesBuilder : RoadBuilder<MinesResources>
                 var passage = Passage.BuildPassage(Common, Area);
                 BlockBase.Enter += OnPassageBlockEnter;
                 _passageBlock = passage;
-                var nextZone = passage.Transfer;
+                var toNextZone = passage.Transfer;
                 yield return passage;
 
                 // The canyon builder takes over from the passage's exit. Zones go 0 to 4 and wrap
                 // from 4 back to 0.
-                CanyonBuilder nextBuilder = new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, nextZone);
+                new CanyonBuilder(Controller, Zone == 4 ? 0 : Zone + 1, toNextZone);
                 // This builder stops producing blocks after the passage.
                 yield break;
             }
@@ -145,13 +145,13 @@ public class MinesBuilder : RoadBuilder<MinesResources>
             // branch there.
             if (crossRoad is LeftFork)
             {
-                toCanyon = (crossRoad as CrossroadFork).LeftTransition;
-                toMines = (crossRoad as CrossroadFork).RightTransition;
+                toCanyon = crossRoad.LeftTransition;
+                toMines = crossRoad.RightTransition;
             }
             else
             {
-                toCanyon = (crossRoad as CrossroadFork).RightTransition;
-                toMines = (crossRoad as CrossroadFork).LeftTransition;
+                toCanyon = crossRoad.RightTransition;
+                toMines = crossRoad.LeftTransition;
             }
 
             // The canyon branch gets its own builder in the same zone. This builder continues down
@@ -231,9 +231,9 @@ public class MinesBuilder : RoadBuilder<MinesResources>
             case 4:
                 if (OptionsStorage.GetPickedWeapon(Common.PickUps.Handgun))
                 {
-                    var scatguns = PickUp.BuildPickUp<ShotgunPickup>(Common, block.GetPickUpCount());
-                    var scatgunPositions = block.GetPickUpPositions(0.5f, UnityEngine.Random.Range(-1f, 1f));
-                    PickUp.SetBlockForSequence(block, scatguns, scatgunPositions);
+                    var shotguns = PickUp.BuildPickUp<ShotgunPickup>(Common, block.GetPickUpCount());
+                    var shotgunPositions = block.GetPickUpPositions(0.5f, UnityEngine.Random.Range(-1f, 1f));
+                    PickUp.SetBlockForSequence(block, shotguns, shotgunPositions);
                 }
                 else
                     goto case 3;
