@@ -229,22 +229,22 @@ public class CommonResolution : MonoBehaviour {
 	/// Applied once per child object; the dialog and tutorial checks match on a name prefix
 	/// (ordinal IndexOf == 0), while HUD matches anywhere in the name.
 	/// </summary>
-	public static bool SetBlackBerryQ10LevelResoluion (GameObject chield)
+	public static bool SetBlackBerryQ10LevelResoluion (GameObject child)
 	{
 				
-		if (chield!=null && (chield.name.IndexOf("EndGameDialog", System.StringComparison.Ordinal)==0 || chield.name.IndexOf("PauseDialog", System.StringComparison.Ordinal)==0 || chield.name.IndexOf("IntroMovie", System.StringComparison.Ordinal)==0)){
-			chield.transform.localScale	= new Vector3(0.8f, 0.8f, 0.8f);
+		if (child!=null && (child.name.IndexOf("EndGameDialog", System.StringComparison.Ordinal)==0 || child.name.IndexOf("PauseDialog", System.StringComparison.Ordinal)==0 || child.name.IndexOf("IntroMovie", System.StringComparison.Ordinal)==0)){
+			child.transform.localScale	= new Vector3(0.8f, 0.8f, 0.8f);
 		}
 		
-		if (chield!=null && chield.name.IndexOf("Tutorial", System.StringComparison.Ordinal)==0){
-			chield.transform.localScale	= new Vector3(0.55f, 0.55f, 0.55f);
+		if (child!=null && child.name.IndexOf("Tutorial", System.StringComparison.Ordinal)==0){
+			child.transform.localScale	= new Vector3(0.55f, 0.55f, 0.55f);
 		}
 		
-		if (chield != null && chield.name.Contains("HUD")) {
+		if (child != null && child.name.Contains("HUD")) {
 			
 			// Only direct children are found by this path lookup; each anchored element needs a
 			// UIAnchor component or the offset write throws.
-			Transform anchorTopLeft = chield.transform.Find("AnchorTopLeft");
+			Transform anchorTopLeft = child.transform.Find("AnchorTopLeft");
 			if (anchorTopLeft != null) {
 				UIAnchor anchor = anchorTopLeft.gameObject.GetComponent<UIAnchor>();
 				anchorTopLeft.gameObject.transform.localScale	= new Vector3(0.8f, 0.8f, 0.8f);
@@ -252,7 +252,7 @@ public class CommonResolution : MonoBehaviour {
 				anchor.relativeOffset.x		= 0.05f;
 			}
 			
-			Transform toolbar = chield.transform.Find("WeaponsToolbar");
+			Transform toolbar = child.transform.Find("WeaponsToolbar");
 			if (toolbar != null) {
 				UIAnchor anchor = toolbar.gameObject.GetComponent<UIAnchor>();
 				toolbar.gameObject.transform.localScale	= new Vector3(0.8f, 0.8f, 0.8f);
