@@ -11,7 +11,7 @@ public class CommonResolution : MonoBehaviour {
 	/// Elements are matched by exact GameObject name; a renamed or missing button is skipped
 	/// without error. Null entries are filtered out, but a null list throws. Always returns true.
 	/// </summary>
-	public static bool SetBlackBerryQ10MainMenuResoluion ( List<UIImageButton> buttons){
+	public static bool SetBlackBerryQ10MainMenuResolution ( List<UIImageButton> buttons){
 		
 		List<UIImageButton> playButton		= buttons.Where( b => b != null && b.name == "1ButtonPlay").ToList();
 		List<UIImageButton> OptionButton	= buttons.Where( b => b != null && b.name == "2ButtonOptions").ToList();
@@ -48,7 +48,7 @@ public class CommonResolution : MonoBehaviour {
 	/// Labels and buttons that are absent are skipped; resetButton and backButton may be null. Only
 	/// the first label with each name is changed.
 	/// </summary>
-	public static bool SetBlackBerryQ10StatsResoluion (BackButton backButton, UIImageButton resetButton, List<UILabel> labels) {
+	public static bool SetBlackBerryQ10StatsResolution (BackButton backButton, UIImageButton resetButton, List<UILabel> labels) {
 		
 		
 		List<UILabel> TitleStats		=  labels.Where( b => b != null && b.name == "TitleStats").ToList(); 
@@ -106,7 +106,7 @@ public class CommonResolution : MonoBehaviour {
 	/// The back button's offset here differs from the stats screen (x 0.01 against 0.11), so the
 	/// same button lands in a different place on each screen.
 	/// </summary>
-	public static bool SetBlackBerryQ10StoreResoluion (BackButton backButton, List<UIImageButton> buttons, List<UILabel> labels, List<Transform> counters, List<GameObject> gameObjects) {
+	public static bool SetBlackBerryQ10StoreResolution (BackButton backButton, List<UIImageButton> buttons, List<UILabel> labels, List<Transform> counters, List<GameObject> gameObjects) {
 		
         List<UIImageButton> InAppStoreBtnButton	=  buttons.Where( b => b != null && b.name == "InAppStoreBtn").ToList();
         List<UIImageButton> PurchasesLeftBtn	=  buttons.Where( b => b != null && b.name == "PurchasesLeftBtn").ToList();
@@ -166,7 +166,7 @@ public class CommonResolution : MonoBehaviour {
 	/// Same layout as the store screen, except the title is also repositioned, and counters and the
 	/// in-app button are left untouched.
 	/// </summary>
-	public static bool SetBlackBerryQ10InAppStoreResoluion (BackButton backButton, List<UIImageButton> buttons, List<UILabel> labels, List<GameObject> gameObjects) {
+	public static bool SetBlackBerryQ10InAppStoreResolution (BackButton backButton, List<UIImageButton> buttons, List<UILabel> labels, List<GameObject> gameObjects) {
 		
         List<UILabel> Storetitle				=  labels.Where( b => b != null && b.name == "StoreTitle").ToList();
         List<UIImageButton> PurchasesLeftBtn	=  buttons.Where( b => b != null && b.name == "PurchasesLeftBtn").ToList();
@@ -202,7 +202,7 @@ public class CommonResolution : MonoBehaviour {
 		return true;
 	}
 	
-	public static bool SetBlackBerryQ10OptionResoluion(BackButton backButton, List<GameObject> gameObjects) {
+	public static bool SetBlackBerryQ10OptionResolution(BackButton backButton, List<GameObject> gameObjects) {
 		
 		List<GameObject> Options	=  gameObjects.Where( b => b != null && b.name == "OptionTitle").ToList();
         List<GameObject> Controls	=  gameObjects.Where( b => b != null && b.name == "Controls").ToList();
@@ -229,7 +229,7 @@ public class CommonResolution : MonoBehaviour {
 	/// Applied once per child object; the dialog and tutorial checks match on a name prefix
 	/// (ordinal IndexOf == 0), while HUD matches anywhere in the name.
 	/// </summary>
-	public static bool SetBlackBerryQ10LevelResoluion (GameObject child)
+	public static bool SetBlackBerryQ10LevelResolution (GameObject child)
 	{
 				
 		if (child!=null && (child.name.IndexOf("EndGameDialog", System.StringComparison.Ordinal)==0 || child.name.IndexOf("PauseDialog", System.StringComparison.Ordinal)==0 || child.name.IndexOf("IntroMovie", System.StringComparison.Ordinal)==0)){

@@ -23,7 +23,7 @@ public class EndGameDialog : PanelWindow
         // Matches only an exact 720 by 720 screen, the square display given its own layout.
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+            CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
         }
     }
 

@@ -181,7 +181,7 @@ public class HUD : PanelWindow
         // A square 720x720 screen gets its own layout adjustment.
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+            CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
         }
     }
 

@@ -64,7 +64,7 @@ public class InAppStoreWindow : PanelWindow
 		var resolution = string.Format("{0}*{1}", Screen.width, Screen.height);
 		if (resolution == "720*720")
         {
-            CommonResolution.SetBlackBerryQ10InAppStoreResoluion(BackBtn, new List<UIImageButton>{ScrollLeft, ScrollRight}, new List<UILabel>{Title}, new List<GameObject>{ PurchasesPanel.transform.GetChild(0).gameObject});
+            CommonResolution.SetBlackBerryQ10InAppStoreResolution(BackBtn, new List<UIImageButton>{ScrollLeft, ScrollRight}, new List<UILabel>{Title}, new List<GameObject>{ PurchasesPanel.transform.GetChild(0).gameObject});
 		}
     }
 	

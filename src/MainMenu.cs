@@ -83,7 +83,7 @@ public class MainMenu : PanelWindow
         {
             case "720*720":
 
-                CommonResolution.SetBlackBerryQ10MainMenuResoluion(new System.Collections.Generic.List<UIImageButton>
+                CommonResolution.SetBlackBerryQ10MainMenuResolution(new System.Collections.Generic.List<UIImageButton>
                     {
                         PlayButton,
                         OptionsButton, 

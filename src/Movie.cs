@@ -52,7 +52,7 @@ public class Movie : PanelWindow
         // the layout adjustment.
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+            CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
         }
         // Starts the coroutine by name, which only works while this component is active, so Show
         // must run before this call.

@@ -43,7 +43,7 @@ public class OptionsMenu : PanelWindow
 		// Matches only an exact 720 by 720 screen, compared as formatted text such as "720*720".
 		if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
 		{
-			CommonResolution.SetBlackBerryQ10OptionResoluion(BackButton, new List<GameObject>(){Title, gameObject.transform.GetChild(0).gameObject});
+			CommonResolution.SetBlackBerryQ10OptionResolution(BackButton, new List<GameObject>(){Title, gameObject.transform.GetChild(0).gameObject});
 		}
     }
 

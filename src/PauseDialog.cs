@@ -87,7 +87,7 @@ public class PauseDialog : PanelWindow
 
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+            CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
         }
     }
 

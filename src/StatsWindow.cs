@@ -37,7 +37,7 @@ public class StatsWindow : PanelWindow
 
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10StatsResoluion(
+            CommonResolution.SetBlackBerryQ10StatsResolution(
                 BackButton
                 , ResetButton
                 , new List<UILabel>() { Title, MaxRunDistance, MaxKilled, TotalRunDistance, TotalKilled, TotalRunsCount, TotalRubiesCollected });

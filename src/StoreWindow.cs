@@ -77,7 +77,7 @@ public class StoreWindow : PanelWindow
     {
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10StoreResoluion(BackBtn
+            CommonResolution.SetBlackBerryQ10StoreResolution(BackBtn
                 ,new List<UIImageButton> {InAppStoreBtn, ScrollLeft, ScrollRight}
                 ,new List<UILabel> {Title}
                 ,new List<Transform> { TotalRubiesCount.transform.parent, TotalHealthCount.transform.parent, TotalHandgunAmmoCount.transform.parent, TotalShotgunAmmoCount.transform.parent, TotalGrenadesCount.transform.parent }

@@ -203,7 +203,7 @@ public class Tutorial : MonoBehaviour
 		// Exact match on a 720 by 720 screen only; any other resolution keeps the default layout.
 		if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
 		{
-			CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+			CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
 		}
 
 		StartCoroutine(this.Intro());
