@@ -29,7 +29,7 @@ public class ImageSelector : MonoBehaviour
 		}
 	}
 
-	public event Action<string> ImageChanded;
+	public event Action<string> ImageChanged;
 
 	private int _imageIndex;
 	private UISprite _imageSelectorSprite;
@@ -81,7 +81,7 @@ public class ImageSelector : MonoBehaviour
 
 		_image = Images[--_imageIndex];
 		Init();
-		OnImageChanded();
+		OnImageChanged();
 	}
 
 	private void RightArrowOnClick(GameObject go)
@@ -96,14 +96,14 @@ public class ImageSelector : MonoBehaviour
 
 		_image = Images[++_imageIndex];
 		Init();
-		OnImageChanded();
+		OnImageChanged();
 	}
 
-	private void OnImageChanded()
+	private void OnImageChanged()
 	{
-		if (ImageChanded != null)
+		if (ImageChanged != null)
 		{
-			ImageChanded(_image);
+			ImageChanged(_image);
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class OptionsMenu : PanelWindow
         
     void Start ()
     {
-        CrosshairImageSelector.ImageChanded += CrosshairImageSelectorOnImageChanded;
+        CrosshairImageSelector.ImageChanged += CrosshairImageSelectorOnImageChanged;
         TurorialRadioButton.Clicked += TurorialRadioButtonOnClicked;
         SoundUISlider.onValueChange += SoundUISliderOnValueChange;
         MusicUISlider.onValueChange += MusicUISliderOnValueChange;
@@ -91,7 +91,7 @@ public class OptionsMenu : PanelWindow
         RefreshControls();
     }
 
-    void CrosshairImageSelectorOnImageChanded(string image)
+    void CrosshairImageSelectorOnImageChanged(string image)
     {
         // Enum.Parse throws if the image name is not a CrosshairType member name, so selector
         // image names must match the enum exactly.
