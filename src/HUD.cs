@@ -362,9 +362,9 @@ public class HUD : PanelWindow
             Instance._weapons.Add(weapon, button);
             NGUITools.SetActive(button, true);
             // Анимация появления кнопки
-            var posFrom = new Vector3(200f, button.gameObject.transform.localPosition.y,
+            var posFrom = new Vector3(WeaponBtnHidePos, button.gameObject.transform.localPosition.y,
                                       button.gameObject.transform.localPosition.z);
-            var posTo = new Vector3(40f, button.gameObject.transform.localPosition.y,
+            var posTo = new Vector3(WeaponBtnShowPos, button.gameObject.transform.localPosition.y,
                                     button.gameObject.transform.localPosition.z);
             button.gameObject.transform.localPosition = posFrom;
             HOTween.To(button.transform, 0.3f, "localPosition", posTo);
