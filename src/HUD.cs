@@ -372,12 +372,12 @@ public class HUD : PanelWindow
 
         // Every other weapon is dimmed to 55% alpha and the chosen one is set to full white, so
         // exactly one button looks active.
-        foreach (var cWeapon in
+        foreach (var otherWeaponBtn in
                  Instance._weapons.Where(w => w.Key != weapon).Select(w => w.Value))
         {
             HOTween.Kill("ActiveWeaponBtn");
-            cWeapon.transform.FindChild("Weapon").GetComponent<UISprite>().color = NonActiveWeapon;
-            cWeapon.transform.FindChild("Label").GetComponent<UILabel>().color = NonActiveWeapon;
+            otherWeaponBtn.transform.FindChild("Weapon").GetComponent<UISprite>().color = NonActiveWeapon;
+            otherWeaponBtn.transform.FindChild("Label").GetComponent<UILabel>().color = NonActiveWeapon;
         }
         var activeWpBtn = Instance._weapons.Single(w => weapon == w.Key).Value;
         activeWpBtn.transform.FindChild("Weapon").GetComponent<UISprite>().color = ActiveWeapon;
@@ -461,13 +461,13 @@ public class HUD : PanelWindow
         this.DelayedStart(() =>
                               {
                                   IsPauseShow = IsPauseShow;
-                                  foreach (var weapon in _weaponButtons.Values)
+                                  foreach (var weaponBtn in _weaponButtons.Values)
                                   {
-                                      SwitchWeaponButton(weapon, false);
+                                      SwitchWeaponButton(weaponBtn, false);
                                   }
-                                  foreach (var playerWeapons in _weapons.Values)
+                                  foreach (var playerWeaponBtn in _weapons.Values)
                                   {
-                                      SwitchWeaponButton(playerWeapons, true);
+                                      SwitchWeaponButton(playerWeaponBtn, true);
                                   }
                               }, 0.1f);
 
