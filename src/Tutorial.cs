@@ -23,7 +23,7 @@ public class Tutorial : MonoBehaviour
 	private Vector3 _defaultFingerPosition;
 
 	private int _zombiesKilled;
-	private int _handgunShooted;
+	private int _handgunHits;
 	private Weapon _weaponToReload;
 	private bool _haveShotgun;
 	private bool _haveGrenadelauncher;
@@ -53,7 +53,7 @@ public class Tutorial : MonoBehaviour
 	{
 		if (pickUp is HandgunPickup)
 		{
-			this._handgunShooted = 0;
+			this._handgunHits = 0;
 
 			this.DelayedStart(() =>
 			{
@@ -123,7 +123,7 @@ public class Tutorial : MonoBehaviour
 			Player.Instance.LeaveCreateBlockWithoutAnimals = 0F;
 			
 			// The two handgun prompts are queued one second apart. The second subscribes another
-			// Shot handler, so two taps are expected before _handgunShooted reaches 2.
+			// Shot handler, so two taps are expected before _handgunHits reaches 2.
 			this.DelayedStart(() =>
 			{
 				this.ShootWithHandgun("Tap on the monster to shoot");
@@ -489,7 +489,7 @@ public class Tutorial : MonoBehaviour
 
 				// The reload lesson follows the second handgun hit only; later hits do nothing
 				// extra.
-				if ((++_handgunShooted) == 2)
+				if ((++_handgunHits) == 2)
 				{
 					this.DelayedStart(() =>
 					{
