@@ -803,17 +803,17 @@ public class Tutorial : MonoBehaviour
 		PlayerController.ShiftEnd += SwipeLeftFinishEnd;
 	}
 
-	private void SwipeLeftFinish(float swipeDirection)
+	private void SwipeLeftFinish(float offset)
 	{
-		this.PlayerControllerOnShift(swipeDirection);
+		this.PlayerControllerOnShift(offset);
 		SkipButton.gameObject.SetActive(true);
 	}
 
-	private void SwipeLeftFinishEnd(float swipeDirection)
+	private void SwipeLeftFinishEnd(float offset)
 	{
 		// A shift counts only past -0.5; a weaker or rightward swipe still moves the player but
 		// leaves the step active.
-		if (swipeDirection < -0.5f)
+		if (offset < -0.5f)
 		{
 			PlayerController.Shift -= SwipeLeftFinish;
 			PlayerController.ShiftEnd -= SwipeLeftFinishEnd;
@@ -863,17 +863,17 @@ public class Tutorial : MonoBehaviour
 		PlayerController.ShiftEnd += SwipeRightFinishEnd;
 	}
 
-	private void SwipeRightFinish(float swipeDirection)
+	private void SwipeRightFinish(float offset)
 	{
-		this.PlayerControllerOnShift(swipeDirection);
+		this.PlayerControllerOnShift(offset);
 		SkipButton.gameObject.SetActive(true);
 	}
 
-	private void SwipeRightFinishEnd(float swipeDirection)
+	private void SwipeRightFinishEnd(float offset)
 	{
 		// Mirror of the left step: only a shift past 0.5 completes it, and then the left strafe
 		// lesson follows.
-		if (swipeDirection > 0.5f)
+		if (offset > 0.5f)
 		{
 			PlayerController.Shift -= SwipeRightFinish;
 			PlayerController.ShiftEnd -= SwipeRightFinishEnd;
