@@ -11,7 +11,7 @@ public class InAppStoreWindow : PanelWindow
 	private const string ProcessingPurchaseMessage = "Processing purchase...";
 	private const string RestoringPurchasesMessage = "Restoring...";
 	private const string PurchaseFailMessage = "There was a problem during purchase: {0}.";
-	private const string PurchaseSuccesfullMessage = "Purchase successful...";
+	private const string PurchaseSuccessfulMessage = "Purchase successful...";
 	private const string RestoreFailMessage = "There was a problem during restore: {0}.";
 	private const string RestoreSuccessfulMessage = "Your purchases have been successfully restored.";
 	private const string FailMessage = "There was a problem with connection to store. Check connection with Internet!";
@@ -390,7 +390,7 @@ public class InAppStoreWindow : PanelWindow
 		
         if (showMessage)
         {
-            MessageShow1Button(PurchaseSuccesfullMessage);
+            MessageShow1Button(PurchaseSuccessfulMessage);
         }
         Audio.PlaySoundAudioClip(AudioContainer.Instance.Cash);
 		
