@@ -38,7 +38,7 @@ public class MainMenu : PanelWindow
     public UIButtonOffset GameCenterButton;
 
     /// <summary>
-    /// Game over dialog.
+    /// Exit game dialog.
     /// </summary>
     public MessageBox ExitGameDialog;
 
