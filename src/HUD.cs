@@ -181,7 +181,7 @@ public class HUD : PanelWindow
         // A square 720x720 screen gets its own layout adjustment.
         if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
         {
-            CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+            CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
         }
     }
 
@@ -362,9 +362,9 @@ public class HUD : PanelWindow
             Instance._weapons.Add(weapon, button);
             NGUITools.SetActive(button, true);
             // Анимация появления кнопки
-            var posFrom = new Vector3(200f, button.gameObject.transform.localPosition.y,
+            var posFrom = new Vector3(WeaponBtnHidePos, button.gameObject.transform.localPosition.y,
                                       button.gameObject.transform.localPosition.z);
-            var posTo = new Vector3(40f, button.gameObject.transform.localPosition.y,
+            var posTo = new Vector3(WeaponBtnShowPos, button.gameObject.transform.localPosition.y,
                                     button.gameObject.transform.localPosition.z);
             button.gameObject.transform.localPosition = posFrom;
             HOTween.To(button.transform, 0.3f, "localPosition", posTo);
@@ -372,12 +372,12 @@ public class HUD : PanelWindow
 
         // Every other weapon is dimmed to 55% alpha and the chosen one is set to full white, so
         // exactly one button looks active.
-        foreach (var cWeapon in
+        foreach (var otherWeaponBtn in
                  Instance._weapons.Where(w => w.Key != weapon).Select(w => w.Value))
         {
             HOTween.Kill("ActiveWeaponBtn");
-            cWeapon.transform.FindChild("Weapon").GetComponent<UISprite>().color = NonActiveWeapon;
-            cWeapon.transform.FindChild("Label").GetComponent<UILabel>().color = NonActiveWeapon;
+            otherWeaponBtn.transform.FindChild("Weapon").GetComponent<UISprite>().color = NonActiveWeapon;
+            otherWeaponBtn.transform.FindChild("Label").GetComponent<UILabel>().color = NonActiveWeapon;
         }
         var activeWpBtn = Instance._weapons.Single(w => weapon == w.Key).Value;
         activeWpBtn.transform.FindChild("Weapon").GetComponent<UISprite>().color = ActiveWeapon;
@@ -461,13 +461,13 @@ public class HUD : PanelWindow
         this.DelayedStart(() =>
                               {
                                   IsPauseShow = IsPauseShow;
-                                  foreach (var weapon in _weaponButtons.Values)
+                                  foreach (var weaponBtn in _weaponButtons.Values)
                                   {
-                                      SwitchWeaponButton(weapon, false);
+                                      SwitchWeaponButton(weaponBtn, false);
                                   }
-                                  foreach (var playerWeapons in _weapons.Values)
+                                  foreach (var playerWeaponBtn in _weapons.Values)
                                   {
-                                      SwitchWeaponButton(playerWeapons, true);
+                                      SwitchWeaponButton(playerWeaponBtn, true);
                                   }
                               }, 0.1f);
 

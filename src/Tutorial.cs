@@ -23,7 +23,7 @@ public class Tutorial : MonoBehaviour
 	private Vector3 _defaultFingerPosition;
 
 	private int _zombiesKilled;
-	private int _handgunShooted;
+	private int _handgunHits;
 	private Weapon _weaponToReload;
 	private bool _haveShotgun;
 	private bool _haveGrenadelauncher;
@@ -53,7 +53,7 @@ public class Tutorial : MonoBehaviour
 	{
 		if (pickUp is HandgunPickup)
 		{
-			this._handgunShooted = 0;
+			this._handgunHits = 0;
 
 			this.DelayedStart(() =>
 			{
@@ -123,7 +123,7 @@ public class Tutorial : MonoBehaviour
 			Player.Instance.LeaveCreateBlockWithoutAnimals = 0F;
 			
 			// The two handgun prompts are queued one second apart. The second subscribes another
-			// Shot handler, so two taps are expected before _handgunShooted reaches 2.
+			// Shot handler, so two taps are expected before _handgunHits reaches 2.
 			this.DelayedStart(() =>
 			{
 				this.ShootWithHandgun("Tap on the monster to shoot");
@@ -203,7 +203,7 @@ public class Tutorial : MonoBehaviour
 		// Exact match on a 720 by 720 screen only; any other resolution keeps the default layout.
 		if ("720*720" == string.Format("{0}*{1}", Screen.width, Screen.height))
 		{
-			CommonResolution.SetBlackBerryQ10LevelResoluion(gameObject);
+			CommonResolution.SetBlackBerryQ10LevelResolution(gameObject);
 		}
 
 		StartCoroutine(this.Intro());
@@ -489,7 +489,7 @@ public class Tutorial : MonoBehaviour
 
 				// The reload lesson follows the second handgun hit only; later hits do nothing
 				// extra.
-				if ((++_handgunShooted) == 2)
+				if ((++_handgunHits) == 2)
 				{
 					this.DelayedStart(() =>
 					{
@@ -803,17 +803,17 @@ public class Tutorial : MonoBehaviour
 		PlayerController.ShiftEnd += SwipeLeftFinishEnd;
 	}
 
-	private void SwipeLeftFinish(float swipeDirection)
+	private void SwipeLeftFinish(float offset)
 	{
-		this.PlayerControllerOnShift(swipeDirection);
+		this.PlayerControllerOnShift(offset);
 		SkipButton.gameObject.SetActive(true);
 	}
 
-	private void SwipeLeftFinishEnd(float swipeDirection)
+	private void SwipeLeftFinishEnd(float offset)
 	{
 		// A shift counts only past -0.5; a weaker or rightward swipe still moves the player but
 		// leaves the step active.
-		if (swipeDirection < -0.5f)
+		if (offset < -0.5f)
 		{
 			PlayerController.Shift -= SwipeLeftFinish;
 			PlayerController.ShiftEnd -= SwipeLeftFinishEnd;
@@ -863,17 +863,17 @@ public class Tutorial : MonoBehaviour
 		PlayerController.ShiftEnd += SwipeRightFinishEnd;
 	}
 
-	private void SwipeRightFinish(float swipeDirection)
+	private void SwipeRightFinish(float offset)
 	{
-		this.PlayerControllerOnShift(swipeDirection);
+		this.PlayerControllerOnShift(offset);
 		SkipButton.gameObject.SetActive(true);
 	}
 
-	private void SwipeRightFinishEnd(float swipeDirection)
+	private void SwipeRightFinishEnd(float offset)
 	{
 		// Mirror of the left step: only a shift past 0.5 completes it, and then the left strafe
 		// lesson follows.
-		if (swipeDirection > 0.5f)
+		if (offset > 0.5f)
 		{
 			PlayerController.Shift -= SwipeRightFinish;
 			PlayerController.ShiftEnd -= SwipeRightFinishEnd;
