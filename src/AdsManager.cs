@@ -135,11 +135,11 @@ public static class AdsManager
 			}
 			else if (show)
 			{
-				appodeal.ShowBannderAd(AppodealAd.BannerPosition.Top);
+				appodeal.ShowBannerAd(AppodealAd.BannerPosition.Top);
 			}
 			else
 			{
-				appodeal.PreloadBannderAd(AppodealAd.BannerPosition.Top);
+				appodeal.PreloadBannerAd(AppodealAd.BannerPosition.Top);
 			}
 		}
 		else if (!service.IsBanner)

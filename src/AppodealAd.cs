@@ -44,7 +44,7 @@ public class AppodealAd : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
 		Appodeal.setVideoCallbacks (this);
 	}
 
-	public void PreloadBannderAd(BannerPosition bannerPosition) {
+	public void PreloadBannerAd(BannerPosition bannerPosition) {
 		switch (bannerPosition) {
 		case BannerPosition.Top:
 			Appodeal.cache (Appodeal.BANNER_TOP);
@@ -57,7 +57,7 @@ public class AppodealAd : MonoBehaviour, IBannerAdListener, IInterstitialAdListe
 			break;
 		}
 	}
-	public void ShowBannderAd(BannerPosition bannerPosition) {
+	public void ShowBannerAd(BannerPosition bannerPosition) {
 		switch (bannerPosition) {
 		case BannerPosition.Top:
 			Appodeal.show (Appodeal.BANNER_TOP);
