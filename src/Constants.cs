@@ -81,11 +81,7 @@ public class Constants
         public const string RoundCount = "RoundCount_{0}";
         public const string RubyPref = "Ruby";
         public const string SoundValuePref = "SoundValue";
-        /// <summary>
-        /// The value "Tilt" is the stored key; the field name differs from it, and only the value
-        /// matters for saved data.
-        /// </summary>
-        public const string TitlPref = "Tilt";
+        public const string TiltPref = "Tilt";
         public const string TutorialPref = "Tutorial";
 
         public const string GodmodePref = "Godmode";
