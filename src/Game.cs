@@ -7,9 +7,6 @@ using UnityEngine;
 
 public class Game : MonoBehaviour
 {
-    /// <summary>
-    /// Time scale restored after every pause, store or dialog; Awake sets it to 1 for each session.
-    /// </summary>
     public CommonResources Common;
     public LevelResources Level;
     private const int TrainingRunDistance = 1100;
@@ -18,6 +15,9 @@ public class Game : MonoBehaviour
 
     public static event Action Replaying;
 
+    /// <summary>
+    /// Time scale restored after every pause, store or dialog; Awake sets it to 1 for each session.
+    /// </summary>
     public static float TimeScale { get; set; }
     /// <summary>
     /// Value written to Time.timeScale while paused. TutorialOnSkip compares against it with
