@@ -348,8 +348,8 @@ public class Game : MonoBehaviour
         // One entry per damage cause, plus "Distance". This relies on Init2 having filled
         // DamageSource.
         var data = new Dictionary<string, string>(DamageSource.Count);
-        foreach (var causeDistance in DamageSource)
-            data[causeDistance.Key.ToString()] = causeDistance.Value.ToString();
+        foreach (var causeHits in DamageSource)
+            data[causeHits.Key.ToString()] = causeHits.Value.ToString();
         data["Distance"] = Distance.ToString();
 
         Flurry.LogEventWithParameters("Death Statistics", data);
@@ -380,15 +380,15 @@ public class Game : MonoBehaviour
     /// Boulders and obstacles are destroyed only by the grenade launcher. Every other weapon just
     /// hits them without effect. Any other target always dies.
     /// </summary>
-    private void WeaponOnHit(IHittable enemy, Weapon weapon)
+    private void WeaponOnHit(IHittable target, Weapon weapon)
     {
-        if (enemy is Boulder || enemy is Obstacle)
+        if (target is Boulder || target is Obstacle)
         {
             if (weapon is GrenadeLauncherRGP40)
-                enemy.Die(weapon);
+                target.Die(weapon);
         }
         else
-            enemy.Die(weapon);
+            target.Die(weapon);
     }
 
     private void WeaponOnMagazineEmptied()
