@@ -456,7 +456,7 @@ public class Game : MonoBehaviour
         if (obstacle.name == "Trunk" || obstacle.name == "OverhangCliff1" || obstacle.name == "OverhangCliff2")
         {
             _player.LastAttacker = obstacle.name == "Trunk" ? Constants.ReasonOfDeath.HitWoodShed : Constants.ReasonOfDeath.HitRockShed;
-            _player.HitOverhang(obstacle.name == "OverhangCliff2" ? 6 : 3);
+            _player.HitOverhang(obstacle.name == "OverhangCliff2" ? Constants.HitOverhangHigh : Constants.HitOverhangMiddle);
             Audio.PlaySoundAudioClip(AudioContainer.Instance.Hit);
             Audio.PlayPainSound();
 
@@ -804,7 +804,7 @@ public class Game : MonoBehaviour
         else
             _isPostTutorialRun = false;
 
-        PlayerPrefs.SetInt("SaveAmountRubies", 3000);
+        PlayerPrefs.SetInt("SaveAmountRubies", Constants.SaveAmountRubies);
 
         _roadController.Init();
         _player.Enabled = true;

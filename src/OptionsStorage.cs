@@ -491,7 +491,7 @@ public static class OptionsStorage
 
     public static int SaveAmountRubies
     {
-        get { return PlayerPrefs.GetInt("SaveAmountRubies", 3000); }
+        get { return PlayerPrefs.GetInt("SaveAmountRubies", Constants.SaveAmountRubies); }
         set
         {
             PlayerPrefs.SetInt("SaveAmountRubies", value);
@@ -559,7 +559,7 @@ public static class OptionsStorage
         PlayerPrefs.SetInt("TotalKills", 0);
         PlayerPrefs.SetInt("TotalRuns", 0);
         PlayerPrefs.SetInt("TotalRubiesCollected", 0);
-        PlayerPrefs.SetInt("SaveAmountRubies", 3000);
+        PlayerPrefs.SetInt("SaveAmountRubies", Constants.SaveAmountRubies);
         Ruby = 0;
     }
 
