@@ -863,8 +863,7 @@ public class Game : MonoBehaviour
     {
         GameUI.HUD.Hide(0);
         PlayerController.Instance.Enabled = false;
-        var intro = GameUI.IntroMovie;
-        intro.Play();
+        GameUI.IntroMovie.Play();
     }
 
     /// <summary>

@@ -9,11 +9,11 @@ public class MainCameraLOD : MonoBehaviour
         // camera's far plane.
         float[] distances = new float[32];
 
-        distances[(int)LayerMask.NameToLayer("Pickups")] = 75;
+        distances[LayerMask.NameToLayer("Pickups")] = 75;
         // Chained assignment: both decor layers get 50.
-        distances[(int)LayerMask.NameToLayer("DaylightDecor")] = 
-        distances[(int)LayerMask.NameToLayer("CavelightDecor")] = 50;
-        distances[(int)LayerMask.NameToLayer("DynamicLight")] = 75;
+        distances[LayerMask.NameToLayer("DaylightDecor")] = 
+        distances[LayerMask.NameToLayer("CavelightDecor")] = 50;
+        distances[LayerMask.NameToLayer("DynamicLight")] = 75;
 
         camera.layerCullDistances = distances;
     }

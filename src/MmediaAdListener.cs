@@ -14,7 +14,7 @@ public class MmediaAdListener : MonoBehaviour {
 	void Awake()
 	{
 		DontDestroyOnLoad(this);
-		MmediaAd mmediaAd = MmediaAd.Instance();
+		MmediaAd.Instance();
 	}
 
 	/// <summary>

@@ -196,14 +196,11 @@ public class MmediaAd {
 	
 	#region Misc APIs
 	/// <summary>
-	/// Returns whatever the Android side reports; the empty-string initial value is overwritten at
-	/// once.
+	/// Returns whatever the Android side reports.
 	/// </summary>
 	public string GetDeviceId()
 	{
-		string deviceId = string.Empty;
-		deviceId = MmediaAdAndroid.Instance().GetDeviceId();
-		return deviceId;
+		return MmediaAdAndroid.Instance().GetDeviceId();
 	}
 	#endregion
 	
