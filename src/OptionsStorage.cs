@@ -91,8 +91,7 @@ public static class OptionsStorage
         _musicVolume = 0.8f;
         _soundVolume = 1.0f;
         _tutorial = true;
-		// Round trip through the name yields CrosshairType.Crosshair.
-		_crosshairType = (HUD.CrosshairType)Enum.Parse(typeof(HUD.CrosshairType), HUD.CrosshairType.Crosshair.ToString());
+		_crosshairType = HUD.CrosshairType.Crosshair;
         _isCustomCrosshair = false;
     }
 
