@@ -177,7 +177,7 @@ public class MmediaAd {
 	}
 	#endregion
 	
-	#region Inteterstitial Ad APIs
+	#region Interstitial Ad APIs
 	public void LoadInterstitialAd()
 	{
 		MmediaAdAndroid.Instance().LoadInterstitialAd(false);
