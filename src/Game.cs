@@ -7,9 +7,6 @@ using UnityEngine;
 
 public class Game : MonoBehaviour
 {
-    /// <summary>
-    /// Time scale restored after every pause, store or dialog; Awake sets it to 1 for each session.
-    /// </summary>
     public CommonResources Common;
     public LevelResources Level;
     private const int TrainingRunDistance = 1100;
@@ -18,6 +15,9 @@ public class Game : MonoBehaviour
 
     public static event Action Replaying;
 
+    /// <summary>
+    /// Time scale restored after every pause, store or dialog; Awake sets it to 1 for each session.
+    /// </summary>
     public static float TimeScale { get; set; }
     /// <summary>
     /// Value written to Time.timeScale while paused. TutorialOnSkip compares against it with
@@ -348,8 +348,8 @@ public class Game : MonoBehaviour
         // One entry per damage cause, plus "Distance". This relies on Init2 having filled
         // DamageSource.
         var data = new Dictionary<string, string>(DamageSource.Count);
-        foreach (var causeDistance in DamageSource)
-            data[causeDistance.Key.ToString()] = causeDistance.Value.ToString();
+        foreach (var causeHits in DamageSource)
+            data[causeHits.Key.ToString()] = causeHits.Value.ToString();
         data["Distance"] = Distance.ToString();
 
         Flurry.LogEventWithParameters("Death Statistics", data);
@@ -380,15 +380,15 @@ public class Game : MonoBehaviour
     /// Boulders and obstacles are destroyed only by the grenade launcher. Every other weapon just
     /// hits them without effect. Any other target always dies.
     /// </summary>
-    private void WeaponOnHit(IHittable enemy, Weapon weapon)
+    private void WeaponOnHit(IHittable target, Weapon weapon)
     {
-        if (enemy is Boulder || enemy is Obstacle)
+        if (target is Boulder || target is Obstacle)
         {
             if (weapon is GrenadeLauncherRGP40)
-                enemy.Die(weapon);
+                target.Die(weapon);
         }
         else
-            enemy.Die(weapon);
+            target.Die(weapon);
     }
 
     private void WeaponOnMagazineEmptied()
@@ -456,7 +456,7 @@ public class Game : MonoBehaviour
         if (obstacle.name == "Trunk" || obstacle.name == "OverhangCliff1" || obstacle.name == "OverhangCliff2")
         {
             _player.LastAttacker = obstacle.name == "Trunk" ? Constants.ReasonOfDeath.HitWoodShed : Constants.ReasonOfDeath.HitRockShed;
-            _player.HitOverhang(obstacle.name == "OverhangCliff2" ? 6 : 3);
+            _player.HitOverhang(obstacle.name == "OverhangCliff2" ? Constants.HitOverhangHigh : Constants.HitOverhangMiddle);
             Audio.PlaySoundAudioClip(AudioContainer.Instance.Hit);
             Audio.PlayPainSound();
 
@@ -804,7 +804,7 @@ public class Game : MonoBehaviour
         else
             _isPostTutorialRun = false;
 
-        PlayerPrefs.SetInt("SaveAmountRubies", 3000);
+        PlayerPrefs.SetInt("SaveAmountRubies", Constants.SaveAmountRubies);
 
         _roadController.Init();
         _player.Enabled = true;
@@ -863,8 +863,7 @@ public class Game : MonoBehaviour
     {
         GameUI.HUD.Hide(0);
         PlayerController.Instance.Enabled = false;
-        var intro = GameUI.IntroMovie;
-        intro.Play();
+        GameUI.IntroMovie.Play();
     }
 
     /// <summary>

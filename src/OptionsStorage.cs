@@ -91,8 +91,7 @@ public static class OptionsStorage
         _musicVolume = 0.8f;
         _soundVolume = 1.0f;
         _tutorial = true;
-		// Round trip through the name yields CrosshairType.Crosshair.
-		_crosshairType = (HUD.CrosshairType)Enum.Parse(typeof(HUD.CrosshairType), HUD.CrosshairType.Crosshair.ToString());
+		_crosshairType = HUD.CrosshairType.Crosshair;
         _isCustomCrosshair = false;
     }
 
@@ -491,7 +490,7 @@ public static class OptionsStorage
 
     public static int SaveAmountRubies
     {
-        get { return PlayerPrefs.GetInt("SaveAmountRubies", 3000); }
+        get { return PlayerPrefs.GetInt("SaveAmountRubies", Constants.SaveAmountRubies); }
         set
         {
             PlayerPrefs.SetInt("SaveAmountRubies", value);
@@ -559,7 +558,7 @@ public static class OptionsStorage
         PlayerPrefs.SetInt("TotalKills", 0);
         PlayerPrefs.SetInt("TotalRuns", 0);
         PlayerPrefs.SetInt("TotalRubiesCollected", 0);
-        PlayerPrefs.SetInt("SaveAmountRubies", 3000);
+        PlayerPrefs.SetInt("SaveAmountRubies", Constants.SaveAmountRubies);
         Ruby = 0;
     }
 
