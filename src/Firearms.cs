@@ -43,9 +43,9 @@ public abstract class Firearms : Weapon
         // Vector3.zero marks a shot that hit nothing, so no explosion is made there.
         if (pointOfEntrance != Vector3.zero && Bullet != null)
             Explode(pointOfEntrance);
-        var bullet = ((object[]) e.parms)[1] as GameObject;
-        if (bullet != null)
-            Destroy(bullet);
+        var trail = ((object[]) e.parms)[1] as GameObject;
+        if (trail != null)
+            Destroy(trail);
     }
 
     private void Explode(Vector3 pointOfEntrance)
@@ -61,13 +61,12 @@ public abstract class Firearms : Weapon
                 IExplodable e = Entity.GetEntity<Enemy>(coll);
                 if (e == null)
                     e = Entity.GetEntity<Obstacle>(coll);
-                var damagedTransform = e;
-                DoHit(damagedTransform, this);
+                DoHit(e, this);
 
                 // Only targets within half the damage radius are blown apart; the rest just take a
                 // hit. With radius 6 that is closer than 3 units.
                 if (Vector3.Distance(pointOfEntrance, coll.transform.position) < Bullet.DamageRadius * 0.5f)
-                    damagedTransform.Explode(DefaultBulletSpeed, pointOfEntrance, Bullet.DamageRadius);
+                    e.Explode(DefaultBulletSpeed, pointOfEntrance, Bullet.DamageRadius);
             }
         }
         ShowExplosion(pointOfEntrance);
@@ -169,9 +168,9 @@ public abstract class Firearms : Weapon
         var hitTargets = GetTargets(direction).ToList();
         var pointOfEntrance = Vector3.zero;
         // The first target is the nearest, since GetTargets sorts by distance.
-        var neareastEnemy = hitTargets.FirstOrDefault();
-        if (neareastEnemy != null)
-            pointOfEntrance = ((Entity)neareastEnemy).transform.position;
+        var nearestEnemy = hitTargets.FirstOrDefault();
+        if (nearestEnemy != null)
+            pointOfEntrance = ((Entity)nearestEnemy).transform.position;
         else
         {
             var target = GetSolids(direction);
