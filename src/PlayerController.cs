@@ -19,7 +19,7 @@ public class PlayerController : MonoBehaviour
 	private float        _lastThreshold;
 	private Player     Player;
 	private float       _swipeLengthHorizontal;
-	private float       _swipeLengthVectical;
+	private float       _swipeLengthVertical;
 	private float       _swipeLimitVertical;
 	private Vector2     _startPos;
 	private bool        _internalMoveEnabled;
@@ -75,7 +75,7 @@ public class PlayerController : MonoBehaviour
 
 	private void FingerGesturesOnDragBegin(int fingerIndex, Vector2 fingerPos, Vector2 startPos)
 	{
-		_swipeLengthVectical = 0f;
+		_swipeLengthVertical = 0f;
 		_swipeLengthHorizontal = 0f;
 
 		_startPos = fingerPos;
@@ -99,14 +99,14 @@ public class PlayerController : MonoBehaviour
 		}
 
 		_swipeLengthHorizontal += delta.x;
-		_swipeLengthVectical += delta.y;
+		_swipeLengthVertical += delta.y;
 
 		// Once a drag is horizontal it never becomes vertical. A vertical swipe fires again each
 		// time the threshold is crossed.
-		if(Mathf.Abs(_swipeLengthVectical) > _swipeLimitVertical && ! _horizontalSwipeDetected)
+		if(Mathf.Abs(_swipeLengthVertical) > _swipeLimitVertical && ! _horizontalSwipeDetected)
 		{
 			// If jumping is not allowed, an upward swipe is reported as Down.
-			if(_swipeLengthVectical > 0f && _internalJumpEnabled)
+			if(_swipeLengthVertical > 0f && _internalJumpEnabled)
 			{
 				DoSwipe(FingerGestures.SwipeDirection.Up);
 			}
@@ -115,7 +115,7 @@ public class PlayerController : MonoBehaviour
                 DoSwipe(FingerGestures.SwipeDirection.Down);
 			}
 
-			_swipeLengthVectical = 0f;
+			_swipeLengthVertical = 0f;
 
 		    _verticalSwipeDetected = true;
 		}
@@ -245,9 +245,9 @@ public class PlayerController : MonoBehaviour
 		_tapMoveTolerance = _swipeLimitVertical;
 	}
 
-	private void BlockBaseOnPlaceChanged(BlockBase blockBase, Place place, Mobility player)
+	private void BlockBaseOnPlaceChanged(BlockBase blockBase, Place place, Mobility mobility)
 	{
-		if(player != Player)
+		if(mobility != Player)
 		{
 			return;
 		}
