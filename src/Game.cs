@@ -365,7 +365,7 @@ public class Game : MonoBehaviour
     /// </summary>
     private void ForkOnWrongTurn(BlockBase blockBase, Place place)
     {
-        PlayerController.Instance.IsAccelrometerEnabled = true;
+        PlayerController.Instance.IsAccelerometerEnabled = true;
         if (!(blockBase is RiverIn))
         {
             _player.LastAttacker = Constants.ReasonOfDeath.FallPit;
@@ -444,7 +444,7 @@ public class Game : MonoBehaviour
 
             ++DamageSource[Constants.Flurry.DeathStatisticsCause.Overhang];
         }
-        PlayerController.Instance.IsAccelrometerEnabled = true;
+        PlayerController.Instance.IsAccelerometerEnabled = true;
     }
 
     private void ObstacleOnHit(Obstacle obstacle)
@@ -537,7 +537,7 @@ public class Game : MonoBehaviour
             if (_player.Health > 0)
                 _player.Rebound(obstacle.transform.localPosition.x, _player.transform.localPosition.x, reboundOffset, !(obstacle is RiverStone));
         }
-        PlayerController.Instance.IsAccelrometerEnabled = true;
+        PlayerController.Instance.IsAccelerometerEnabled = true;
     }
 
     /// <summary>
@@ -579,7 +579,7 @@ public class Game : MonoBehaviour
             ++DamageSource[Constants.Flurry.DeathStatisticsCause.Zombie];
         else if (enemy is Werewolf)
             ++DamageSource[Constants.Flurry.DeathStatisticsCause.Werewolf];
-        PlayerController.Instance.IsAccelrometerEnabled = true;
+        PlayerController.Instance.IsAccelerometerEnabled = true;
     }
 
     /// <summary>

@@ -362,7 +362,7 @@ public class PlayerController : MonoBehaviour
 		Player.Shift(0f, 0f);
 	}
 
-	public bool IsAccelrometerEnabled
+	public bool IsAccelerometerEnabled
 	{
 		get { return _accelerometerEnabled; }
 		set { _accelerometerEnabled = value; }
