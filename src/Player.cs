@@ -1051,10 +1051,9 @@ public class Player : Mobility
     }
 
     /// <summary>
-    /// The parameter is the stumble height, despite its name. The class constant is used for the
-    /// property name.
+    /// The parameter is the stumble height; the class constant is used for the property name.
     /// </summary>
-    public void Stumble(float jumpHeightName = 0.5f)
+    public void Stumble(float height = 0.5f)
     {
         HealthDecrease();
 
@@ -1065,7 +1064,7 @@ public class Player : Mobility
         _model.animation.Play("Stumble");
         State = PlayerState.Stumble;
         HOTween.To(this, 0.15f, new TweenParms()
-                .Prop(Player.jumpHeightName, jumpHeightName)
+                .Prop(jumpHeightName, height)
                 .Ease(EaseType.EaseOutCirc)
                 .Loops(2, LoopType.Yoyo)
                 .OnComplete(OnJumpComplete)
