@@ -1025,7 +1025,7 @@ public class Player : Mobility
         }
     }
 
-    public void HitOverhang(int direaction = Constants.HitOverhangStandart)
+    public void HitOverhang(int direction = Constants.HitOverhangStandart)
     {
         if (State == PlayerState.Jump)
         {
@@ -1038,7 +1038,7 @@ public class Player : Mobility
         Velocity = new Vector3(Velocity.x, Velocity.y, Velocity.z / 4);
         _model.animation.Play("RunHit");
         HealthDecrease();
-        Crouch(direaction);
+        Crouch(direction);
     }
 
     public void Stop()
