@@ -697,13 +697,13 @@ public class Player : Mobility
         Health = MaxHealth;
         Distance = 0;
         LeaveCreateBlockWithoutAnimals = 0;
-        // The machete is always given first; picked-up weapons are added after it. _addWeapon
+        // The machete is always given first; picked-up weapons are added after it. AddWeapon
         // ignores duplicates by name.
-        _addWeapon(global::Weapon.CreateWeapon<Machete>(CommonResources.Instance));
+        AddWeapon(global::Weapon.CreateWeapon<Machete>(CommonResources.Instance));
         foreach (WeaponPickup w in OptionsStorage.GetPickedWeapons())
         {
             Weapon weapon = global::Weapon.CreateWeapon(w, CommonResources.Instance);
-            _addWeapon(weapon);
+            AddWeapon(weapon);
         }
         this.Enabled = true;
     }
@@ -1093,7 +1093,7 @@ public class Player : Mobility
         // A null weapon is allowed and means no weapon is equipped.
         if (Weapons.Contains(weapon) == false && weapon != null)
         {
-            _addWeapon(weapon);
+            AddWeapon(weapon);
         }
         var prevWeapon = Weapon;
         Weapon = weapon;
@@ -1132,7 +1132,7 @@ public class Player : Mobility
         }
     }
 
-    private void _addWeapon(Weapon weapon)
+    private void AddWeapon(Weapon weapon)
     {
         if (weapon == null)
         {
@@ -1151,7 +1151,7 @@ public class Player : Mobility
         }
     }
 
-    private void _addItem(GameObject item)
+    private void AddItem(GameObject item)
     {
         item.transform.parent = WeaponContainer;
         item.transform.localPosition = Vector3.zero;
@@ -1207,7 +1207,7 @@ public class Player : Mobility
         {
             w.gameObject.SetActive(false);
         }
-        _addItem(item);
+        AddItem(item);
         _model.PlayRunWithItem();
     }
 
