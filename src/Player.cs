@@ -113,14 +113,14 @@ public class Player : Mobility
             {
                 // Finds the player lazily on first access. It throws if the scene holds more than
                 // one Player, and returns null when it holds none.
-                var props = (Player[])FindObjectsOfType(typeof(Player));
-                if (props.Length > 1)
+                var players = (Player[])FindObjectsOfType(typeof(Player));
+                if (players.Length > 1)
                 {
                     throw new InvalidOperationException("Player must be singleton");
                 }
-                if (props.Length == 1)
+                if (players.Length == 1)
                 {
-                    _instance = props[0];
+                    _instance = players[0];
                 }
             }
             return _instance;
@@ -425,8 +425,7 @@ public class Player : Mobility
         {
             // Rescales the lateral offset to the new place's width. Example: an offset of 1 on a
             // 4-wide place becomes 1.5 on a 6-wide place.
-            var positionXScaled = positionX *(place.Size.x / prevPlace.Size.x) ;
-            Deviation = positionXScaled;
+            Deviation = positionX * (place.Size.x / prevPlace.Size.x);
         }
     }
 
