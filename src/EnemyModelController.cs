@@ -3,7 +3,7 @@ using System.Linq;
 
 /// <summary>
 /// Base for enemy animation controllers. Attack timing is set by subclasses and read through
-/// GetAttackAnimationLenght.
+/// GetAttackTime.
 /// </summary>
 public abstract class EnemyModelController : MonoBehaviour
 {
@@ -19,11 +19,9 @@ public abstract class EnemyModelController : MonoBehaviour
     /// </summary>
     protected string[] GetAnimations(string key)
     {
-        string[] attackAnimations = (from AnimationState state in animation 
-                                    where state.name.StartsWith(key, System.StringComparison.InvariantCultureIgnoreCase) 
-                                    select state.name).ToArray();
-        
-        return attackAnimations;
+        return (from AnimationState state in animation 
+                where state.name.StartsWith(key, System.StringComparison.InvariantCultureIgnoreCase) 
+                select state.name).ToArray();
     }
 
     private void OnDisable()
@@ -40,7 +38,7 @@ public abstract class EnemyModelController : MonoBehaviour
     /// <summary>
     /// Returns the hit moment in seconds, not the full clip length.
     /// </summary>
-    public float GetAttackAnimationLenght()
+    public float GetAttackTime()
     {
         return AttackTime;
     }

@@ -113,7 +113,7 @@ public abstract class People : Enemy
         Velocity = transform.forward * MaxRunSpeed;
         // The attack trigger is sized to the distance the player covers during the attack lead
         // time. For example, a run speed of 10 and 0.6 s give a trigger scale of 6.
-        AttackRangeTrigger.transform.localScale = Vector3.one * Player.NominalRunSpeed * model.GetAttackAnimationLenght();
+        AttackRangeTrigger.transform.localScale = Vector3.one * Player.NominalRunSpeed * model.GetAttackTime();
     }
 
     protected override IEnumerator ChaseCoroutine()
@@ -139,7 +139,7 @@ public abstract class People : Enemy
         base.Attack();
         // The hit is resolved only after the attack lead time, so it lines up with the animation's
         // strike frame.
-        this.DelayedStart(ModelOnAttackMoment, model.GetAttackAnimationLenght());
+        this.DelayedStart(ModelOnAttackMoment, model.GetAttackTime());
     }
 
     private void ModelOnAttackMoment()
