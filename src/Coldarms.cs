@@ -9,7 +9,7 @@ public abstract class Coldarms : Weapon
     protected virtual IEnumerable<Enemy> GetTargets(Ray direction)
     {
         RaycastHit hit;
-        if (Physics.Raycast(direction, out hit, ActionRange, (int) (Constants.EnemyTargetLayerMask)) &&
+        if (Physics.Raycast(direction, out hit, ActionRange, Constants.EnemyTargetLayerMask) &&
             Enemy.IsTargetTrigger(hit.collider))
         {
             yield return Entity.GetEntity<Enemy>(hit.collider);

@@ -52,7 +52,7 @@ public abstract class Firearms : Weapon
     {
         // The sphere uses the enemy target layer, so solids inside the radius are not damaged.
         _overlapSphere = Physics.OverlapSphere(pointOfEntrance, Bullet.DamageRadius,
-                                               (int) Constants.EnemyTargetLayerMask);
+                                               Constants.EnemyTargetLayerMask);
         foreach (var coll in _overlapSphere)
         {
             if (Enemy.IsTargetTrigger(coll))
@@ -75,14 +75,14 @@ public abstract class Firearms : Weapon
     protected virtual RaycastHit? GetSolids(Ray direction)
     {
         RaycastHit hit;
-        if (Physics.Raycast(direction, out hit, ActionRange, (int) Constants.SolidLayerMask))
+        if (Physics.Raycast(direction, out hit, ActionRange, Constants.SolidLayerMask))
             return hit;
         return null;
     }
 
     protected virtual IEnumerable<IHittable> GetTargets(Ray direction)
     {
-        var hits = Physics.RaycastAll(direction, ActionRange, (int) Constants.SolidEnemyTargetLayerMask);
+        var hits = Physics.RaycastAll(direction, ActionRange, Constants.SolidEnemyTargetLayerMask);
         Array.Sort(hits, (raycastHit1, raycastHit2) => raycastHit1.distance.CompareTo(raycastHit2.distance));
 
         foreach (var hit in hits)

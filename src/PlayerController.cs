@@ -70,7 +70,7 @@ public class PlayerController : MonoBehaviour
 	{
 		var ray = Camera.main.ScreenPointToRay(clickPosition);
 		// The ray reaches 20 units and hits only the player layer.
-		return Physics.Raycast(ray, 20f, (int)Constants.PlayerLayerMask);
+		return Physics.Raycast(ray, 20f, Constants.PlayerLayerMask);
 	}
 
 	private void FingerGesturesOnDragBegin(int fingerIndex, Vector2 fingerPos, Vector2 startPos)
