@@ -106,8 +106,7 @@ public abstract class PickUp : Entity
     /// <typeparam name="T">Type must be child of PickUp</typeparam>
     public static PickUp BuildPickUp<T>(T pickupPrefab) where T : PickUp
     {
-        var pickup = _cache.Get(pickupPrefab);
-        return pickup;
+        return _cache.Get(pickupPrefab);
     }
 
     /// <summary>

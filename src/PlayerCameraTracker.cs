@@ -386,10 +386,9 @@ public class PlayerCameraTracker : MonoBehaviour
 		HOTween.Kill(this);
 		_rotate = false;
 		_animationMode = false;
-		var t = transform;
 		var quaternion = Quaternion.Euler(0f, 0f, 0f);
 		transform.localRotation = quaternion;
-		t.rotation = quaternion;
+		transform.rotation = quaternion;
 		_cameraTracker = CameraTrackingMode[2];
 	}
 }
