@@ -74,7 +74,7 @@ public abstract class Flying : People
         
         // Target is a random point across the place's area, 0.5 units below its top, in world
         // space.
-        var placeCenter = Place.transform.TransformPoint(new Vector3
+        var target = Place.transform.TransformPoint(new Vector3
                                                          (
                                                                 Random.Range(-Place.Size.x / 2, Place.Size.x / 2), 
                                                                 Place.Size.y - 0.5f, 
@@ -83,7 +83,7 @@ public abstract class Flying : People
 
         // The move and the turn both run for 1 s. The chase starts only once the turn finishes.
         HOTween.To(transform, 1f, new TweenParms()
-                                        .Prop("position", placeCenter)
+                                        .Prop("position", target)
                                         .Ease(EaseType.Linear));
 
         HOTween.To(transform, 1f, new TweenParms()
