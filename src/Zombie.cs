@@ -35,7 +35,7 @@ public class Zombie : Pedestrian
         if (Random.value < 0.5f)
         {
             var helmet = (GameObject)Instantiate(CommonResources.Instance.Helmet);
-            helmet.transform.transform.parent = HelmetHost.transform;
+            helmet.transform.parent = HelmetHost.transform;
             helmet.transform.localPosition = Vector3.zero;
             helmet.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }
@@ -43,14 +43,14 @@ public class Zombie : Pedestrian
         if (Model.GetAttackName() == Model.LeftHandAttackName && Random.value < 0.8f)
         {
             var weapon = (GameObject)Instantiate(CommonResources.Instance.AllEnemyWeapons.GetRandomItem());
-            weapon.transform.transform.parent = LeftWeaponHost.transform;
+            weapon.transform.parent = LeftWeaponHost.transform;
             weapon.transform.localPosition = Vector3.zero;
             weapon.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }
         if (Model.GetAttackName() == Model.RightHandAttackName && Random.value < 0.8f)
         {
             var weapon = (GameObject)Instantiate(CommonResources.Instance.AllEnemyWeapons.GetRandomItem());
-            weapon.transform.transform.parent = RightWeaponHost.transform;
+            weapon.transform.parent = RightWeaponHost.transform;
             weapon.transform.localPosition = Vector3.zero;
             weapon.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }
