@@ -1,5 +1,5 @@
 /// <summary>
-/// Base class for machete, handgun, shootgun and M79
+/// Base class for machete, handgun, shotgun and M79
 /// </summary>
 public class WeaponPickup : PickUp
 {
