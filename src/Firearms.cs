@@ -43,16 +43,16 @@ public abstract class Firearms : Weapon
         // Vector3.zero marks a shot that hit nothing, so no explosion is made there.
         if (pointOfEntrance != Vector3.zero && Bullet != null)
             Explode(pointOfEntrance);
-        var bullet = ((object[]) e.parms)[1] as GameObject;
-        if (bullet != null)
-            Destroy(bullet);
+        var trail = ((object[]) e.parms)[1] as GameObject;
+        if (trail != null)
+            Destroy(trail);
     }
 
     private void Explode(Vector3 pointOfEntrance)
     {
         // The sphere uses the enemy target layer, so solids inside the radius are not damaged.
         _overlapSphere = Physics.OverlapSphere(pointOfEntrance, Bullet.DamageRadius,
-                                               (int) Constants.EnemyTargetLayerMask);
+                                               Constants.EnemyTargetLayerMask);
         foreach (var coll in _overlapSphere)
         {
             if (Enemy.IsTargetTrigger(coll))
@@ -61,13 +61,12 @@ public abstract class Firearms : Weapon
                 IExplodable e = Entity.GetEntity<Enemy>(coll);
                 if (e == null)
                     e = Entity.GetEntity<Obstacle>(coll);
-                var damagedTransform = e;
-                DoHit(damagedTransform, this);
+                DoHit(e, this);
 
                 // Only targets within half the damage radius are blown apart; the rest just take a
                 // hit. With radius 6 that is closer than 3 units.
                 if (Vector3.Distance(pointOfEntrance, coll.transform.position) < Bullet.DamageRadius * 0.5f)
-                    damagedTransform.Explode(DefaultBulletSpeed, pointOfEntrance, Bullet.DamageRadius);
+                    e.Explode(DefaultBulletSpeed, pointOfEntrance, Bullet.DamageRadius);
             }
         }
         ShowExplosion(pointOfEntrance);
@@ -76,14 +75,14 @@ public abstract class Firearms : Weapon
     protected virtual RaycastHit? GetSolids(Ray direction)
     {
         RaycastHit hit;
-        if (Physics.Raycast(direction, out hit, ActionRange, (int) Constants.SolidLayerMask))
+        if (Physics.Raycast(direction, out hit, ActionRange, Constants.SolidLayerMask))
             return hit;
         return null;
     }
 
     protected virtual IEnumerable<IHittable> GetTargets(Ray direction)
     {
-        var hits = Physics.RaycastAll(direction, ActionRange, (int) Constants.SolidEnemyTargetLayerMask);
+        var hits = Physics.RaycastAll(direction, ActionRange, Constants.SolidEnemyTargetLayerMask);
         Array.Sort(hits, (raycastHit1, raycastHit2) => raycastHit1.distance.CompareTo(raycastHit2.distance));
 
         foreach (var hit in hits)
@@ -169,9 +168,9 @@ public abstract class Firearms : Weapon
         var hitTargets = GetTargets(direction).ToList();
         var pointOfEntrance = Vector3.zero;
         // The first target is the nearest, since GetTargets sorts by distance.
-        var neareastEnemy = hitTargets.FirstOrDefault();
-        if (neareastEnemy != null)
-            pointOfEntrance = ((Entity)neareastEnemy).transform.position;
+        var nearestEnemy = hitTargets.FirstOrDefault();
+        if (nearestEnemy != null)
+            pointOfEntrance = ((Entity)nearestEnemy).transform.position;
         else
         {
             var target = GetSolids(direction);

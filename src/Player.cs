@@ -113,14 +113,14 @@ public class Player : Mobility
             {
                 // Finds the player lazily on first access. It throws if the scene holds more than
                 // one Player, and returns null when it holds none.
-                var props = (Player[])FindObjectsOfType(typeof(Player));
-                if (props.Length > 1)
+                var players = (Player[])FindObjectsOfType(typeof(Player));
+                if (players.Length > 1)
                 {
                     throw new InvalidOperationException("Player must be singleton");
                 }
-                if (props.Length == 1)
+                if (players.Length == 1)
                 {
-                    _instance = props[0];
+                    _instance = players[0];
                 }
             }
             return _instance;
@@ -425,8 +425,7 @@ public class Player : Mobility
         {
             // Rescales the lateral offset to the new place's width. Example: an offset of 1 on a
             // 4-wide place becomes 1.5 on a 6-wide place.
-            var positionXScaled = positionX *(place.Size.x / prevPlace.Size.x) ;
-            Deviation = positionXScaled;
+            Deviation = positionX * (place.Size.x / prevPlace.Size.x);
         }
     }
 
@@ -697,13 +696,13 @@ public class Player : Mobility
         Health = MaxHealth;
         Distance = 0;
         LeaveCreateBlockWithoutAnimals = 0;
-        // The machete is always given first; picked-up weapons are added after it. _addWeapon
+        // The machete is always given first; picked-up weapons are added after it. AddWeapon
         // ignores duplicates by name.
-        _addWeapon(global::Weapon.CreateWeapon<Machete>(CommonResources.Instance));
+        AddWeapon(global::Weapon.CreateWeapon<Machete>(CommonResources.Instance));
         foreach (WeaponPickup w in OptionsStorage.GetPickedWeapons())
         {
             Weapon weapon = global::Weapon.CreateWeapon(w, CommonResources.Instance);
-            _addWeapon(weapon);
+            AddWeapon(weapon);
         }
         this.Enabled = true;
     }
@@ -1025,7 +1024,7 @@ public class Player : Mobility
         }
     }
 
-    public void HitOverhang(int direaction = Constants.HitOverhangStandart)
+    public void HitOverhang(int direction = Constants.HitOverhangStandart)
     {
         if (State == PlayerState.Jump)
         {
@@ -1038,7 +1037,7 @@ public class Player : Mobility
         Velocity = new Vector3(Velocity.x, Velocity.y, Velocity.z / 4);
         _model.animation.Play("RunHit");
         HealthDecrease();
-        Crouch(direaction);
+        Crouch(direction);
     }
 
     public void Stop()
@@ -1051,10 +1050,9 @@ public class Player : Mobility
     }
 
     /// <summary>
-    /// The parameter is the stumble height, despite its name. The class constant is used for the
-    /// property name.
+    /// The parameter is the stumble height; the class constant is used for the property name.
     /// </summary>
-    public void Stumble(float jumpHeightName = 0.5f)
+    public void Stumble(float height = 0.5f)
     {
         HealthDecrease();
 
@@ -1065,7 +1063,7 @@ public class Player : Mobility
         _model.animation.Play("Stumble");
         State = PlayerState.Stumble;
         HOTween.To(this, 0.15f, new TweenParms()
-                .Prop(Player.jumpHeightName, jumpHeightName)
+                .Prop(jumpHeightName, height)
                 .Ease(EaseType.EaseOutCirc)
                 .Loops(2, LoopType.Yoyo)
                 .OnComplete(OnJumpComplete)
@@ -1094,7 +1092,7 @@ public class Player : Mobility
         // A null weapon is allowed and means no weapon is equipped.
         if (Weapons.Contains(weapon) == false && weapon != null)
         {
-            _addWeapon(weapon);
+            AddWeapon(weapon);
         }
         var prevWeapon = Weapon;
         Weapon = weapon;
@@ -1133,7 +1131,7 @@ public class Player : Mobility
         }
     }
 
-    private void _addWeapon(Weapon weapon)
+    private void AddWeapon(Weapon weapon)
     {
         if (weapon == null)
         {
@@ -1152,7 +1150,7 @@ public class Player : Mobility
         }
     }
 
-    private void _addItem(GameObject item)
+    private void AddItem(GameObject item)
     {
         item.transform.parent = WeaponContainer;
         item.transform.localPosition = Vector3.zero;
@@ -1208,7 +1206,7 @@ public class Player : Mobility
         {
             w.gameObject.SetActive(false);
         }
-        _addItem(item);
+        AddItem(item);
         _model.PlayRunWithItem();
     }
 
