@@ -24,8 +24,8 @@ public class Constants
     public const int HitOverhangMiddle = 3;
     public const int HitOverhangHigh = 6;
     /// <summary>
-    /// Ruby amount granted for a save; kept as an int, so MaxRubiesForSave must stay within int
-    /// range.
+    /// Rubies the first save-me costs (the price doubles up to MaxRubiesForSave); kept as an int,
+    /// so MaxRubiesForSave must stay within int range.
     /// </summary>
     public const int SaveAmountRubies = 3000;
     public const int MaxRubiesForSave = 98304000;

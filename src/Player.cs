@@ -515,8 +515,8 @@ public class Player : Mobility
                     GameUI.SaveMeDialog.ButtonClicked -= SaveMeOnClosed;
 
                     // The revive price doubles after each purchase, but stops doubling once the
-                    // doubled value would pass 98304000.
-                    OptionsStorage.SaveAmountRubies = (OptionsStorage.SaveAmountRubies * 2 <= 98304000)
+                    // doubled value would pass Constants.MaxRubiesForSave.
+                    OptionsStorage.SaveAmountRubies = (OptionsStorage.SaveAmountRubies * 2 <= Constants.MaxRubiesForSave)
                                                           ? OptionsStorage.SaveAmountRubies * 2
                                                           : OptionsStorage.SaveAmountRubies;
 
@@ -643,7 +643,7 @@ public class Player : Mobility
         {
             Instance.Ruby -= OptionsStorage.SaveAmountRubies;
 
-            OptionsStorage.SaveAmountRubies = (OptionsStorage.SaveAmountRubies * 2 <= 98304000)
+            OptionsStorage.SaveAmountRubies = (OptionsStorage.SaveAmountRubies * 2 <= Constants.MaxRubiesForSave)
                                                   ? OptionsStorage.SaveAmountRubies * 2
                                                   : OptionsStorage.SaveAmountRubies;
             if (GameUI.SaveMeDialog.IsVisible)
