@@ -14,13 +14,13 @@ public class Constants
     /// Count of blocks placed before any animals are spawned into a block.
     /// </summary>
     public const int LeaveCreateBlockWithoutAnimals = 2;
-    public const float ShiftingIndexStandart = 1f;
+    public const float ShiftingIndexStandard = 1f;
     public const float ShiftingIndexMiddle = 1f;
     /// <summary>
-    /// Hit overhang values per tier; the Standart, Middle and High variants are meant to be picked
+    /// Hit overhang values per tier; the Standard, Middle and High variants are meant to be picked
     /// together with the matching shifting index.
     /// </summary>
-    public const int HitOverhangStandart = 2;
+    public const int HitOverhangStandard = 2;
     public const int HitOverhangMiddle = 3;
     public const int HitOverhangHigh = 6;
     /// <summary>

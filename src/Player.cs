@@ -1024,7 +1024,7 @@ public class Player : Mobility
         }
     }
 
-    public void HitOverhang(int direction = Constants.HitOverhangStandart)
+    public void HitOverhang(int direction = Constants.HitOverhangStandard)
     {
         if (State == PlayerState.Jump)
         {
