@@ -139,7 +139,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Games the center on back clicked.
+    /// Returns from the Game Center window to the menu.
     /// </summary>
     /// <param name="gameCenterMenuWindow"></param>
     private void GameCenterOnBackClicked(GameCenterMenuWindow gameCenterMenuWindow)
@@ -161,7 +161,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Stores the on closed.
+    /// Returns from the store to the menu.
     /// </summary>
     /// <param name="storeWindow"></param>
     private void StoreOnClosed(StoreWindow storeWindow)
@@ -172,7 +172,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Statses the button on click.
+    /// Opens the stats window.
     /// </summary>
     /// <param name="go"></param>
     private void StatsButtonOnClick(GameObject go)
@@ -185,7 +185,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Statses the on close.
+    /// Returns from the stats window to the menu.
     /// </summary>
     private void StatsOnClosed(StatsWindow sender)
     {
@@ -196,7 +196,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Extending method.
+    /// Hides the menu, fading its panel out.
     /// </summary>
     public override void Hide(float time = 0.5f)
     {
@@ -206,7 +206,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Extended Show.
+    /// Shows the menu, with the banner while ads are on, fading its panel in.
     /// </summary>
     public override void Show(float time = 0.5f)
     {
@@ -218,7 +218,7 @@ public class MainMenu : PanelWindow
     }
     
     /// <summary>
-    /// Confirms the on button clicked.
+    /// Quits on YES from the exit dialog; either answer closes it.
     /// </summary>
     /// <param name="button"></param>
     private void ConfirmOnButtonClicked(string button)
@@ -261,7 +261,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Optionses the button on click.
+    /// Opens the options.
     /// </summary>
     /// <param name="go"></param>
     private void OptionsButtonOnClick(GameObject go)
@@ -274,7 +274,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Playes the button on click.
+    /// Shows the loader, then loads the level.
     /// </summary>
     /// <param name="go"></param>
     private void PlayButtonOnClick(GameObject go)
@@ -287,7 +287,7 @@ public class MainMenu : PanelWindow
     }
 
     /// <summary>
-    /// Storeses the button on click.
+    /// Opens the store.
     /// </summary>
     /// <param name="go"></param>
     private void StoreButtonOnClick(GameObject go)
